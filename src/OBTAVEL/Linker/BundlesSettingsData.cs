@@ -1,0 +1,9 @@
+namespace OBTAVEL.Linker
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class BundlesSettingsData
+    {
+    }
+}

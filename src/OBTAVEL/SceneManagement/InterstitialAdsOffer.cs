@@ -1,0 +1,31 @@
+using OBTAVEL.ADS.Core;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace OBTAVEL.SceneManagement
+{
+    [InitializeSceneOfferAttribute]
+	public class InterstitialAdsOffer : InterstitialAdsBaseOffer
+	{
+		private readonly HashSet<string> not_allowed_interstitial;
+
+		public InterstitialAdsOffer()
+		{
+			HashSet<string> set = new HashSet<string>();
+			// Interstitials are kept off the menu, the prompt scenes and the home ads scene, so
+			// ads never stack on other prompts.
+			set.Add(Scenes.None);
+			set.Add(Scenes.MainMenu);
+			set.Add(Scenes.RateMeScene);
+            set.Add(Scenes.PurchaseMeNew);
+			set.Add(Scenes.HomeADSBox);
+			
+			not_allowed_interstitial = set;
+		}
+
+		public override HashSet<string> ScenesList()
+		{
+			return not_allowed_interstitial;
+		}
+	}
+}

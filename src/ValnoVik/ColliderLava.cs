@@ -1,0 +1,40 @@
+namespace ValnoVik
+{
+
+	internal sealed class ColliderLava : ColliderDamage
+	{
+		/// <summary>
+		/// This count is shared by all lava pieces, so touching several adjacent pieces counts as
+		/// one contact. Only the first entry does immediate damage.
+		/// </summary>
+		private static int m_CollidersCount;
+		
+        
+		protected override void OnPlayerEnter(Player player)
+		{
+			if (m_CollidersCount == 0)
+			{
+				base.OnPlayerEnter(player);
+			}
+			
+			++m_CollidersCount;
+		}
+
+		protected override void OnPlayerStay()
+		{
+			base.OnPlayerStay();
+		}
+
+		protected override void OnPlayerExit()
+		{
+			// The shared player reference is released only once the player has left every lava
+			// piece.
+			--m_CollidersCount;
+			if (m_CollidersCount == 0)
+			{
+				base.OnPlayerExit();
+			}
+		}
+	}
+
+}
