@@ -52,7 +52,7 @@ namespace ValnoVik
 			// device.
 			if (!PlayerPrefs.HasKey("TutorialFloodExtinguish"))
 			{
-				var tutorial = new IxlaLia.FingerTutorial(new Clean(new Vector2(-1, -1)).SetLoops(3));
+				var tutorial = new IxlaLia.FingerTutorial(new Wipe(new Vector2(-1, -1)).SetLoops(3));
 				TutorialController.SetTutorial(tutorial, true);
 				PlayerPrefs.SetInt("TutorialFloodExtinguish", 1);
 			}

@@ -28,7 +28,7 @@ namespace ValnoVik
 
 			if (!PlayerPrefs.HasKey("TutorialForestExtinguish"))
 			{
-				TutorialController.SetTutorial(new FingerTutorial(new Clean(new Vector2(0, 0)).SetLoops(2)), true);
+				TutorialController.SetTutorial(new FingerTutorial(new Wipe(new Vector2(0, 0)).SetLoops(2)), true);
 				PlayerPrefs.SetInt("TutorialForestExtinguish", 1);
 			}
 		}

@@ -2,6 +2,7 @@ using Spine.Unity;
 using DG.Tweening;
 using UnityEngine;
 using OBTAVEL;
+using IxlaLia;
 
 namespace ValnoVik
 {

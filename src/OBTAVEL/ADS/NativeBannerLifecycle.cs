@@ -7,5 +7,7 @@ namespace OBTAVEL.ADS
     /// </summary>
     public class NativeBannerLifecycle : NativeBannerAdLifecycle
     {
+        [AwakeStatic(@async: false)]
+        public static void StaticAwake() => ServiceFade.AddReceiver(new NativeBannerLifecycle());
     }
 }

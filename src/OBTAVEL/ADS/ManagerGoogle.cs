@@ -1,0 +1,38 @@
+using System;
+using Services;
+using UnityEngine;
+
+namespace OBTAVEL.ADS
+{
+    /// <summary>
+    /// The game's face of the ad network: interstitials and the small banner's state.
+    /// </summary>
+    public static class ManagerGoogle
+    {
+        /// <summary>
+        /// Raised when ads are turned on or off.
+        /// </summary>
+        public static event Action<bool> OnAdsEnabled;
+
+        public static void ShowInterstitial()
+        {
+            AdsService.ShowInterstitial(() => { });
+        }
+
+        /// <summary>
+        /// The small banner's size in screen pixels; zero while no banner shows.
+        /// </summary>
+        public static Vector2 GetBannerSizeInPX()
+        {
+            return AdsInterop.banner_visible ? AdsInterop.banner_size_px : Vector2.zero;
+        }
+
+        /// <summary>
+        /// The small banner's position; UNSPECIFIED while no banner shows.
+        /// </summary>
+        public static AdPosition GetAdPos()
+        {
+            return AdsInterop.banner_visible ? AdsInterop.banner_position : AdPosition.UNSPECIFIED;
+        }
+    }
+}

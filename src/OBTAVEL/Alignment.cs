@@ -1,0 +1,26 @@
+using UnityEngine;
+using OBTAVEL.ADS;
+
+namespace OBTAVEL
+{
+    /// <summary>
+    /// Keeps a UI element clear of the ad banner: moved down by the banner's height under a top
+    /// banner, up over a bottom one, back in place when there is none.
+    /// </summary>
+    [RequireComponent(typeof(RectTransform))]
+    public class Alignment : BannerListener
+    {
+        private Vector2 home;
+
+        private void Awake()
+        {
+            home = ((RectTransform)transform).anchoredPosition;
+        }
+
+        protected override void BannerUpdated(Vector2 sz, Vector2 anchor)
+        {
+            // anchor.y 0 / 0.5 / 1 (bottom / centre / top) gives the factor 1 / 0 / -1.
+            ((RectTransform)transform).anchoredPosition = home + new Vector2(0f, sz.y * (1f - 2f * anchor.y));
+        }
+    }
+}

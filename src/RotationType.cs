@@ -1,0 +1,8 @@
+/// <summary>
+/// Turn of a twist; each names the finger's Twist_ clip.
+/// </summary>
+public enum RotationType
+{
+        ClockWise,
+        CounterClockWise
+}

@@ -1,0 +1,33 @@
+// Stand-in for the app store's in-app purchase service that the game's BillingManagerBase talks to.
+// Written from what the game calls: every purchase answers unpaid, a restore finds only what a test owned.
+using System;
+using System.Collections.Generic;
+
+namespace Services
+{
+    public static class StoreService
+    {
+        private static readonly HashSet<string> owned = new HashSet<string>();
+
+        /// <summary>Asks the store to buy sku; the answer (sku, paid) is always unpaid here.</summary>
+        public static void Buy(string sku, Action<string, bool> answer)
+        {
+            answer(sku, false);
+        }
+
+        /// <summary>Reports each owned sku to found.</summary>
+        public static void Restore(Action<string> found)
+        {
+            foreach (string sku in new List<string>(owned))
+                found(sku);
+        }
+
+        public static bool IsOwned(string sku) => owned.Contains(sku);
+
+        /// <summary>For tests only: the one way a product becomes (or stops being) owned.</summary>
+        public static void SetOwned(string sku, bool is_owned)
+        {
+            if (is_owned) owned.Add(sku); else owned.Remove(sku);
+        }
+    }
+}

@@ -1,0 +1,56 @@
+// Stand-in for the Unity engine (UnityEngine): Resources, reading the folder Resources beside the program (a .wav is an AudioClip, text is a TextAsset), and TextAsset, ScriptableObject. Written from what the game calls.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+        internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
+        public string text => Encoding.UTF8.GetString(data);
+        public byte[] bytes => data;
+    }
+
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        /// <summary>The asset at that path (without extension) under Resources, or null.</summary>
+        public static T Load<T>(string path) where T : Object
+        {
+            string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
+            string stem = Path.GetFileName(path);
+            if (!Directory.Exists(dir)) return null;
+            foreach (string file in Directory.GetFiles(dir, stem + ".*").OrderBy(f => f))
+                if (Read(file) is T asset) return asset;
+            return null;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1 };
+
+        internal static void Reset() => loaded.Clear();
+
+        static Object Read(string file)
+        {
+            if (loaded.TryGetValue(file, out Object o)) return o;
+            string name = Path.GetFileNameWithoutExtension(file);
+            switch (Path.GetExtension(file).ToLowerInvariant())
+            {
+                case ".wav": o = AudioClip.FromWav(name, File.ReadAllBytes(file)); break;
+                case ".txt": case ".json": case ".bytes": case ".xml": case ".csv": o = new TextAsset(name, File.ReadAllBytes(file)); break;
+                default: return null;
+            }
+            return loaded[file] = o;
+        }
+    }
+}

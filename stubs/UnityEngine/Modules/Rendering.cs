@@ -1,0 +1,84 @@
+// Stand-in for the Unity engine (UnityEngine): textures, sprites, materials, renderers and particle systems; they keep their state and draw nothing. Written from what the game calls.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Texture2D : Object
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public int width { get; }
+        public int height { get; }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        /// <summary>In pixels from the rect's bottom-left corner.</summary>
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; }
+        /// <summary>Local bounds in world units around the pivot.</summary>
+        public Bounds bounds => new Bounds(new Vector3((rect.width / 2 - pivot.x) / pixelsPerUnit, (rect.height / 2 - pivot.y) / pixelsPerUnit, 0), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
+
+        /// <param name="pivot">normalized within the rect (0.5, 0.5 is the centre)</param>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+    }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+    }
+
+    public class Renderer : Component
+    {
+        bool m_Enabled = true;
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        public Material material;
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        /// <summary>The sprite's bounds placed by the transform (scale and position).</summary>
+        public override Bounds bounds
+        {
+            get
+            {
+                if (sprite == null) return base.bounds;
+                Bounds s = sprite.bounds; Vector3 sc = transform.lossyScale;
+                return new Bounds(transform.TransformPoint(s.center), new Vector3(s.size.x * Mathf.Abs(sc.x), s.size.y * Mathf.Abs(sc.y), 0));
+            }
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class LineRenderer : Renderer
+    {
+        readonly List<Vector3> points = new List<Vector3>();
+        public float startWidth = 1f, endWidth = 1f;
+        public int positionCount
+        {
+            get => points.Count;
+            set { while (points.Count < value) points.Add(Vector3.zero); if (points.Count > value) points.RemoveRange(value, points.Count - value); }
+        }
+        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetPosition(int index, Vector3 position) => points[index] = position;
+        public Vector3 GetPosition(int index) => points[index];
+        public void SetPositions(Vector3[] positions) { points.Clear(); points.AddRange(positions); }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public float startSize = 1f;
+        public bool isPlaying { get; private set; }
+        IEnumerable<ParticleSystem> Tree(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+        public void Play(bool withChildren = true) { foreach (var p in Tree(withChildren)) p.isPlaying = true; }
+        public void Stop(bool withChildren = true) { foreach (var p in Tree(withChildren)) p.isPlaying = false; }
+    }
+}
