@@ -1,4 +1,6 @@
-// Every scene of the game, by name, with the builder that creates what its scene file holds.
+// Every scene of the game, by name: each static class of Host.Builders is one scene, named as the
+// class, and its Build method creates what the scene file holds.
+using System;
 using UnityEngine;
 
 namespace Host
@@ -7,6 +9,9 @@ namespace Host
     {
         public static void RegisterAll()
         {
+            foreach (var type in typeof(SceneRegistry).Assembly.GetTypes())
+                if (type.Namespace == "Host.Builders" && type.GetMethod("Build") is { } build)
+                    Driver.RegisterScene(type.Name, (Action)Delegate.CreateDelegate(typeof(Action), build));
         }
     }
 }

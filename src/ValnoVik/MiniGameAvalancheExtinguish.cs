@@ -50,11 +50,11 @@ namespace ValnoVik
 			InvokeRepeating(nameof(SnowSound), 10, 15);
 			// The key is written as soon as the tutorial is queued, so it shows only once per
 			// device.
-			if (!PlayerPrefs.HasKey("TutorialFloodExtinguish"))
+			if (!PlayerPrefs.HasKey("TutorialAvalancheExtinguish"))
 			{
 				var tutorial = new IxlaLia.FingerTutorial(new Wipe(new Vector2(-1, -1)).SetLoops(3));
 				TutorialController.SetTutorial(tutorial, true);
-				PlayerPrefs.SetInt("TutorialFloodExtinguish", 1);
+				PlayerPrefs.SetInt("TutorialAvalancheExtinguish", 1);
 			}
 		}
 

@@ -9,16 +9,16 @@ namespace Services
     {
         private static readonly HashSet<string> owned = new HashSet<string>();
 
-        /// <summary>Asks the store to buy sku; the answer (sku, paid) is always unpaid here.</summary>
-        public static void Buy(string sku, Action<string, bool> answer)
+        /// <summary>Asks the store to buy sku; answer(paid) is always told unpaid here.</summary>
+        public static void Buy(string sku, Action<bool> answer)
         {
-            answer(sku, false);
+            answer(false);
         }
 
         /// <summary>Reports each owned sku to found.</summary>
         public static void Restore(Action<string> found)
         {
-            foreach (string sku in new List<string>(owned))
+            foreach (string sku in owned)
                 found(sku);
         }
 

@@ -35,7 +35,7 @@ namespace OBTAVEL.IAP
 		public static void Purchase(string product_name)
 		{
 			ProductProperties prop = GetPropertyByName(product_name);
-			StoreService.Buy(prop.sku, (sku, paid) =>
+			StoreService.Buy(prop.sku, paid =>
 			{
 				if (paid) OnPurchaseSucceded?.Invoke(prop);
 				else OnPurchaseCanceled?.Invoke(prop);

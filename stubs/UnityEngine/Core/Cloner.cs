@@ -12,7 +12,7 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Assembly engine = typeof(Object).Assembly;
 
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, (Vector3 pos, Quaternion rot)? at)
+        internal static Object Clone(Object original)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -25,8 +25,6 @@ namespace UnityEngine
                 copy.name = source.name + "(Clone)";
                 foreach (var pair in new List<KeyValuePair<object, object>>(map))
                     if (pair.Key is Component from) CopyFields(from, pair.Value, from.GetType(), map, 0);
-                if (parent != null) copy.tr.SetParent(parent, worldPositionStays);
-                if (at != null) { copy.tr.position = at.Value.pos; copy.tr.rotation = at.Value.rot; }
             }
             finally { World.silent--; }
             World.Refresh(copy, true);
@@ -67,17 +65,37 @@ namespace UnityEngine
                 }
         }
 
+        /// <summary>As the engine's serializer leaves them on a new component: no serialized string, array, list or plain class is null.</summary>
+        internal static void FillSerialized(object target, int depth = 0)
+        {
+            for (Type t = target.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    if (f.IsStatic || f.IsLiteral || !Serialized(f) || f.GetValue(target) != null) continue;
+                    Type ft = f.FieldType;
+                    object v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0)
+                        : typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || depth >= 7 ? null : New(ft);
+                    if (v != null && !(v is string) && !(v is Array) && !(v is IList)) FillSerialized(v, depth + 1);
+                    f.SetValue(target, v);
+                }
+        }
+
         static bool Serialized(FieldInfo f) =>
-            !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && SerializableType(f.FieldType);
+            !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && SerializableType(f.FieldType);
 
         static bool SerializableType(Type t)
         {
             if (t.IsArray) return t.GetArrayRank() == 1 && SerializableType(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
             return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
-                || (t.Assembly == engine && t.IsValueType) || (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !t.IsInterface
+                || (t.Assembly == engine && t.IsValueType) || (Marked(t) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsInterface
                     && !(t.IsGenericType && t.Namespace == "System.Collections.Generic"));
         }
+
+        static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+            ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+
+        static bool Marked(Type t) => t.IsDefined(typeof(SerializableAttribute), false);
 
         static object Copy(object value, Dictionary<object, object> map, int depth)
         {
@@ -102,9 +120,8 @@ namespace UnityEngine
                 foreach (object e in list) n.Add(Copy(e, map, depth));
                 return n;
             }
-            if (depth >= 10 || !(t.Assembly == engine || t.IsSerializable && !(t.Namespace ?? "").StartsWith("System"))) return value;
-            object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-                ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+            if (depth >= 10 || !(t.Assembly == engine || Marked(t) && !(t.Namespace ?? "").StartsWith("System"))) return value;
+            object copy = New(t);
             CopyFields(value, copy, t, map, depth + 1);
             return copy;
         }

@@ -26,16 +26,13 @@ namespace UnityEngine
         public override int GetHashCode() => id;
         public override string ToString() => $"{name} ({GetType().FullName})";
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, (position, rotation));
+        /// <summary>A copy of the object's whole hierarchy (live, even when the original is a prefab); references inside it point at the copy.</summary>
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 
-        public static void Destroy(Object obj) => Destroy(obj, 0);
-        public static void Destroy(Object obj, float t)
+        /// <summary>Destroyed at the end of the frame.</summary>
+        public static void Destroy(Object obj)
         {
-            if (obj) World.destroyQueue.Add((obj, Time.time + t));
+            if (obj) World.destroyQueue.Add(obj);
         }
         public static void DontDestroyOnLoad(Object target)
         {
@@ -44,19 +41,9 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var found = new List<Object>();
-            foreach (GameObject go in World.AllLive())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
-                foreach (Component c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
-            }
-            return found.ToArray();
-        }
+        /// <summary>The components of that type on active scene objects.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            World.AllLive().Where(g => g.activeInHierarchy).SelectMany(g => g.components.Where(c => !c.destroyed).OfType<T>()).ToArray();
     }
 
     public sealed class GameObject : Object
@@ -110,6 +97,7 @@ namespace UnityEngine
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && !GetComponent(t)) AddComponent(t);
             Component c = Make(type);
+            Cloner.FillSerialized(c);
             components.Add(c);
             World.ComponentAdded(c);
             return c;

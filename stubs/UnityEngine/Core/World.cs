@@ -12,7 +12,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<GameObject> prefabs = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        internal static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
+        internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<Invoked> invokes = new List<Invoked>();
         /// <summary>While above zero (a scene builder runs, a clone is assembled) no message is sent.</summary>
         internal static int building, silent;
@@ -162,9 +162,9 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            var due = destroyQueue.FindAll(d => d.at <= Time.time);
-            destroyQueue.RemoveAll(d => d.at <= Time.time);
-            foreach (var (obj, _) in due) DestroyNow(obj);
+            Object[] due = destroyQueue.ToArray();
+            destroyQueue.Clear();
+            foreach (Object obj in due) DestroyNow(obj);
             behaviours.RemoveAll(b => b.destroyed);
         }
 
@@ -185,7 +185,7 @@ namespace UnityEngine
                 building = silent = 0;
             }
             behaviours.RemoveAll(b => b.destroyed);
-            destroyQueue.RemoveAll(d => !d.obj);
+            destroyQueue.RemoveAll(d => !d);
         }
     }
 }
