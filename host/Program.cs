@@ -80,6 +80,7 @@ namespace Host
             return $"[look] {go.name} active={go.activeInHierarchy} position={go.transform.position} children={go.transform.childCount}"
                 + (text != null ? $" text=\"{text.text}\"" : "")
                 + (sprite != null ? $" sprite={(sprite.sprite != null ? sprite.sprite.name : "none")} color={sprite.color}" : "")
+                + (go.GetComponent<Image>() is { } image ? $" image={(image.sprite != null ? image.sprite.name : "none")}" : "")
                 + " components=" + string.Join(",", go.GetComponents<Component>().Select(c => c.GetType().Name));
         }
     }

@@ -135,11 +135,32 @@ namespace Host
             return button;
         }
 
+        /// <summary>A UI image of the given size with a click component (OpenURL, GoToSceneButton, ...).</summary>
+        public static T Clickable<T>(string name, Transform parent, float x, float y, float width = 200, float height = 100) where T : Component
+        {
+            var go = Ui(name, parent, x, y, width, height).gameObject;
+            go.AddComponent<Image>();
+            return go.AddComponent<T>();
+        }
+
         public static Text Label(string name, Transform parent, float x, float y, string text = "")
         {
             var label = Ui(name, parent, x, y, 300, 80).gameObject.AddComponent<Text>();
             label.text = text;
             return label;
+        }
+
+        /// <summary>The NextLevel panel on its own canvas above the scene's: hidden until shown, with its next button.</summary>
+        public static global::NextLevel NextLevelPanel()
+        {
+            var canvas = Canvas("NextLevelCanvas");
+            canvas.sortingOrder = 10;
+            var container = Ui("Container", canvas.transform, 0, 0, 1920, 1080);
+            container.gameObject.AddComponent<Image>().color = new Color(0, 0, 0, 0.5f);
+            var content = Ui("Content", container, 0, 0, 800, 600);
+            container.gameObject.SetActive(false);
+            return Add<global::NextLevel>(canvas.gameObject, ("m_Container", container.gameObject), ("m_Content", content),
+                ("m_NextButton", Button("NextButton", content, 0, -150)));
         }
 
         public static GameObject Prefab(GameObject go)

@@ -45,7 +45,7 @@ namespace Host
             var container = Obj("Container", root.transform);
             var character = Obj("Hero", container.transform, 0, -7);
             Add<MeshRenderer>(character).sortingOrder = 30;
-            var animation = Spine(character, new[] { ("FlyingUp", 1f), ("Idle", 2f) });
+            var animation = SceneKit.Spine(character, new[] { ("FlyingUp", 1f), ("Idle", 2f) });
             var confetti = new object[] { Add<ParticleSystem>(Obj("Confetti L", container.transform, -5, 3)), Add<ParticleSystem>(Obj("Confetti R", container.transform, 5, 3)) };
             Add<ValnoVik.Congratulations>(root, ("m_Container", container.transform), ("m_Animation", animation), ("m_Particles", confetti));
             container.SetActive(false);

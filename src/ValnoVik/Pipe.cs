@@ -33,7 +33,7 @@ namespace ValnoVik
         [SerializeField]
         Type m_Type;
 
-        [EnumFlags]
+        [SerializeField, EnumFlags]
         Direction[] m_PipeDirections; 
 
         [SerializeField]

@@ -13,6 +13,9 @@ namespace Spine.Unity
     {
         public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1;
+        /// <summary>The clip set in the inspector to play from the start (none when empty), and whether it loops.</summary>
+        public string AnimationName;
+        public bool loop;
 
         Skeleton m_Skeleton;
         AnimationState m_State;
@@ -28,6 +31,11 @@ namespace Spine.Unity
             var data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : new SkeletonData();
             m_Skeleton = new Skeleton(data);
             m_State = new AnimationState(data);
+        }
+
+        void Awake()
+        {
+            if (!string.IsNullOrEmpty(AnimationName)) state.SetAnimation(0, AnimationName, loop);
         }
 
         void Update()

@@ -90,12 +90,13 @@ namespace UnityEngine
         /// <summary>The key is down during the next frame.</summary>
         public static void PressKey(KeyCode key) => Input.keysPending.Add(key);
 
-        /// <summary>UI: the centre of its RectTransform; otherwise the main camera's view of its collider centre or position.</summary>
+        /// <summary>UI: the centre of its RectTransform (seen by the main camera on a world-space canvas); otherwise the main camera's view of its collider centre or position.</summary>
         public static Vector2 ScreenPointOf(GameObject go)
         {
-            if (go.transform is RectTransform rt) return rt.TransformPoint(rt.rect.center);
+            if (go.transform is RectTransform rt && go.GetComponentInParent<Canvas>() is not { renderMode: RenderMode.WorldSpace })
+                return rt.TransformPoint(rt.rect.center);
             Collider2D col = go.GetComponent<Collider2D>();
-            Vector3 world = col != null ? col.bounds.center : go.transform.position;
+            Vector3 world = go.transform is RectTransform r ? r.TransformPoint(r.rect.center) : col != null ? col.bounds.center : go.transform.position;
             return Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(world) : (Vector2)world;
         }
     }

@@ -12,10 +12,6 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> listeners = new List<Delegate>();
         public void RemoveAllListeners() => listeners.Clear();
-        protected void Call(params object[] args)
-        {
-            foreach (Delegate d in listeners.ToArray()) d.DynamicInvoke(args);
-        }
     }
 
     [Serializable]

@@ -126,8 +126,8 @@ namespace UnityEngine
             set { anchoredPosition = (Vector2)value - AnchorReference; localPos.z = value.z; }
         }
 
-        /// <summary>An overlay canvas at the root: it fills the screen, centred on it.</summary>
-        bool CanvasRoot => parentTr == null && go.GetComponent<Canvas>() != null;
+        /// <summary>A screen canvas at the root: it fills the screen, centred on it (a world-space one is placed as any object).</summary>
+        bool CanvasRoot => parentTr == null && go.GetComponent<Canvas>() is Canvas c && c.renderMode != RenderMode.WorldSpace;
         static Vector2 ScreenSize => new Vector2(Screen.width, Screen.height);
 
         Rect ParentRect => parentTr is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);

@@ -131,22 +131,29 @@ namespace UnityEngine
                     try
                     {
                         SendAll("FixedUpdate");
-                        Physics2D.Step(Time.fixedDeltaTime);
+                        Guard(() => Physics2D.Step(Time.fixedDeltaTime));
                     }
                     finally { Time.inFixed = false; }
                 }
-                EventSystems.EventSystem.ProcessPointer();
+                Guard(EventSystems.EventSystem.ProcessPointer);
                 StartPending();
                 SendAll("Update");
                 Coroutines.Tick();
                 RunInvokes();
-                AudioSource.Tick(Time.unscaledDeltaTime);
-                Playables.PlayableDirector.Tick(Time.deltaTime);
+                Guard(() => AudioSource.Tick(Time.unscaledDeltaTime));
+                Guard(() => Playables.PlayableDirector.Tick(Time.deltaTime));
                 SendAll("LateUpdate");
                 EndOfFrame();
             }
             finally { inFrame = false; }
             SceneLoading.RunPending();
+        }
+
+        /// <summary>An exception in a module's step is logged, as the engine does, and the frame goes on.</summary>
+        static void Guard(Action step)
+        {
+            try { step(); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         static void RunInvokes()

@@ -1,0 +1,156 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using ValnoVik;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The runner level GameAvalanche (jobs G3, G4, G5, G16), loaded through the host's builder.
+    /// </summary>
+    public class RunnerSceneTests
+    {
+        static void Load()
+        {
+            Driver.Reset();
+            Random.InitState(7);
+            SceneRegistry.RegisterAll();
+            SceneManager.LoadScene("GameAvalanche");
+            Driver.Step();
+        }
+
+        /// <summary>Holds the finger at a screen height; the balloon follows it, 1.5 units to its right.</summary>
+        static void Hold(float screenY) => Driver.PointerDown(new Vector2(400, screenY));
+
+        static bool Shown(string name) => GameObject.Find(name) != null;
+
+        static T Get<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+
+        [Fact]
+        public void G3_TenWaterShowNextLevelThenTheMiniGameLoads()
+        {
+            Load();
+            Hold(800);   // up to the water lane
+
+            Assert.True(Driver.RunUntil(() => Shown("NextButton"), 40));
+            Assert.Equal(10, Player.pickedWaterCount);
+            Assert.Equal(1f, Get<Image>("WaterIcon").fillAmount);
+            Assert.Equal(0f, Time.timeScale);
+
+            Driver.PointerUp();
+            Driver.Run(1);   // the button takes taps once the panel has popped in
+            Driver.Tap(GameObject.Find("NextButton"));
+            Assert.True(Driver.RunUntil(() => SceneManager.GetActiveScene().name == "GameAvalancheExtinguish", 10));
+        }
+
+        [Fact]
+        public void G4_TenAnimalsOpenTheStationTapsDropThemAndTheRunnerGoesOn()
+        {
+            Load();
+            Hold(440);   // along the animal lane
+            Assert.True(Driver.RunUntil(() => Shown("NextButton"), 40));
+            Assert.Equal(10, Player.basketAnimalsCount);
+            Assert.True(GameController.miniGameStation.isOpened);
+            Assert.False(Shown("InGameUI"));
+            Driver.PointerUp();
+            Driver.Run(1);   // the button takes taps once the panel has popped in
+            Driver.Tap(GameObject.Find("NextButton"));
+            Driver.Step();
+
+            Assert.True(Shown("Station"));
+            Assert.Equal("AvalancheIsland", Get<SpriteRenderer>("StationIsland").sprite.name);
+            for (int i = 0; i < 10; i++)
+            {
+                Driver.Tap(GameObject.Find("TapArea"));
+                Driver.Run(0.4f);
+            }
+            Assert.True(Driver.RunUntil(() => !GameController.miniGameStation.isOpened, 10));
+            Assert.False(Shown("Station"));
+            Assert.True(Player.savedAnimalCount > 0);
+            Assert.Equal(0, Player.basketAnimalsCount);
+            Assert.True(Shown("InGameUI"));
+            Assert.Equal(Vector3.one, Player.instance.transform.localScale);
+            Assert.True(Player.enableMovement);
+        }
+
+        [Fact]
+        public void G5_SkiesCrossFadeCloudsWrapAndDarkenOverTheSun()
+        {
+            Load();
+            var nextSky = Get<SpriteRenderer>("SkyDay");
+            var camera = Camera.main.transform;
+            var cloud = GameObject.Find("Cloud3").transform;
+            float mountains = GameObject.Find("Mountains").transform.position.x - camera.position.x;
+
+            Driver.Run(5);
+            Assert.InRange(nextSky.color.a, 0.3f, 0.7f);
+            Assert.True(cloud.position.x < camera.position.x);   // wrapped from the right border to the left
+            Assert.True(GlobalColor.currentColor.r < 1f);        // a cloud over the sun
+            Assert.True(Get<SpriteRenderer>("FadeBackground").color.a > 0f);
+            Assert.True(GameObject.Find("Mountains").transform.position.x - camera.position.x < mountains);
+            Assert.True(camera.position.x > 5);
+
+            Driver.Run(6);
+            Assert.False(Shown("SkyMorning"));
+            Assert.True(Shown("SkyEvening"));
+        }
+
+        [Fact]
+        public void G16_GameOverStopsTimeAndShowsThePanel()
+        {
+            Load();
+            Driver.Tap(GameObject.Find("FinishButton"));
+            Driver.Run(1);
+
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(GameOverController.isGameOver);
+            Assert.True(Shown("GameOverPanel"));
+            Assert.False(Shown("Medal1"));   // the result counts nothing yet: no medal
+        }
+
+        [Fact]
+        public void CellsAreRecycledByTheLooperAndTheirObjectsGoBackToThePools()
+        {
+            Load();
+            var first = GameObject.Find("Cell1");
+            Assert.True(Driver.RunUntil(() => !first.activeSelf, 20));
+            Assert.Equal(1, GameController.distance);
+            Assert.Equal(first.transform.parent, GameObject.Find("CellsPool").transform);
+            Assert.Empty(first.GetComponentsInChildren<AnimalPickup>(true));
+            Assert.Equal(new[] { 20f, 40f }, Object.FindObjectsOfType<Cell>().Select(c => c.transform.position.x).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void TheGunPutsOutTheRockAheadAndLavaHurts()
+        {
+            Load();
+            var rock = GameObject.Find("Cell1").GetComponentsInChildren<Rock>()[0];
+            Assert.True(Driver.RunUntil(() => rock.isExtinguished, 2));
+            Assert.Equal(1, Player.extinguishedFireCount);
+            Assert.False(rock.GetComponent<SpriteRenderer>().enabled);
+
+            var smoke = GameObject.Find("Smoke").GetComponent<ParticleSystem>();
+            Assert.False(smoke.isPlaying);
+            // The balloon is steered down to the lava pit ahead (the finger 1.5 units left of it).
+            Driver.PointerDown(Camera.main.WorldToScreenPoint(new Vector3(0.5f, -3.9f)));
+            Assert.True(Driver.RunUntil(() => smoke.isPlaying, 2));
+        }
+
+        [Fact]
+        public void HazardsInFlightPauseWhileTheStationIsOpen()
+        {
+            Load();
+            var icicle = GameObject.Find("SpecialSpawner").GetComponent<CellSpawner>().Spawn().transform;
+            Player.basketAnimalsCount = 10;
+            Driver.Run(3);
+            Driver.Tap(GameObject.Find("NextButton"));
+            Driver.Step();
+            float x = icicle.position.x;
+            Driver.Run(1);
+            Assert.Equal(x, icicle.position.x);
+        }
+    }
+}
