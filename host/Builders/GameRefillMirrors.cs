@@ -44,6 +44,7 @@ namespace Host.Builders
             Prefab(mirror);
 
             var kinds = Enum.GetValues<Mirror.Type>().Select(type => Make(typeof(Mirror), ("m_MirrorType", type), ("m_Sprite", Blank(1.5f, 1.5f, "Mirror " + type)))).ToArray();
+            // Turns alternate down/across from the start, so an odd count of elements makes the last turn down into the end.
             var reflection = Add<ReflectionGrid>(grid.gameObject,
                 ("m_MirrorBasePrefab", mirror), ("m_Container", grid), ("m_WireImage", wire.rectTransform), ("m_Canvas", board),
                 ("m_BattaryAnimaiton", battery), ("m_MirrorDatabase", kinds), ("m_LineRenderer", light),

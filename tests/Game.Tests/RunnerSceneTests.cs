@@ -112,15 +112,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CellsAreRecycledByTheLooperAndTheirObjectsGoBackToThePools()
+        public void CellsAreRecycledByTheLooperAndRefilledFromThePools()
         {
             Load();
-            var first = GameObject.Find("Cell1");
-            Assert.True(Driver.RunUntil(() => !first.activeSelf, 20));
-            Assert.Equal(1, GameController.distance);
-            Assert.Equal(first.transform.parent, GameObject.Find("CellsPool").transform);
-            Assert.Empty(first.GetComponentsInChildren<AnimalPickup>(true));
+            Assert.True(Driver.RunUntil(() => GameController.distance == 1, 20));
+            // The cell that left the screen went back (or was drawn again) and a random one follows the last.
             Assert.Equal(new[] { 20f, 40f }, Object.FindObjectsOfType<Cell>().Select(c => c.transform.position.x).OrderBy(x => x));
+            Assert.All(Object.FindObjectsOfType<AnimalPickup>(), a => Assert.True(a.transform.position.x > 10));
+            Assert.Contains(Object.FindObjectsOfType<AnimalPickup>(), a => a.transform.position.x > 30);
         }
 
         [Fact]

@@ -25,14 +25,15 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
         static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        /// <summary>The asset at that path (without extension) under Resources, or null.</summary>
+        /// <summary>The asset at that path (without extension, any case, as the engine matches it) under Resources, or null.</summary>
         public static T Load<T>(string path) where T : Object
         {
-            string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
-            string stem = Path.GetFileName(path);
-            if (!Directory.Exists(dir)) return null;
-            foreach (string file in Directory.GetFiles(dir, stem + ".*").OrderBy(f => f))
-                if (Read(file) is T asset) return asset;
+            if (!Directory.Exists(Root)) return null;
+            foreach (string file in Directory.GetFiles(Root, "*", SearchOption.AllDirectories).OrderBy(f => f))
+            {
+                string rel = Path.ChangeExtension(Path.GetRelativePath(Root, file), null).Replace('\\', '/');
+                if (string.Equals(rel, path, StringComparison.OrdinalIgnoreCase) && Read(file) is T asset) return asset;
+            }
             return null;
         }
 
