@@ -1,9 +1,6 @@
 // The slicing mini-game: pieces of ice fly in from both sides, the slice trail follows the pointer,
 // the pot between its two borders with the picture whose 18 parts the cuts over it reveal, and the
 // play button whose event hides the picture and starts the game.
-using System;
-using OBTAVEL;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
