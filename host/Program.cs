@@ -39,7 +39,6 @@ namespace Host
                 try { Execute(words[0], words.Length > 1 ? words[1].Trim() : ""); }
                 catch (Exception e) { Console.WriteLine($"[host] {words[0]}: {e.Message}"); }
             }
-            PlayerPrefs.Save();
             return 0;
         }
 
@@ -81,6 +80,7 @@ namespace Host
                 + (text != null ? $" text=\"{text.text}\"" : "")
                 + (sprite != null ? $" sprite={(sprite.sprite != null ? sprite.sprite.name : "none")} color={sprite.color}" : "")
                 + (go.GetComponent<Image>() is { } image ? $" image={(image.sprite != null ? image.sprite.name : "none")}" : "")
+                + (go.GetComponent<Toggle>() is { } toggle ? $" on={toggle.isOn}" : "")
                 + " components=" + string.Join(",", go.GetComponents<Component>().Select(c => c.GetType().Name));
         }
     }

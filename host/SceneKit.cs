@@ -82,20 +82,13 @@ namespace Host
             return renderer;
         }
 
-        /// <summary>Placeholder skeleton data: the clips (name, length) and skins the scripts play.</summary>
-        public static SkeletonDataAsset Skeleton((string clip, float length)[] clips, params string[] skins)
+        /// <summary>A skeleton with placeholder data: the clips (name, length) and skins the scripts play.</summary>
+        public static SkeletonAnimation Spine(GameObject go, (string clip, float length)[] clips, params string[] skins)
         {
             var data = new SkeletonDataAsset();
             foreach (var (clip, length) in clips) data.AddAnimation(clip, length);
             foreach (var skin in skins) data.AddSkin(skin);
-            return data;
-        }
-
-        public static SkeletonAnimation Spine(GameObject go, (string clip, float length)[] clips, params string[] skins)
-        {
-            var animation = go.GetComponent<SkeletonAnimation>() ?? go.AddComponent<SkeletonAnimation>();
-            animation.skeletonDataAsset = Skeleton(clips, skins);
-            return animation;
+            return Add<SkeletonAnimation>(go, ("skeletonDataAsset", data));
         }
 
         public static Camera MainCamera(float size = 5)
@@ -104,16 +97,11 @@ namespace Host
             go.tag = "MainCamera";
             go.transform.position = new Vector3(0, 0, -10);
             var camera = go.AddComponent<Camera>();
-            camera.orthographic = true;
             camera.orthographicSize = size;
             return camera;
         }
 
-        public static Canvas Canvas(string name = "Canvas")
-        {
-            var canvas = new GameObject(name, typeof(RectTransform)).AddComponent<Canvas>();
-            return canvas;
-        }
+        public static Canvas Canvas(string name = "Canvas") => new GameObject(name, typeof(RectTransform)).AddComponent<Canvas>();
 
         /// <summary>A UI object at a screen-pixel offset from its parent's centre.</summary>
         public static RectTransform Ui(string name, Transform parent, float x, float y, float width, float height)
@@ -128,9 +116,7 @@ namespace Host
 
         public static Button Button(string name, Transform parent, float x, float y, UnityAction onClick = null, float width = 200, float height = 100)
         {
-            var rect = Ui(name, parent, x, y, width, height);
-            rect.gameObject.AddComponent<Image>();
-            var button = rect.gameObject.AddComponent<Button>();
+            var button = Clickable<Button>(name, parent, x, y, width, height);
             if (onClick != null) button.onClick.AddListener(onClick);
             return button;
         }

@@ -31,8 +31,13 @@ public class Drag : IxlaLia.TutorialPrimitiveBase
                 // The path starts where the finger is put: on the first point.
                 finger.transform.position = path[0];
                 Kill();
-                tween = finger.transform.DOPath(path.Skip(1).ToArray(), duration, pathType, pathMode).SetAs(tParams());
+                tween = Move().SetAs(tParams());
         }
+
+        /// <summary>
+        /// The move along the path, from the first point.
+        /// </summary>
+        protected virtual Tween Move() => finger.transform.DOPath(path.Skip(1).ToArray(), duration, pathType, pathMode);
 
         protected override void DefineAnimation()
         {

@@ -1,4 +1,3 @@
-using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 
@@ -6,46 +5,20 @@ using UnityEngine;
 /// Picks up at the first of the given transforms, drags along the path through them and drops at
 /// the last, once per loop.
 /// </summary>
-public class DragNDrop : IxlaLia.TutorialPrimitiveBase
+public class DragNDrop : Drag
 {
-        Tween tween;
-        Vector3[] path;
-        PathType pathType;
-        PathMode pathMode;
-
-        public DragNDrop(Transform[] path, float duration, PathType pathType, PathMode pathMode)
+        public DragNDrop(Transform[] path, float duration, PathType pathType, PathMode pathMode) : base(path, duration, pathType, pathMode)
         {
-                this.path = path.Select(t => t.position).ToArray();
-                this.duration = duration;
-                this.pathType = pathType;
-                this.pathMode = pathMode;
                 // Each loop step picks up again.
                 onStepCompleteCallbacks.Add(DefineAnimation);
         }
 
-        public override void Kill() => IxlaLia.FingerUtils.KillAndClear(tween);
-
         /// <summary>
-        /// Create tween for animation: press, drag, release.
+        /// Press, drag, release.
         /// </summary>
-        protected override void CreateTweens()
-        {
-                base.CreateTweens();
-                finger.transform.position = path[0];
-                Kill();
-                tween = DOTween.Sequence()
-                        .AppendInterval(IxlaLia.FingerUtils.TAP_DOWN_ANIM_LENGTH)
-                        .Append(finger.transform.DOPath(path.Skip(1).ToArray(), duration, pathType, pathMode))
-                        .AppendCallback(() => finger.SetAnimation(IxlaLia.FingerAnimations.Tap_Up, IxlaLia.FingerAnimations.None, false))
-                        .AppendInterval(IxlaLia.FingerUtils.TAP_UP_ANIM_LENGTH)
-                        .SetAs(tParams());
-        }
-
-        protected override void DefineAnimation()
-        {
-                base.DefineAnimation();
-                finger.SetAnimation(IxlaLia.FingerAnimations.Tap_Down, IxlaLia.FingerAnimations.Tap_Down_Idle, true);
-        }
-
-        public DragNDrop SetLoops(int cycles, LoopType type) => base.SetLoops<DragNDrop>(cycles, type);
+        protected override Tween Move() => DOTween.Sequence()
+                .AppendInterval(IxlaLia.FingerUtils.TAP_DOWN_ANIM_LENGTH)
+                .Append(base.Move())
+                .AppendCallback(() => finger.SetAnimation(IxlaLia.FingerAnimations.Tap_Up, IxlaLia.FingerAnimations.None, false))
+                .AppendInterval(IxlaLia.FingerUtils.TAP_UP_ANIM_LENGTH);
 }

@@ -8,7 +8,7 @@ public class Tap : IxlaLia.TutorialPrimitiveBase
 {
         Tween tween;
         Vector3 tapPosition;
-        bool slow;
+        protected bool slow;
 
         public Tap(Vector3 tapPosition, bool slow = false)
         {
@@ -21,6 +21,11 @@ public class Tap : IxlaLia.TutorialPrimitiveBase
         public override void Kill() => IxlaLia.FingerUtils.KillAndClear(tween);
 
         /// <summary>
+        /// Length of one step: the clip, or the slow tap's two clips.
+        /// </summary>
+        protected virtual float Length => slow ? IxlaLia.FingerUtils.TAP_DOWN_ANIM_LENGTH + IxlaLia.FingerUtils.TAP_UP_ANIM_LENGTH : IxlaLia.FingerUtils.TAP_ANIM_LENGTH;
+
+        /// <summary>
         /// Create tween for animation
         /// </summary>
         protected override void CreateTweens()
@@ -28,8 +33,7 @@ public class Tap : IxlaLia.TutorialPrimitiveBase
                 base.CreateTweens();
                 finger.transform.position = tapPosition;
                 Kill();
-                float length = slow ? IxlaLia.FingerUtils.TAP_DOWN_ANIM_LENGTH + IxlaLia.FingerUtils.TAP_UP_ANIM_LENGTH : IxlaLia.FingerUtils.TAP_ANIM_LENGTH;
-                tween = DOVirtual.Float(0, 1, length, (a) => { }).SetAs(tParams());
+                tween = DOVirtual.Float(0, 1, Length, (a) => { }).SetAs(tParams());
         }
 
         protected override void DefineAnimation()

@@ -1,5 +1,5 @@
 // What the extinguish mini-game scenes share: the camera with a backdrop, the fire hose, the
-// congratulations, and the scene objects the games' scripts are put on.
+// congratulations, the pause UI, and the scene objects the games' scripts are put on.
 using UnityEngine;
 using static Host.SceneKit;
 
@@ -36,6 +36,20 @@ namespace Host
             var water = Add<ParticleSystem>(Obj("Water", hose.transform));
             Add<ValnoVik.FireHose>(hose, ("m_WaterParticle", water), ("m_SoundName", "voda 1"));
             return hose;
+        }
+
+        /// <summary>The pause button (kept clear of the banner) and the pause panel with its resume button.</summary>
+        public static void PauseUi()
+        {
+            var canvas = Canvas().transform;
+            var pause = Button("PauseButton", canvas, -860, 440, null, 120, 120).gameObject;
+            Add<OBTAVEL.PauseToggleButton>(pause);
+            Add<OBTAVEL.Alignment>(pause);
+            Add<OBTAVEL.ButtonClickSound>(pause);
+            var panel = Ui("PausePanel", canvas, 0, 0, 800, 500).gameObject;
+            Add<UnityEngine.UI.Image>(panel);
+            Add<OBTAVEL.PausePanel>(panel);
+            Add<OBTAVEL.ButtonClickSound>(Add<OBTAVEL.PauseButton>(Button("ResumeButton", panel.transform, 0, -100).gameObject).gameObject);
         }
 
         /// <summary>The congratulations: a hidden container whose character flies up into view.</summary>

@@ -1,5 +1,9 @@
-// The forest fire: trees with fires among them; holding the pointer sprays the hose on them.
+// The forest fire: trees with fires among them; holding the pointer sprays the hose on them. The
+// intro timeline plays the siren, then the helicopter; the pause UI and a collider under the banner.
+using OBTAVEL.ADS;
 using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.Timeline;
 using static Host.SceneKit;
 
 namespace Host.Builders
@@ -16,6 +20,18 @@ namespace Host.Builders
             var game = Obj("Forest");
             Add<ValnoVik.MiniGameForestExtinguish>(game, ("m_FireHose", ExtinguishKit.Hose()));
             ExtinguishKit.Congratulations();
+            ExtinguishKit.PauseUi();
+            var banner = Obj("BannerCollider");
+            Add<BoxCollider2D>(banner);
+            Add<BannerPannelCollider>(banner);
+
+            var intro = ScriptableObject.CreateInstance<TimelineAsset>();
+            var track = intro.CreateTrack<DalmeRa.AudioPlayTrack>(null, "Intro audio");
+            var siren = track.CreateClip<DalmeRa.AudioPlayClip>();
+            siren.duration = 2;
+            ((DalmeRa.AudioPlayClip)siren.asset).clip = Resources.Load<AudioClip>("Sounds/Serena");
+            ((DalmeRa.AudioPlayName)track.CreateClip<DalmeRa.AudioPlayName>().asset).sound_name = "Vertolet";
+            Add<PlayableDirector>(Obj("Intro"), ("playableAsset", intro));
         }
 
         /// <summary>A fire (flames with smoke above) at each point, each beside something it burns.</summary>

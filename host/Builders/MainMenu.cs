@@ -1,6 +1,6 @@
 // The main menu scene: the zones one of which the menu shows, the office button (a Spine button
-// with a collider), and the menu UI: settings (sound and vibration toggles), quit dialogue, click
-// blocker and loading bar.
+// with a collider), and the menu UI: the play label in the current language, settings (sound,
+// vibration and language toggles), quit dialogue, click blocker and loading bar.
 using Host;
 using OBTAVEL;
 using OBTAVEL.Audio;
@@ -9,6 +9,7 @@ using OBTAVEL.SceneManagement;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Languages;
 using ValnoVik;
 
 namespace Host.Builders
@@ -43,14 +44,17 @@ namespace Host.Builders
             SceneKit.Add<Button>(office).onClick.AddListener(animationButton.OnButtonPressed);
 
             var canvas = SceneKit.Canvas().transform;
+            SceneKit.Add<LanguageText>(SceneKit.Label("PlayLabel", canvas, 0, -380).gameObject).alias = LanguageText.AliasNames.play_btn;
 
-            // Settings: a dialogue sliding in, with the sound and vibration toggles.
+            // Settings: a dialogue sliding in, with the sound, vibration and language toggles.
             var settings = SceneKit.Ui("SettingsPanel", canvas, 0, 0, 800, 600).gameObject;
             SceneKit.Add<Image>(settings);
             var panel = SceneKit.Add<SettingsPanel>(settings);
             SceneKit.Add<SlidingPanel>(settings);
-            Toggle(settings.transform, "SoundsToggle", -150, AudioToggle.Toggles.Sounds);
-            Toggle(settings.transform, "VibroToggle", 150, AudioToggle.Toggles.Vibro);
+            Toggle<AudioToggle>(settings.transform, "SoundsToggle", -150, 0).ToggleType = AudioToggle.Toggles.Sounds;
+            Toggle<AudioToggle>(settings.transform, "VibroToggle", 150, 0).ToggleType = AudioToggle.Toggles.Vibro;
+            Toggle<LangToggle>(settings.transform, "LangRussian", -150, -200).language = Language.russian;
+            Toggle<LangToggle>(settings.transform, "LangEnglish", 150, -200).language = Language.english;
             ClickSound(SceneKit.Button("SettingsClose", settings.transform, 300, 220, panel.Close, 100, 100));
             settings.SetActive(false);
 
@@ -70,13 +74,14 @@ namespace Host.Builders
             blocker.raycastTarget = false;
         }
 
-        static void Toggle(Transform parent, string name, float x, AudioToggle.Toggles type)
+        static T Toggle<T>(Transform parent, string name, float x, float y) where T : Component
         {
-            var go = SceneKit.Ui(name, parent, x, 0, 160, 160).gameObject;
+            var go = SceneKit.Ui(name, parent, x, y, 160, 160).gameObject;
             SceneKit.Add<Image>(go);
             SceneKit.Add<Toggle>(go);
-            SceneKit.Add<AudioToggle>(go, ("ToggleType", type));
+            var setting = SceneKit.Add<T>(go);
             SceneKit.Add<ButtonClickSound>(go);
+            return setting;
         }
 
         static Button ClickSound(Button button)

@@ -14,8 +14,8 @@ namespace IxlaLia
                 /// Length of one step in seconds, for primitives that are given one.
                 /// </summary>
                 protected float duration;
-                protected internal readonly List<TweenCallback> onStepCompleteCallbacks = new List<TweenCallback>();
-                protected internal readonly List<TweenCallback> onUpdateCallbacks = new List<TweenCallback>();
+                protected readonly List<TweenCallback> onStepCompleteCallbacks = new List<TweenCallback>();
+                protected readonly List<TweenCallback> onUpdateCallbacks = new List<TweenCallback>();
                 protected internal readonly List<TweenCallback> onCompleteCallbacks = new List<TweenCallback>();
                 readonly List<TweenCallback> onPauseCallbacks = new List<TweenCallback>();
                 readonly List<TweenCallback> onStartCallbacks = new List<TweenCallback>();

@@ -41,9 +41,8 @@ namespace OBTAVEL
         {
             if (strings == null)
                 strings = Load();
-            int column = (int)CurrentLanguage;
-            if (strings.TryGetValue(alias, out var row) && column < row.Length && row[column].Length > 0)
-                return row[column];
+            if (strings.TryGetValue(alias, out var row))
+                return row[(int)CurrentLanguage];
             Debug.LogWarning("No string for " + alias + " in " + CurrentLanguage);
             return alias;
         }
@@ -62,14 +61,10 @@ namespace OBTAVEL
         static Dictionary<string, string[]> Load()
         {
             var table = new Dictionary<string, string[]>();
-            var asset = Resources.Load<TextAsset>("Localization/strings");
-            if (asset == null)
-                return table;
-            var lines = asset.text.Split('\n');
+            var lines = Resources.Load<TextAsset>("Localization/strings").text.Split('\n');
             for (int i = 1; i < lines.Length; i++)
             {
-                var line = lines[i];
-                var cells = line.TrimEnd('\r').Split('\t');
+                var cells = lines[i].Split('\t');
                 if (cells.Length > 1)
                     table[cells[0]] = cells[1..];
             }

@@ -21,7 +21,6 @@ namespace ValnoVik
 		private void Awake()
 		{
 			instance = this;
-			m_CurrentPile = 0;
 			for (int i = 0; i < m_Piles.Length; i++)
 			{
 				m_Piles[i].gameObject.SetActive(i == 0);

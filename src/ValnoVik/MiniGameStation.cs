@@ -48,7 +48,7 @@ namespace ValnoVik
             instance = this;
             isHelped = false;
             // GameController passes Scenes.NULL and the main scene under "scene".
-            m_MainScene = scene != Scenes.NULL ? scene : param.GetStruct<Scenes>("scene");
+            m_MainScene = param.GetStruct<Scenes>("scene");
 
             m_Sky.sprite = param.Get<Sprite>("sky");
             m_Mountains.sprite = param.Get<Sprite>("mountains");
@@ -79,7 +79,7 @@ namespace ValnoVik
         /// </summary>
         public static void SpawnCharacter()
         {
-            if (!instance.isOpened || instance.m_SpawnedCount >= animalsCount)
+            if (instance.m_SpawnedCount >= animalsCount)
                 return;
 
             StationAnimal animal = instance.m_Animals[instance.m_SpawnedCount++];
@@ -110,9 +110,6 @@ namespace ValnoVik
         /// </summary>
         public static void CloseStation()
         {
-            if (!instance.isOpened)
-                return;
-
             Player.basketAnimalsCount = 0;
             for (int i = 0; i < instance.m_Animals.Length; i++)
                 instance.m_Animals[i].gameObject.SetActive(false);

@@ -11,7 +11,7 @@ namespace DG.Tweening
         /// <summary>True: ticks on unscaled time (runs while Time.timeScale is 0).</summary>
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         /// <summary>The duration given becomes a speed in units per second.</summary>
-        public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { t.speedBased = isSpeedBased; return t; }
+        public static T SetSpeedBased<T>(this T t) where T : Tween { t.speedBased = true; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 
         /// <summary>Takes the loops, delay and callbacks kept in p.</summary>

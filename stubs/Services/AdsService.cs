@@ -15,10 +15,7 @@ namespace Services
             loaded(width, height);
         }
 
-        public static void HideBanner(string kind)
-        {
-            Debug.Log($"[ads] {kind} banner hidden");
-        }
+        public static void HideBanner(string kind) => Debug.Log($"[ads] {kind} banner hidden");
 
         /// <summary>Opens an interstitial, which closes at once; closed is then called.</summary>
         public static void ShowInterstitial(Action closed)

@@ -7,19 +7,19 @@ namespace Services
 {
     public static class StoreService
     {
-        private static readonly HashSet<string> owned = new HashSet<string>();
+        static readonly HashSet<string> owned = new HashSet<string>();
 
         /// <summary>Asks the store to buy sku; answer(paid) is always told unpaid here.</summary>
         public static void Buy(string sku, Action<bool> answer)
         {
+            UnityEngine.Debug.Log($"[store] buy {sku}: unpaid");
             answer(false);
         }
 
         /// <summary>Reports each owned sku to found.</summary>
         public static void Restore(Action<string> found)
         {
-            foreach (string sku in owned)
-                found(sku);
+            foreach (string sku in owned) found(sku);
         }
 
         public static bool IsOwned(string sku) => owned.Contains(sku);

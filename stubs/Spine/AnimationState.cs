@@ -12,11 +12,7 @@ namespace Spine
         /// <summary>Seconds after the start of the entry before it that this entry starts.</summary>
         internal float delay;
 
-        internal TrackEntry(Animation animation, bool loop)
-        {
-            Animation = animation;
-            Loop = loop;
-        }
+        internal TrackEntry(Animation animation, bool loop) { Animation = animation; Loop = loop; }
 
         public Animation Animation { get; }
         public bool Loop { get; set; }
@@ -36,9 +32,7 @@ namespace Spine
         }
     }
 
-    /// <summary>
-    /// Tracks of clips: each track plays its current entry, then the entries queued after it.
-    /// </summary>
+    /// <summary>Tracks of clips: each track plays its current entry, then the entries queued after it.</summary>
     public class AnimationState
     {
         static readonly Animation Empty = new Animation("<empty>", 0);
@@ -50,11 +44,16 @@ namespace Spine
         public AnimationState(SkeletonData data) => this.data = data;
 
         /// <summary>Replaces the track's current and queued entries.</summary>
-        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) => Set(trackIndex, Find(animationName), loop);
+
+        /// <summary>Clears the track: it holds an empty clip and nothing queued.</summary>
+        public TrackEntry SetEmptyAnimation(int trackIndex, float mixDuration) => Set(trackIndex, Empty, false);
+
+        TrackEntry Set(int trackIndex, Animation animation, bool loop)
         {
             var track = Track(trackIndex);
             track.Clear();
-            var entry = new TrackEntry(Find(animationName), loop);
+            var entry = new TrackEntry(animation, loop);
             track.Add(entry);
             return entry;
         }
@@ -68,16 +67,6 @@ namespace Spine
             var track = Track(trackIndex);
             var entry = new TrackEntry(Find(animationName), loop);
             if (track.Count > 0) entry.delay = delay <= 0 ? track[track.Count - 1].Animation.Duration + delay : delay;
-            track.Add(entry);
-            return entry;
-        }
-
-        /// <summary>Clears the track: it holds an empty clip and nothing queued.</summary>
-        public TrackEntry SetEmptyAnimation(int trackIndex, float mixDuration)
-        {
-            var track = Track(trackIndex);
-            track.Clear();
-            var entry = new TrackEntry(Empty, false);
             track.Add(entry);
             return entry;
         }

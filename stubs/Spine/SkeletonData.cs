@@ -6,12 +6,7 @@ namespace Spine
     /// <summary>A clip of the skeleton: its name and length in seconds.</summary>
     public class Animation
     {
-        public Animation(string name, float duration)
-        {
-            Name = name;
-            Duration = duration;
-        }
-
+        public Animation(string name, float duration) { Name = name; Duration = duration; }
         public string Name { get; }
         public float Duration { get; }
     }
@@ -19,7 +14,6 @@ namespace Spine
     public class Skin
     {
         public Skin(string name) => Name = name;
-
         public string Name { get; }
     }
 
@@ -27,12 +21,8 @@ namespace Spine
     public class SkeletonData
     {
         internal readonly List<Animation> animations = new List<Animation>();
-
         public List<Skin> Skins { get; } = new List<Skin>();
-
         /// <summary>Null when the skeleton has no clip of that name.</summary>
         public Animation FindAnimation(string name) => animations.Find(a => a.Name == name);
-
-        internal Skin FindSkin(string name) => Skins.Find(s => s.Name == name);
     }
 }

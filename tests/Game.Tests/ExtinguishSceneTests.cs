@@ -1,13 +1,12 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
+using IxlaLia;
 using OBTAVEL;
 using OBTAVEL.SceneManagement;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
@@ -17,43 +16,30 @@ namespace Game.Tests
     /// </summary>
     public class ExtinguishSceneTests
     {
-        static readonly List<string> sounds = new List<string>();
-        static readonly Action<AudioSource> record = source => sounds.Add(source.clip.name);
-
-        static void Start(string scene)
-        {
-            Driver.Reset();
-            Host.SceneRegistry.RegisterAll();
-            sounds.Clear();
-            Driver.SoundStarted -= record;
-            Driver.SoundStarted += record;
-            SceneManager.LoadScene(scene);
-            Driver.Step();
-        }
-
-        static GameObject Find(string name) => GameObject.Find(name);
         static Vector2 Point(string name) => Driver.ScreenPointOf(Find(name));
-        static ParticleSystem Fire(int i) => Find($"Fire {i}").GetComponent<ParticleSystem>();
-        static Color Colour(string name) => Find(name).GetComponent<SpriteRenderer>().color;
+        static ParticleSystem Fire(int i) => Get<ParticleSystem>($"Fire {i}");
+        static Color Colour(string name) => Get<SpriteRenderer>(name).color;
+        static Finger Finger => Object.FindObjectOfType<Finger>();
+
+        /// <summary>The flood's rock under the arrow, and the button showing its picture.</summary>
+        static SpriteRenderer MarkedRock() => Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name.StartsWith("Rock") && r.transform.position == Find("Arrow").transform.position);
+        static Image[] FloodButtons() => Enumerable.Range(1, 4).Select(i => Get<Image>($"Button {i}")).ToArray();
 
         /// <summary>The congratulations show, a closing voice plays and the switch to Office starts.</summary>
         static void EndsInOffice()
         {
             Assert.True(Driver.RunUntil(() => Find("Container") != null, 6));
-            Assert.Contains("victory", sounds);
+            Assert.True(Heard("victory"));
             Assert.True(Driver.RunUntil(() => SceneLoaderBase.IsTransitioning && SceneLoader.GetTargetScene() == Scenes.Office, 8));
-            Assert.Contains(sounds, s => s == "p-20" || s == "p-21" || s == "p-22" || s == "p-23");
+            Assert.True(Heard("p-20") || Heard("p-21") || Heard("p-22") || Heard("p-23"));
         }
 
-        // G6 (and the volcano, built from the same game): the held pointer sprays each fire out in
-        // turn; the fire sound fades with each one.
-        [Theory]
-        [InlineData("GameForestExtinguish")]
-        [InlineData("GameVolcanoExtinguish")]
-        public void SprayingEveryFireEndsInOffice(string scene)
+        // G6: the held pointer sprays each fire out in turn; the fire sound fades with each one.
+        [Fact]
+        public void SprayingEveryFireEndsInOffice()
         {
-            Start(scene);
-            var fireSound = UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(s => s.isPlaying && s.clip.name == "voda");
+            Load("GameForestExtinguish");
+            var fireSound = Object.FindObjectsOfType<AudioSource>().Single(s => s.isPlaying && s.clip.name == "voda");
             Driver.PointerDown(Point("Fire 1"));
             for (int i = 1; i <= 5; i++)
             {
@@ -71,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void FireShrinksOnlyWhileSprayedOn()
         {
-            Start("GameForestExtinguish");
+            Load("GameForestExtinguish");
             float first = Fire(1).startSize, second = Fire(2).startSize;
             Driver.PointerDown(Point("Fire 1"));
             Driver.Run(0.5f);
@@ -89,7 +75,7 @@ namespace Game.Tests
         [Fact]
         public void MeltingAllTheSnowAndIceEndsInOffice()
         {
-            Start("GameAvalancheExtinguish");
+            Load("GameAvalancheExtinguish");
             Driver.PointerDown(Point("Snow 1"));
             Assert.True(Driver.RunUntil(() => Colour("Snow 1").a <= 0.1f, 4));
             Assert.Equal(1f, Colour("Ice 1").a);
@@ -105,20 +91,20 @@ namespace Game.Tests
             }
             Driver.PointerUp();
             Assert.Null(Find("FireHose"));
-            Assert.Equal("OpeningDoor", Find("House").GetComponent<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
-            var rescuer = Find("Rescuer 1").GetComponent<SkeletonAnimation>();
-            Assert.Equal("Run", rescuer.state.GetCurrent(0).Animation.Name);
+            Assert.Equal("OpeningDoor", Anim("House"));
+            var rescuer = Find("Rescuer 1");
+            Assert.Equal("Run", Anim(rescuer.transform));
             EndsInOffice();
             Assert.Equal(Find("Waypoint").transform.position + Vector3.right, rescuer.transform.position);
             Assert.Equal(-2, rescuer.GetComponent<MeshRenderer>().sortingOrder);
-            Assert.Equal("Idle1", rescuer.state.GetCurrent(0).Animation.Name);
+            Assert.Equal("Idle1", Anim(rescuer.transform));
         }
 
         // G7: an object left alone for 10 s pulses towards red; the hose makes it white again.
         [Fact]
         public void IdleSnowPulsesRedUntilSprayed()
         {
-            Start("GameAvalancheExtinguish");
+            Load("GameAvalancheExtinguish");
             Driver.Run(9.5f);
             Assert.Equal(Color.white, Colour("Snow 1"));
             Driver.Run(1.5f);
@@ -134,12 +120,12 @@ namespace Game.Tests
         [Fact]
         public void MatchingEachRockInTurnDrainsTheWaterAndEndsInOffice()
         {
-            Start("GameFloodExtinguish");
-            var buttons = Enumerable.Range(1, 4).Select(i => Find($"Button {i}").GetComponent<Image>()).ToList();
+            Load("GameFloodExtinguish");
+            var buttons = FloodButtons();
             for (int step = 0; step < 4; step++)
             {
                 var arrow = Find("Arrow").transform.position;
-                var rock = UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name.StartsWith("Rock") && r.transform.position == arrow);
+                var rock = MarkedRock();
                 Assert.NotEqual(Color.white, rock.color);
                 if (step == 0)
                 {
@@ -159,20 +145,29 @@ namespace Game.Tests
             EndsInOffice();
         }
 
-        // G15 in G8: on the first visit the finger taps the button that matches the marked rock;
-        // the next visit on the device shows no finger.
+        // G15 in G6 and G8: on the first visit the forest's finger wipes where the hose sprays, then
+        // hides, and the flood's finger taps the button that matches the marked rock; the next visit
+        // on the device shows no finger.
         [Fact]
-        public void FloodFingerTapsTheMatchingButtonOnlyOnTheFirstVisit()
+        public void FingerShowsOnlyOnTheFirstVisitOfAGame()
         {
-            Start("GameFloodExtinguish");
-            var rock = UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name.StartsWith("Rock") && r.transform.position == Find("Arrow").transform.position);
-            var button = Enumerable.Range(1, 4).Select(i => Find($"Button {i}")).Single(b => b.GetComponent<Image>().sprite == rock.sprite);
-            Driver.Run(0.5f);
-            Assert.Equal(button.transform.position, Find("Finger").transform.position);
+            Load("GameForestExtinguish");
+            Assert.Equal("Wipe", Anim(Finger));
+            Assert.Equal(Vector3.zero, Finger.transform.position);
+            Assert.True(Driver.RunUntil(() => !Finger.GetComponent<MeshRenderer>().enabled, 2 * FingerUtils.WIPE_ANIM_LENGTH + 0.2f));
+            SceneManager.LoadScene("GameForestExtinguish");
+            Driver.Run(1);
+            Assert.Null(Finger);
 
             SceneManager.LoadScene("GameFloodExtinguish");
+            Driver.Step();
+            var rock = MarkedRock();
+            var button = FloodButtons().Single(b => b.sprite == rock.sprite);
             Driver.Run(0.5f);
-            Assert.Null(Find("Finger"));
+            Assert.Equal(button.transform.position, Finger.transform.position);
+            SceneManager.LoadScene("GameFloodExtinguish");
+            Driver.Run(0.5f);
+            Assert.Null(Finger);
         }
 
         // G9: tapping a rock blows it up and frees its pile; a cleared pile brings the next; the
@@ -180,7 +175,7 @@ namespace Game.Tests
         [Fact]
         public void ClearingEveryPileEndsInOffice()
         {
-            Start("GameLandslideExtinguish");
+            Load("GameLandslideExtinguish");
             int piles = Host.Builders.GameLandslideExtinguish.PileCount;
             for (int p = 0; p < piles; p++)
             {

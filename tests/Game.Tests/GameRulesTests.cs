@@ -1,43 +1,31 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using ValnoVik;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The rules the game rests on: the object pools and the time scale stack.
+    /// The rules the game rests on: the object pools and the time scale stack (G17).
     /// </summary>
     public class GameRulesTests
     {
-        static void SetField(object target, string name, object value)
+        /// <summary>A pool of blank objects, as the runner's pool manager holds them.</summary>
+        static Pool Blanks(string name, int amount, bool willGrow)
         {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-                .SetValue(target, value);
-        }
-
-        /// <summary>
-        /// A scene with one pool "Water" of blank objects, as the runner's pool manager holds them.
-        /// </summary>
-        static Pool LoadPoolScene(int amount, bool willGrow)
-        {
-            Driver.LoadScene("PoolTest", () =>
-            {
-                GameObject drop = new GameObject("Water");
-                Driver.MakePrefab(drop);
-                Pool pool = new Pool { name = "Water", pooledObject = drop, poolAmount = amount, willGrow = willGrow };
-                PoolManager manager = new GameObject("PoolManager").AddComponent<PoolManager>();
-                SetField(manager, "m_Pools", new List<Pool> { pool });
-            });
-            return PoolManager.GetPoolByName("Water");
+            GameObject blank = new GameObject(name);
+            Driver.MakePrefab(blank);
+            return new Pool { name = name, pooledObject = blank, poolAmount = amount, willGrow = willGrow };
         }
 
         [Fact]
-        public void PoolHandsOutInactiveCopiesAndStopsWhenItMayNotGrow()
+        public void PoolHandsOutInactiveCopiesAndGrowsOnlyWhenAllowed()
         {
-            Driver.Reset();
-            Pool pool = LoadPoolScene(2, false);
+            Reset();
+            Driver.LoadScene("PoolTest", () => Host.SceneKit.Set(new GameObject("PoolManager").AddComponent<PoolManager>(),
+                "m_Pools", new List<Pool> { Blanks("Water", 2, false), Blanks("Ice", 1, true) }));
+            Pool pool = PoolManager.GetPoolByName("Water");
 
             Assert.Equal(2, pool.pooledObjects.Count);
             GameObject first = pool.GetPooledObject();
@@ -52,26 +40,20 @@ namespace Game.Tests
             Assert.Null(pool.GetPooledObject());
             Assert.Equal(2, pool.pooledObjects.Count);
             Assert.Null(PoolManager.GetPoolByName("Lava"));
-        }
 
-        [Fact]
-        public void PoolGrowsWhenAllowed()
-        {
-            Driver.Reset();
-            Pool pool = LoadPoolScene(1, true);
-
-            pool.GetPooledObject().SetActive(true);
-            GameObject grown = pool.GetPooledObject();
+            Pool growing = PoolManager.GetPoolByName("Ice");
+            growing.GetPooledObject().SetActive(true);
+            GameObject grown = growing.GetPooledObject();
 
             Assert.NotNull(grown);
             Assert.False(grown.activeSelf);
-            Assert.Equal(2, pool.pooledObjects.Count);
+            Assert.Equal(2, growing.pooledObjects.Count);
         }
 
         [Fact]
         public void TimeScaleKeepsTheLatestRequest()
         {
-            Driver.Reset();
+            Reset();
             TimeManager.SetScale(0.5f);
             TimeManager.AddScale(0f);
             TimeManager.AddScale(2f);
@@ -94,7 +76,7 @@ namespace Game.Tests
         [Fact]
         public void SceneChangeResetsTimeScale()
         {
-            Driver.Reset();
+            Reset();
             Driver.LoadScene("TimeA", () => new GameObject("TimeManager").AddComponent<TimeManager>());
             TimeManager.SetScale(0.3f);
 

@@ -1,66 +1,50 @@
 using System;
 using System.Collections.Generic;
+using Languages;
 using OBTAVEL;
 using OBTAVEL.IAP;
 using OBTAVEL.Localization;
-using Languages;
 using Services;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Purchases, pause, panels and buttons (jobs F7, F8, F11, F12) in small UI scenes.
+    /// Purchases, pause, language, panels and buttons (jobs F7, F8, F9, F11, F12) in small UI scenes.
     /// </summary>
     public class PurchasePauseTests
     {
-        static Transform canvas;
-
-        /// <summary>
-        /// A UI object under the scene's canvas with the given components, and a clickable image
-        /// when none of them is a graphic.
-        /// </summary>
-        static GameObject Ui(string name, Vector2 pos, params Type[] components)
+        /// <summary>A shop scene with the buy button (left) and the restore button (right), its first frame run.</summary>
+        static (GameObject buy, GameObject restore) Shop()
         {
-            if (canvas == null)
+            GameObject buy = null, restore = null;
+            Driver.LoadScene("Shop", () =>
             {
-                canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
-                canvas.gameObject.AddComponent<Canvas>();
-            }
-            GameObject go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(canvas, false);
-            RectTransform rt = (RectTransform)go.transform;
-            rt.sizeDelta = new Vector2(100, 100);
-            rt.anchoredPosition = pos;
-            if (!Array.Exists(components, t => typeof(Graphic).IsAssignableFrom(t)))
-                go.AddComponent<Image>();
-            foreach (Type t in components)
-                go.AddComponent(t);
-            return go;
+                buy = Ui<PurchaseButton>("Buy", -200).gameObject;
+                restore = Ui<RestorePurchaseButton>("Restore", 200).gameObject;
+            });
+            Driver.Step();
+            return (buy, restore);
         }
 
+        // F7: on a phone the buy button shows for the unbought product; the store stand-in answers
+        // unpaid, so it shows again; the restore button stays hidden off iOS.
         [Fact]
         public void PurchaseButtonShowsForAnUnboughtProductAndAClickEndsUnpaid()
         {
-            Driver.Reset();
-            GameObject button = null;
-            Driver.LoadScene("PurchaseTest", () => button = Ui("Buy", Vector2.zero, typeof(PurchaseButton)));
-            Driver.Step();
+            Reset();
+            var (button, restore) = Shop();
             Assert.True(button.activeSelf);
+            Assert.False(restore.activeSelf);
 
             var canceled = new List<ProductProperties>();
             Action<ProductProperties> on_canceled = canceled.Add;
             BillingManagerBase.OnPurchaseCanceled += on_canceled;
-            try
-            {
-                Driver.Tap(button);
-            }
-            finally
-            {
-                BillingManagerBase.OnPurchaseCanceled -= on_canceled;
-            }
+            try { Driver.Tap(button); }
+            finally { BillingManagerBase.OnPurchaseCanceled -= on_canceled; }
 
             Assert.Equal(Products.SKU_ADMOB.ToString(), Assert.Single(canceled).product);
             Assert.False(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
@@ -70,37 +54,18 @@ namespace Game.Tests
         [Fact]
         public void PurchaseButtonStaysHiddenOffMobile()
         {
-            Driver.Reset();
+            Reset();
             Driver.Platform = RuntimePlatform.WindowsPlayer;
-            GameObject button = null;
-            Driver.LoadScene("PurchaseTest", () => button = Ui("Buy", Vector2.zero, typeof(PurchaseButton)));
-            Driver.Step();
-            Assert.False(button.activeSelf);
-        }
-
-        [Fact]
-        public void RestorePurchaseButtonHidesOffIOS()
-        {
-            Driver.Reset();
-            GameObject restore = null;
-            Driver.LoadScene("RestoreTest", () => restore = Ui("Restore", Vector2.zero, typeof(RestorePurchaseButton)));
-            Driver.Step();
-            Assert.False(restore.activeSelf);
+            Assert.False(Shop().buy.activeSelf);
         }
 
         [Fact]
         public void RestoreOnIOSHidesTheButtonOfAProductOwnedElsewhere()
         {
-            Driver.Reset();
+            Reset();
             Driver.Platform = RuntimePlatform.IPhonePlayer;
             string sku = BillingManager.GetProductSku(Products.SKU_ADMOB);
-            GameObject buy = null, restore = null;
-            Driver.LoadScene("RestoreTest", () =>
-            {
-                buy = Ui("Buy", new Vector2(-200, 0), typeof(PurchaseButton));
-                restore = Ui("Restore", new Vector2(200, 0), typeof(RestorePurchaseButton));
-            });
-            Driver.Step();
+            var (buy, restore) = Shop();
             Assert.True(buy.activeSelf);
             Assert.True(restore.activeSelf);
 
@@ -111,33 +76,23 @@ namespace Game.Tests
                 Assert.True(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
                 Assert.False(buy.activeSelf);
             }
-            finally
-            {
-                StoreService.SetOwned(sku, false);
-            }
+            finally { StoreService.SetOwned(sku, false); }
         }
 
         [Fact]
         public void PauseToggleButtonPausesAndResumesTimeAndSound()
         {
-            Driver.Reset();
+            Reset();
             GameObject toggle = null;
-            Driver.LoadScene("PauseTest", () => toggle = Ui("Pause", Vector2.zero, typeof(Button), typeof(PauseToggleButton)));
+            Driver.LoadScene("PauseTest", () => toggle = Ui<Button>("Pause").gameObject.AddComponent<PauseToggleButton>().gameObject);
             Driver.Step();
-            var started = new List<AudioSource>();
-            Action<AudioSource> on_started = started.Add;
-            Driver.SoundStarted += on_started;
-            try
+            var started = Sounds(() =>
             {
                 AudioControllerBase.Play("GameBackground").Loop(true).Start();
                 AudioControllerBase.Play("GameBackground").Loop(true).IgnorePause().Start();
-            }
-            finally
-            {
-                Driver.SoundStarted -= on_started;
-            }
+            });
             Assert.Equal(2, started.Count);
-            AudioSource sound = started[0], click = started[1];
+            AudioSource sound = started[0].source, click = started[1].source;
 
             Driver.Tap(toggle);
             Assert.Equal(0f, Time.timeScale);
@@ -157,14 +112,15 @@ namespace Game.Tests
         [Fact]
         public void PausePanelShowsWhilePaused()
         {
-            Driver.Reset();
+            Reset();
             GameObject pause = null, resume = null, panel = null;
             Driver.LoadScene("PausePanelTest", () =>
             {
-                pause = Ui("Pause", new Vector2(-300, 0), typeof(Button), typeof(PauseButton));
-                pause.GetComponent<PauseButton>().pause = true;
-                panel = Ui("PausePanel", new Vector2(300, 0), typeof(OBTAVEL.Linker.PausePanel));
-                resume = Ui("Resume", new Vector2(300, 0), typeof(Button), typeof(PauseButton));
+                var pause_button = Ui<Button>("Pause", -300).gameObject.AddComponent<PauseButton>();
+                pause_button.pause = true;
+                pause = pause_button.gameObject;
+                panel = Ui<OBTAVEL.Linker.PausePanel>("PausePanel", 300).gameObject;
+                resume = Ui<Button>("Resume", 300).gameObject.AddComponent<PauseButton>().gameObject;
             });
             Driver.Step();
             Assert.False(panel.activeSelf);
@@ -182,7 +138,7 @@ namespace Game.Tests
         [Fact]
         public void ASceneChangeEndsThePause()
         {
-            Driver.Reset();
+            Reset();
             Driver.LoadScene("PauseTest", () => { });
             PauseManager.SetPause(true);
             Driver.LoadScene("NextTest", () => { });
@@ -194,62 +150,56 @@ namespace Game.Tests
         [Fact]
         public void OpenURLOpensItsURL()
         {
-            Driver.Reset();
+            Reset();
             GameObject link = null;
             Driver.LoadScene("UrlTest", () =>
             {
-                link = Ui("Link", Vector2.zero, typeof(OpenURL));
-                link.GetComponent<OpenURL>().URL = "https://example.org/more-games";
+                var url = Ui<OpenURL>("Link");
+                url.URL = "https://example.org/more-games";
+                link = url.gameObject;
             });
             Driver.Step();
-            var logged = new List<string>();
-            Action<LogType, string> on_log = (type, text) => logged.Add(text);
-            Driver.Logged += on_log;
-            try
-            {
-                Driver.Tap(link);
-            }
-            finally
-            {
-                Driver.Logged -= on_log;
-            }
-            Assert.Contains(logged, line => line.Contains("https://example.org/more-games"));
+            Assert.Contains(Logs(() => Driver.Tap(link)), line => line.text.Contains("https://example.org/more-games"));
         }
 
+        // F9: the text comes from its alias in the current language; the language button changes it.
         [Fact]
         public void LangButtonChangesTheTextOfALanguageText()
         {
-            Driver.Reset();
+            Reset();
             GameObject button = null;
             Text text = null;
             Driver.LoadScene("LanguageTest", () =>
             {
-                GameObject label = Ui("Play", new Vector2(0, 200), typeof(Text), typeof(LanguageText));
+                var label = new GameObject("PlayLabel", typeof(RectTransform), typeof(Text));
+                label.AddComponent<LanguageText>().alias = LanguageText.AliasNames.play_btn;
                 text = label.GetComponent<Text>();
-                button = Ui("English", Vector2.zero, typeof(OBTAVEL.Linker.LangButton));
-                button.GetComponent<LangButton>().language = Language.english;
+                var english = Ui<OBTAVEL.Linker.LangButton>("English");
+                english.language = Language.english;
+                button = english.gameObject;
             });
+            Assert.Equal("Играть", text.text);
             Driver.Step();
-            string first = text.text;
 
             Driver.Tap(button);
-            Assert.NotEqual(first, text.text);
+            Assert.Equal("Play", text.text);
             Assert.Equal(LocalizationManager.GetString("play_btn"), text.text);
         }
 
         [Fact]
         public void CanvasBlockerTakesThePointerOnlyWhileATransitionRuns()
         {
-            Driver.Reset();
+            Reset();
             int clicks = 0;
+            GameObject button = null;
             Driver.LoadScene("BlockerTest", () =>
             {
-                Ui("Button", Vector2.zero, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => clicks++);
-                RectTransform blocker = (RectTransform)Ui("Blocker", Vector2.zero, typeof(OBTAVEL.Linker.CanvasBlocker)).transform;
-                blocker.sizeDelta = new Vector2(Screen.width, Screen.height);
+                var ok = Ui<Button>("Button");
+                ok.onClick.AddListener(() => clicks++);
+                button = ok.gameObject;
+                ((RectTransform)Ui<OBTAVEL.Linker.CanvasBlocker>("Blocker").transform).sizeDelta = new Vector2(Screen.width, Screen.height);
             });
             Driver.Step();
-            GameObject button = GameObject.Find("Button");
             Driver.Tap(button);
             Assert.Equal(1, clicks);
 
@@ -266,9 +216,9 @@ namespace Game.Tests
         [Fact]
         public void AlignmentKeepsClearOfTheBanner()
         {
-            Driver.Reset();
+            Reset();
             RectTransform bar = null;
-            Driver.LoadScene("AlignmentTest", () => bar = (RectTransform)Ui("Bar", new Vector2(0, 400), typeof(OBTAVEL.Linker.Alignment)).transform);
+            Driver.LoadScene("AlignmentTest", () => bar = (RectTransform)Ui<OBTAVEL.Linker.Alignment>("Bar", 0, 400).transform);
             Driver.Step();
             try
             {
@@ -283,24 +233,20 @@ namespace Game.Tests
                 SceneLoader.OverrideBannerSettings(true, OBTAVEL.ADS.AdPosition.Bottom);
                 Assert.Equal(400f + height, bar.anchoredPosition.y);
             }
-            finally
-            {
-                SceneLoader.OverrideBannerSettings(false);
-            }
+            finally { SceneLoader.OverrideBannerSettings(false); }
             Assert.Equal(400f, bar.anchoredPosition.y);
         }
 
         [Fact]
         public void QuitMenuOpensOnEscapeAndQuitsOnConfirm()
         {
-            Driver.Reset();
+            Reset();
             GameObject menu = null, yes = null;
             Driver.LoadScene("QuitTest", () =>
             {
-                menu = Ui("QuitMenu", Vector2.zero, typeof(OBTAVEL.Linker.QuitMenu));
-                yes = Ui("Yes", Vector2.zero, typeof(Button));
-                yes.transform.SetParent(menu.transform, false);
-                yes.GetComponent<Button>().onClick.AddListener(menu.GetComponent<QuitMenu>().Confirm);
+                var quit = Ui<OBTAVEL.Linker.QuitMenu>("QuitMenu");
+                menu = quit.gameObject;
+                yes = Host.SceneKit.Button("Yes", menu.transform, 0, 0, quit.Confirm).gameObject;
             });
             Driver.Step();
             Assert.False(menu.activeSelf);
@@ -309,18 +255,7 @@ namespace Game.Tests
             Driver.Step();
             Assert.True(menu.activeSelf);
 
-            var logged = new List<string>();
-            Action<LogType, string> on_log = (type, text) => logged.Add(text);
-            Driver.Logged += on_log;
-            try
-            {
-                Driver.Tap(yes);
-            }
-            finally
-            {
-                Driver.Logged -= on_log;
-            }
-            Assert.Contains(logged, line => line.Contains("Quit"));
+            Assert.Contains(Logs(() => Driver.Tap(yes)), line => line.text.Contains("Quit"));
         }
     }
 }

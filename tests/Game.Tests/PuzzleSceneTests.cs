@@ -1,40 +1,29 @@
 using System.Linq;
 using OBTAVEL;
-using Spine.Unity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using ValnoVik;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
     /// <summary>The puzzle scenes (mirrors, pipes, wires) loaded through the host's builders.</summary>
     public class PuzzleSceneTests
     {
-        static void Load(string scene, int seed)
-        {
-            Driver.Reset();
-            Host.SceneRegistry.RegisterAll();
-            Random.InitState(seed);
-            SceneManager.LoadScene(scene);
-            Driver.Step();
-        }
-
         /// <summary>Waits for the NextLevel panel's button to take clicks, clicks it and waits for the scene.</summary>
         static void NextLevelTo(string scene)
         {
-            Driver.Run(1);
-            Driver.Tap(GameObject.Find("NextButton"));
-            Assert.True(Driver.RunUntil(() => SceneManager.GetActiveScene().name == scene, 5));
+            TapNext();
+            Assert.True(Driver.RunUntil(() => Active == scene, 5));
         }
 
         /// <summary>The mirrors board after its start button built it.</summary>
         static ReflectionGrid StartMirrors()
         {
             Load("GameRefillMirrors", 1);
-            Driver.Tap(GameObject.Find("StartButton"));
+            Driver.Tap(Find("StartButton"));
             return Object.FindObjectOfType<ReflectionGrid>();
         }
 
@@ -58,11 +47,10 @@ namespace Game.Tests
         public void MirrorsSetBySolveCarryTheLightToTheEndAndWin()
         {
             ReflectionGrid grid = StartMirrors();
-            var battery = GameObject.Find("Battery").GetComponent<SkeletonAnimation>();
-
+            
             grid.Solve();
 
-            Assert.Equal("Active", battery.state.GetCurrent(0).Animation.Name);
+            Assert.Equal("Active", Anim("Battery"));
             NextLevelTo("GameAvalancheExtinguish");
         }
 
@@ -98,7 +86,7 @@ namespace Game.Tests
             Assert.NotNull(Highlighted());
 
             PlaceAll();
-            Assert.Null(GameObject.Find("Pieces"));
+            Assert.Null(Find("Pieces"));
             NextLevelTo("GameForestExtinguish");
         }
 
@@ -119,7 +107,7 @@ namespace Game.Tests
 
             PlaceAll();
 
-            Assert.True(Driver.RunUntil(() => SceneManager.GetActiveScene().name == "GameLandslideExtinguish", 5));
+            Assert.True(Driver.RunUntil(() => Active == "GameLandslideExtinguish", 5));
         }
     }
 }

@@ -1,10 +1,9 @@
 using System.Linq;
-using Host;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using ValnoVik;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
@@ -13,21 +12,12 @@ namespace Game.Tests
     /// </summary>
     public class RunnerSceneTests
     {
-        static void Load()
-        {
-            Driver.Reset();
-            Random.InitState(7);
-            SceneRegistry.RegisterAll();
-            SceneManager.LoadScene("GameAvalanche");
-            Driver.Step();
-        }
+        static void Load() => TestKit.Load("GameAvalanche", 7);
 
         /// <summary>Holds the finger at a screen height; the balloon follows it, 1.5 units to its right.</summary>
         static void Hold(float screenY) => Driver.PointerDown(new Vector2(400, screenY));
 
-        static bool Shown(string name) => GameObject.Find(name) != null;
-
-        static T Get<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+        static bool Shown(string name) => Find(name) != null;
 
         [Fact]
         public void G3_TenWaterShowNextLevelThenTheMiniGameLoads()
@@ -41,9 +31,8 @@ namespace Game.Tests
             Assert.Equal(0f, Time.timeScale);
 
             Driver.PointerUp();
-            Driver.Run(1);   // the button takes taps once the panel has popped in
-            Driver.Tap(GameObject.Find("NextButton"));
-            Assert.True(Driver.RunUntil(() => SceneManager.GetActiveScene().name == "GameAvalancheExtinguish", 10));
+            TapNext();
+            Assert.True(Driver.RunUntil(() => Active == "GameAvalancheExtinguish", 10));
         }
 
         [Fact]
@@ -56,15 +45,14 @@ namespace Game.Tests
             Assert.True(GameController.miniGameStation.isOpened);
             Assert.False(Shown("InGameUI"));
             Driver.PointerUp();
-            Driver.Run(1);   // the button takes taps once the panel has popped in
-            Driver.Tap(GameObject.Find("NextButton"));
+            TapNext();
             Driver.Step();
 
             Assert.True(Shown("Station"));
             Assert.Equal("AvalancheIsland", Get<SpriteRenderer>("StationIsland").sprite.name);
             for (int i = 0; i < 10; i++)
             {
-                Driver.Tap(GameObject.Find("TapArea"));
+                Driver.Tap(Find("TapArea"));
                 Driver.Run(0.4f);
             }
             Assert.True(Driver.RunUntil(() => !GameController.miniGameStation.isOpened, 10));
@@ -82,15 +70,15 @@ namespace Game.Tests
             Load();
             var nextSky = Get<SpriteRenderer>("SkyDay");
             var camera = Camera.main.transform;
-            var cloud = GameObject.Find("Cloud3").transform;
-            float mountains = GameObject.Find("Mountains").transform.position.x - camera.position.x;
+            var cloud = Find("Cloud3").transform;
+            float mountains = Find("Mountains").transform.position.x - camera.position.x;
 
             Driver.Run(5);
             Assert.InRange(nextSky.color.a, 0.3f, 0.7f);
             Assert.True(cloud.position.x < camera.position.x);   // wrapped from the right border to the left
             Assert.True(GlobalColor.currentColor.r < 1f);        // a cloud over the sun
             Assert.True(Get<SpriteRenderer>("FadeBackground").color.a > 0f);
-            Assert.True(GameObject.Find("Mountains").transform.position.x - camera.position.x < mountains);
+            Assert.True(Find("Mountains").transform.position.x - camera.position.x < mountains);
             Assert.True(camera.position.x > 5);
 
             Driver.Run(6);
@@ -102,7 +90,7 @@ namespace Game.Tests
         public void G16_GameOverStopsTimeAndShowsThePanel()
         {
             Load();
-            Driver.Tap(GameObject.Find("FinishButton"));
+            Driver.Tap(Find("FinishButton"));
             Driver.Run(1);
 
             Assert.Equal(0f, Time.timeScale);
@@ -126,12 +114,12 @@ namespace Game.Tests
         public void TheGunPutsOutTheRockAheadAndLavaHurts()
         {
             Load();
-            var rock = GameObject.Find("Cell1").GetComponentsInChildren<Rock>()[0];
+            var rock = Find("Cell1").GetComponentsInChildren<Rock>()[0];
             Assert.True(Driver.RunUntil(() => rock.isExtinguished, 2));
             Assert.Equal(1, Player.extinguishedFireCount);
             Assert.False(rock.GetComponent<SpriteRenderer>().enabled);
 
-            var smoke = GameObject.Find("Smoke").GetComponent<ParticleSystem>();
+            var smoke = Get<ParticleSystem>("Smoke");
             Assert.False(smoke.isPlaying);
             // The balloon is steered down to the lava pit ahead (the finger 1.5 units left of it).
             Driver.PointerDown(Camera.main.WorldToScreenPoint(new Vector3(0.5f, -3.9f)));
@@ -142,10 +130,10 @@ namespace Game.Tests
         public void HazardsInFlightPauseWhileTheStationIsOpen()
         {
             Load();
-            var icicle = GameObject.Find("SpecialSpawner").GetComponent<CellSpawner>().Spawn().transform;
+            var icicle = Get<CellSpawner>("SpecialSpawner").Spawn().transform;
             Player.basketAnimalsCount = 10;
             Driver.Run(3);
-            Driver.Tap(GameObject.Find("NextButton"));
+            Driver.Tap(Find("NextButton"));
             Driver.Step();
             float x = icicle.position.x;
             Driver.Run(1);

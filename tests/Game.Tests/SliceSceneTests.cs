@@ -1,37 +1,29 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using IxlaLia;
 using OBTAVEL;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using ValnoVik;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
+    /// <summary>The slicing scenes (jobs G13, G14) and the pot's sling and label (G18).</summary>
     public class SliceSceneTests
     {
-        static void Load(string scene)
-        {
-            Driver.Reset();
-            Random.InitState(5);
-            Host.SceneRegistry.RegisterAll();
-            SceneManager.LoadScene(scene);
-            Driver.Step();
-        }
-
         /// <summary>Loads the scene and presses its play button; the game starts once the click clip ends.</summary>
         static void Play(string scene)
         {
-            Load(scene);
-            Driver.Tap(GameObject.Find("PlayButton"));
+            Load(scene, 5);
+            Driver.Tap(Find("PlayButton"));
             Driver.Run(1);
         }
 
-        /// <summary>A fast drag: down, then 100-pixel moves, one a frame, then up.</summary>
+        /// <summary>A fast drag: down, then moves of the step, one a frame, then up.</summary>
         static void Drag(Vector2 from, Vector2 step, int moves)
         {
             Driver.PointerDown(from);
@@ -52,7 +44,7 @@ namespace Game.Tests
             return done();
         }
 
-        static SpriteRenderer Piece(int i) => GameObject.Find("Picture " + i).GetComponent<SpriteRenderer>();
+        static SpriteRenderer Piece(int i) => Get<SpriteRenderer>("Picture " + i);
 
         /// <summary>A flying object (not on its way in, not yet cut) whose centre lies on screen within the x range.</summary>
         static GameObject Flying<T>(float minX, float maxX, System.Func<T, bool> free) where T : Component
@@ -77,7 +69,7 @@ namespace Game.Tests
 
             Assert.True(SweepUntil(() => Piece(17).color.a > 0));
             // The 35th cut shows the last part; one more wins, and the volcano loads 2 s later.
-            Assert.True(SweepUntil(() => SceneManager.GetActiveScene().name == "GameVolcanoExtinguish"));
+            Assert.True(SweepUntil(() => Active == "GameVolcanoExtinguish"));
         }
 
         // G14: the conveyors run and bring the rocks in; the cuts over the pot fill the bar; the 36th
@@ -86,76 +78,19 @@ namespace Game.Tests
         public void RockCutsFillTheBarAndNextLevelLeadsToTheFlood()
         {
             Play("GameSliceRock");
-            var conveyor = GameObject.Find("ConveyorLeft").GetComponent<SkeletonAnimation>();
-            Assert.Equal("Move", conveyor.state.GetCurrent(0).Animation.Name);
-            var bar = GameObject.Find("FillBar").GetComponent<Image>();
+            var conveyor = Get<SkeletonAnimation>("ConveyorLeft");
+            Assert.Equal("Move", Anim(conveyor));
+            var bar = Get<Image>("FillBar");
             Assert.Equal(0f, bar.fillAmount);
 
-            Assert.True(SweepUntil(() => GameObject.Find("NextButton") != null));
+            Assert.True(SweepUntil(() => Find("NextButton") != null));
             Assert.Equal(35 / 36f, bar.fillAmount);
             Assert.Equal(1f, Piece(17).color.a);
             Assert.NotEqual("Move", conveyor.state.GetCurrent(0)?.Animation.Name);
 
-            Driver.Run(1);
-            Driver.Tap(GameObject.Find("NextButton"));
-            Assert.True(Driver.RunUntil(() => SceneManager.GetActiveScene().name == "GameFloodExtinguish", 10));
+            TapNext();
+            Assert.True(Driver.RunUntil(() => Active == "GameFloodExtinguish", 10));
             Assert.Equal(1f, Time.timeScale);
-        }
-
-        // G15, the demo scene: on a phone each touch toggles the finger and steps on, so the sixth
-        // touch shows the seventh primitive, the tap on the path's middle point.
-        [Fact]
-        public void DemoTouchTogglesTheFingerAndStepsOn()
-        {
-            Load("FingerDemo");
-            var finger = Object.FindObjectOfType<Finger>();
-            Driver.Run(0.5f);
-            Assert.True(finger.GetComponent<MeshRenderer>().enabled);
-            Assert.Equal("Tap_Down_Idle", finger.GetComponent<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
-
-            for (int touch = 1; touch <= 6; touch++)
-            {
-                Driver.PointerDown(new Vector2(960, 540));
-                Driver.Step();
-                Driver.PointerUp();
-                Driver.Run(0.2f);
-                Assert.Equal(touch % 2 == 0, finger.GetComponent<MeshRenderer>().enabled);
-            }
-            Assert.Equal("Tap", finger.GetComponent<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
-            Assert.Equal(GameObject.Find("PathB").transform.position, finger.transform.position);
-        }
-
-        // G18: the pot's sling draws a line per hook and rim, and a line follows its points.
-        [Fact]
-        public void SlingLinesFollowTheirPoints()
-        {
-            Load("GameSliceRock");
-            var lines = GameObject.Find("Sling").GetComponentsInChildren<LineRenderer>();
-            Assert.Equal(2, lines.Length);
-            Assert.Equal(GameObject.Find("HookL").transform.position, lines[0].GetPosition(0));
-            Assert.Equal(GameObject.Find("RimR").transform.position, lines[1].GetPosition(1));
-
-            GameObject.Find("Pot").transform.position += new Vector3(1, 2, 0);
-            Driver.Step();
-            Assert.Equal(GameObject.Find("RimL").transform.position, lines[0].GetPosition(1));
-            Assert.Equal(GameObject.Find("RimR").transform.position, lines[1].GetPosition(1));
-        }
-
-        // G18: the fill label's outline adds eight offset copies of each of its vertices, drawn before
-        // the originals; turned off, the text has its own vertices only.
-        [Fact]
-        public void OutlineCopiesTheTextVertices()
-        {
-            Load("GameSliceRock");
-            var label = GameObject.Find("FillLabel").GetComponent<Text>();
-            var mesh = (System.Collections.Generic.List<UIVertex>)typeof(Graphic).GetField("mesh", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(label);
-            int own = 6 * label.text.Length;
-            Assert.Equal(9 * own, mesh.Count);
-            Assert.Equal(mesh[8 * own].position + new Vector3(2, -2, 0), mesh[0].position);
-            Assert.Equal(label.color, (Color)mesh[9 * own - 1].color);
-
-            label.GetComponent<NicerOutline>().enabled = false;
-            Assert.Equal(own, mesh.Count);
         }
 
         // A slow drag does not cut: the trail put down on an object without moving fast passes it.
@@ -197,6 +132,39 @@ namespace Game.Tests
             var rock = Flying<SliceRockObject>(-9, 9, o => !o.isActive && o.gameObject.activeSelf);
             Drag(Driver.ScreenPointOf(rock) - new Vector2(0, 300), new Vector2(0, 100), 6);
             Assert.False(Cut(rock));
+        }
+
+        // G18: the pot's sling draws a line per hook and rim, and a line follows its points.
+        [Fact]
+        public void SlingLinesFollowTheirPoints()
+        {
+            Load("GameSliceRock", 5);
+            var lines = Find("Sling").GetComponentsInChildren<LineRenderer>();
+            Assert.Equal(2, lines.Length);
+            Assert.Equal(Find("HookL").transform.position, lines[0].GetPosition(0));
+            Assert.Equal(Find("RimR").transform.position, lines[1].GetPosition(1));
+
+            Find("Pot").transform.position += new Vector3(1, 2, 0);
+            Driver.Step();
+            Assert.Equal(Find("RimL").transform.position, lines[0].GetPosition(1));
+            Assert.Equal(Find("RimR").transform.position, lines[1].GetPosition(1));
+        }
+
+        // G18: the fill label's outline adds eight offset copies of each of its vertices, drawn before
+        // the originals; turned off, the text has its own vertices only.
+        [Fact]
+        public void OutlineCopiesTheTextVertices()
+        {
+            Load("GameSliceRock", 5);
+            var label = Get<Text>("FillLabel");
+            var mesh = (List<UIVertex>)typeof(Graphic).GetField("mesh", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(label);
+            int own = 6 * label.text.Length;
+            Assert.Equal(9 * own, mesh.Count);
+            Assert.Equal(mesh[8 * own].position + new Vector3(2, -2, 0), mesh[0].position);
+            Assert.Equal(label.color, (Color)mesh[9 * own - 1].color);
+
+            label.GetComponent<NicerOutline>().enabled = false;
+            Assert.Equal(own, mesh.Count);
         }
     }
 }

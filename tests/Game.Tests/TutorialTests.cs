@@ -1,51 +1,47 @@
-using System.Reflection;
 using IxlaLia;
 using OBTAVEL;
-using Spine.Unity;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
+    /// <summary>The finger tutorial (job G15): its demo scene and the rules of its primitives.</summary>
     public class TutorialTests
     {
         static Finger Finger => Object.FindObjectOfType<Finger>();
-        static Spine.TrackEntry Entry => Finger.GetComponent<SkeletonAnimation>().state.GetCurrent(0);
+        static Spine.TrackEntry Entry => Finger.GetComponent<Spine.Unity.SkeletonAnimation>().state.GetCurrent(0);
         static bool Shown => Finger.GetComponent<MeshRenderer>().enabled;
 
-        static Transform Place(string name, float x, float y)
-        {
-            var t = new GameObject(name).transform;
-            t.position = new Vector3(x, y, 0);
-            return t;
-        }
-
+        /// <summary>The pointer pressed and released at the screen's centre, a frame each.</summary>
         static void Click()
         {
-            Driver.PointerDown(new Vector2(100, 100));
+            Driver.PointerDown(new Vector2(960, 540));
             Driver.Step();
             Driver.PointerUp();
             Driver.Step();
         }
 
-        // G15, the demo scene of Test.cs: the finger drags along the path; a click hides it where it
-        // is, the next click brings it back and it plays on.
+        /// <summary>The tutorial played in an empty scene.</summary>
+        static FingerTutorial Play(FingerTutorial tutorial)
+        {
+            Reset();
+            Driver.LoadScene("TutorialScene", () => { });
+            TutorialController.SetTutorial(tutorial, true);
+            return tutorial;
+        }
+
+        // The demo scene on a desktop: the finger drags along the path; a click hides it where it is
+        // (a click only toggles), the next click brings it back and it plays on.
         [Fact]
         public void DemoClickHidesTheFingerAndTheNextShowsIt()
         {
-            Driver.Reset();
-            // A desktop: a click only toggles (a touch would also step on).
+            Load("FingerDemo", step: false);
             Driver.Platform = RuntimePlatform.WindowsPlayer;
-            Driver.LoadScene("TutorialDemo", () =>
-            {
-                var demo = new GameObject("Demo").AddComponent<Test>();
-                demo.array = new[] { Place("A", 0, 0), Place("B", 2, 0), Place("C", 2, 2) };
-                demo.array2 = new[] { Place("D", -2, 0) };
-            });
             Driver.Run(0.5f);
             Assert.Equal("Tap_Down_Idle", Entry.Animation.Name);
             Assert.True(Shown);
-            Assert.True(Finger.transform.position.x > 0.1f);
+            Assert.True(Finger.transform.position.x > Find("PathA").transform.position.x + 0.1f);
 
             Click();
             Vector3 at = Finger.transform.position;
@@ -65,39 +61,32 @@ namespace Game.Tests
             Assert.True(Entry.TrackTime > time);
         }
 
-        // G15 on the first visit of a mini-game: the finger wipes where the forest is sprayed, then
-        // hides; the next visit on the same device shows no tutorial.
+        // The demo scene on a phone: each touch toggles the finger and steps on, so the sixth touch
+        // shows the seventh primitive, the tap on the path's middle point.
         [Fact]
-        public void ForestShowsItsTutorialOnlyOnTheFirstVisit()
+        public void DemoTouchTogglesTheFingerAndStepsOn()
         {
-            Driver.Reset();
-            System.Action build = () =>
-            {
-                var game = new GameObject("Game").AddComponent<ValnoVik.MiniGameForestExtinguish>();
-                typeof(ValnoVik.MiniGameForestExtinguish)
-                    .GetField("m_FireHose", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(game, new GameObject("Hose"));
-            };
-            Driver.LoadScene("GameForestExtinguish", build);
-            Driver.Step();
-            Assert.Equal("Wipe", Entry.Animation.Name);
-            Assert.Equal(Vector3.zero, Finger.transform.position);
-            Assert.True(Driver.RunUntil(() => !Shown, 2 * FingerUtils.WIPE_ANIM_LENGTH + 0.2f));
+            Load("FingerDemo");
+            Driver.Run(0.5f);
+            Assert.True(Shown);
+            Assert.Equal("Tap_Down_Idle", Entry.Animation.Name);
 
-            Driver.LoadScene("GameForestExtinguish", build);
-            Driver.Run(1);
-            Assert.Null(Finger);
+            for (int touch = 1; touch <= 6; touch++)
+            {
+                Click();
+                Driver.Run(0.2f);
+                Assert.Equal(touch % 2 == 0, Shown);
+            }
+            Assert.Equal("Tap", Entry.Animation.Name);
+            Assert.Equal(Find("PathB").transform.position, Finger.transform.position);
         }
 
         [Fact]
         public void TutorialPlaysEachPrimitiveForItsLoopsThenEndsAfterItsOwnLoops()
         {
-            Driver.Reset();
-            Driver.LoadScene("TutorialScene", () => { });
-            var tutorial = new FingerTutorial(
+            var tutorial = Play(new FingerTutorial(
                 new Tap(new Vector3(1, 0, 0)).SetLoops(2),
-                new Point(new Vector3(0, 1, 0), Directions.Left)).SetLoops(2);
-            TutorialController.SetTutorial(tutorial, true);
+                new Point(new Vector3(0, 1, 0), Directions.Left)).SetLoops(2));
             Driver.Step();
             Assert.Equal("Tap", Entry.Animation.Name);
             Assert.Equal(new Vector3(1, 0, 0), Finger.transform.position);
@@ -118,12 +107,9 @@ namespace Game.Tests
         [Fact]
         public void NextStepSkipsAnEndlessPrimitive()
         {
-            Driver.Reset();
-            Driver.LoadScene("TutorialScene", () => { });
-            var tutorial = new FingerTutorial(
+            var tutorial = Play(new FingerTutorial(
                 new Tap(Vector3.zero).SetLoops(-1),
-                new Swipe(Place("Target", 0, 0), Directions.Down).SetLoops(-1));
-            TutorialController.SetTutorial(tutorial, true);
+                new Swipe(new GameObject("Target").transform, Directions.Down).SetLoops(-1)));
             Driver.Run(5);
             Assert.Equal("Tap", Entry.Animation.Name);
 
@@ -136,12 +122,9 @@ namespace Game.Tests
         [Fact]
         public void NextStepWhileHiddenShowsTheNextPrimitiveOnShow()
         {
-            Driver.Reset();
-            Driver.LoadScene("TutorialScene", () => { });
-            var tutorial = new FingerTutorial(
+            var tutorial = Play(new FingerTutorial(
                 new Tap(Vector3.zero).SetLoops(-1),
-                new Tap(Vector3.one, true).SetLoops(-1));
-            TutorialController.SetTutorial(tutorial, true);
+                new Tap(Vector3.one, true).SetLoops(-1)));
             Driver.Step();
             tutorial.Hide();
             tutorial.NextStep();

@@ -20,7 +20,7 @@ namespace OBTAVEL.Audio
 
         internal AudioHandler(AudioClip[] clips)
         {
-            this.clips = clips ?? new AudioClip[0];
+            this.clips = clips;
         }
 
         public AudioHandler Group(StreamGroup group) { this.group = group; return this; }

@@ -16,12 +16,6 @@ namespace OBTAVEL.Audio
             this.source = source;
         }
 
-        internal void Stop()
-        {
-            if (sound != null)
-                sound.Stop();
-            else if (source != null)
-                source.Stop();
-        }
+        internal void Stop() => sound?.Stop();
     }
 }

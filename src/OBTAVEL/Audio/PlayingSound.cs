@@ -33,15 +33,13 @@ namespace OBTAVEL.Audio
             this.ignore_pause = ignore_pause;
             this.on_complete = on_complete;
 
-            float speed = pitch == 0f ? 1f : Mathf.Abs(pitch);
             for (int i = 0; i < clips.Length; i++)
             {
                 if (clips[i] != null)
-                    length += clips[i].length / speed;
+                    length += clips[i].length / pitch;
                 if (i < intervals.Length)
                     length += intervals[i];
             }
-            current = Array.Find(clips, c => c != null);
         }
 
         public float Length() => length;
@@ -54,7 +52,7 @@ namespace OBTAVEL.Audio
 
         public static implicit operator float(PlayingSound sound) => sound.Length();
 
-        /// <summary>The clip playing now (the first one before it starts).</summary>
+        /// <summary>The clip playing now.</summary>
         public AudioClip Clip() => current;
 
         /// <summary>Stops the play; its completion is not called.</summary>

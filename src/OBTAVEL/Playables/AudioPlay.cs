@@ -12,6 +12,14 @@ namespace OBTAVEL.Playables
         public AudioClip clip;
         public string sound_name;
 
+        internal static Playable Create(PlayableGraph graph, AudioClip clip, string sound_name)
+        {
+            var playable = ScriptPlayable<AudioPlayBehaviour>.Create(graph);
+            playable.GetBehaviour().clip = clip;
+            playable.GetBehaviour().sound_name = sound_name;
+            return playable;
+        }
+
         public override void OnBehaviourPlay(Playable playable, FrameData info)
         {
             (clip != null ? AudioController.Play(clip) : AudioController.Play(sound_name)).Start();
@@ -25,12 +33,7 @@ namespace OBTAVEL.Playables
     {
         public AudioClip clip;
 
-        public override Playable CreatePlayable(PlayableGraph graph, GameObject owner)
-        {
-            var playable = ScriptPlayable<AudioPlayBehaviour>.Create(graph);
-            playable.GetBehaviour().clip = clip;
-            return playable;
-        }
+        public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => AudioPlayBehaviour.Create(graph, clip, null);
     }
 
     /// <summary>
@@ -40,12 +43,7 @@ namespace OBTAVEL.Playables
     {
         public string sound_name;
 
-        public override Playable CreatePlayable(PlayableGraph graph, GameObject owner)
-        {
-            var playable = ScriptPlayable<AudioPlayBehaviour>.Create(graph);
-            playable.GetBehaviour().sound_name = sound_name;
-            return playable;
-        }
+        public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => AudioPlayBehaviour.Create(graph, null, sound_name);
     }
 
     /// <summary>

@@ -25,13 +25,11 @@ namespace OBTAVEL.SceneManagement
     }
 
     /// <summary>
-    /// An offer's answer: Proceed shows it (from OnShow) or closes it as planned; Skip lets the
-    /// switch go on without it.
+    /// An offer's answer: Proceed shows it (from OnShow) or closes it as planned.
     /// </summary>
     public enum OfferReply
     {
         Proceed,
-        Skip,
     }
 
     /// <summary>

@@ -136,8 +136,9 @@ namespace OBTAVEL.SceneManagement
             string next = target_scene;
             foreach (ISceneOffer offer in offers.ToArray())
             {
-                if (offer.OfferScene() != null && offer.CanBeShown(current) && offer.OnShow(current) == OfferReply.Proceed)
+                if (offer.OfferScene() != null && offer.CanBeShown(current))
                 {
+                    offer.OnShow(current);
                     next = offer.OfferScene();
                     open_offers.Add(offer);
                     break;
@@ -155,8 +156,11 @@ namespace OBTAVEL.SceneManagement
             OnLoadProgressChange?.Invoke(1f);
 
             foreach (ISceneOffer offer in offers.ToArray())
-                if (offer.OfferScene() == null && offer.CanBeShown(next) && offer.OnShow(next) == OfferReply.Proceed)
+                if (offer.OfferScene() == null && offer.CanBeShown(next))
+                {
+                    offer.OnShow(next);
                     open_offers.Add(offer);
+                }
 
             yield return Fade(0f, duration);
             running = null;

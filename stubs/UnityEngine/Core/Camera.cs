@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>

@@ -8,7 +8,7 @@ namespace UnityEngine
         static Vector2 pointer;
 
         /// <summary>Length of one frame in unscaled seconds.</summary>
-        public static float FrameTime { get; set; } = 1 / 60f;
+        const float FrameTime = 1 / 60f;
         static string prefsFile;
         /// <summary>File PlayerPrefs are kept in (null: memory only); setting it starts a store read from that file on first use.</summary>
         public static string PrefsFile { get => prefsFile; set { prefsFile = value; PlayerPrefs.Reset(); } }
@@ -32,11 +32,12 @@ namespace UnityEngine
             Screen.width = 1920;
             Screen.height = 1080;
             Application.platform = RuntimePlatform.Android;
-            FrameTime = 1 / 60f;
             PrefsFile = null;
             Resources.Reset();
-            Modules.Reset();
-            Modules.Reset();
+            Physics2D.Reset();
+            EventSystems.EventSystem.Reset();
+            AudioSource.Reset();
+            Playables.PlayableDirector.Reset();
         }
 
         public static void RegisterScene(string name, Action build) => SceneLoading.Register(name, build);
@@ -93,10 +94,10 @@ namespace UnityEngine
         /// <summary>UI: the centre of its RectTransform (seen by the main camera on a world-space canvas); otherwise the main camera's view of its collider centre or position.</summary>
         public static Vector2 ScreenPointOf(GameObject go)
         {
-            if (go.transform is RectTransform rt && go.GetComponentInParent<Canvas>() is not { renderMode: RenderMode.WorldSpace })
-                return rt.TransformPoint(rt.rect.center);
+            bool ui = go.transform is RectTransform;
+            if (ui && go.GetComponentInParent<Canvas>() is not { renderMode: RenderMode.WorldSpace }) return go.transform.position;
             Collider2D col = go.GetComponent<Collider2D>();
-            Vector3 world = go.transform is RectTransform r ? r.TransformPoint(r.rect.center) : col != null ? col.bounds.center : go.transform.position;
+            Vector3 world = ui || col == null ? go.transform.position : col.bounds.center;
             return Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(world) : (Vector2)world;
         }
     }

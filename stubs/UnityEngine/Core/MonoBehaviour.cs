@@ -12,12 +12,10 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
 
         public void Invoke(string methodName, float time) => World.invokes.Add(new World.Invoked { mb = this, method = methodName, at = Time.time + time, repeat = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             World.invokes.Add(new World.Invoked { mb = this, method = methodName, at = Time.time + time, repeat = repeatRate });
-
     }
 
     /// <summary>Finds and calls the engine's messages (Awake, Update, OnTriggerEnter2D ...) by name, at any access level.</summary>
@@ -33,8 +31,6 @@ namespace UnityEngine
                     if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition && (found == null || m.GetParameters().Length == 0)) found = m;
             return cache[(type, name)] = found;
         }
-
-        internal static bool Has(MonoBehaviour mb, string name) => Find(mb.GetType(), name) != null;
 
         /// <summary>Calls the message; an exception is logged, as the engine does, and the frame goes on.</summary>
         internal static object Send(MonoBehaviour mb, string name, object arg = null)
@@ -53,7 +49,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal float until;
@@ -67,19 +62,10 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class CustomYieldInstruction : IEnumerator
+    public sealed class WaitForSecondsRealtime : YieldInstruction
     {
-        public virtual bool keepWaiting => false;
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
+        internal readonly float until;
         public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
     }
 
     internal static class Coroutines
@@ -88,7 +74,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine)
         {
-            var c = new Coroutine { owner = mb, routine = routine };
+            var c = new Coroutine { owner = mb };
             if (!mb.gameObject.activeInHierarchy)
             {
                 Debug.LogError($"Coroutine couldn't be started because the game object '{mb.name}' is inactive!");
@@ -101,9 +87,9 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void Stop(MonoBehaviour mb, IEnumerator routine)
+        internal static void Stop(MonoBehaviour mb)
         {
-            foreach (Coroutine c in all) if (c.owner == (object)mb && (routine == null || c.routine == routine)) c.done = true;
+            foreach (Coroutine c in all) if (c.owner == (object)mb) c.done = true;
         }
 
         /// <summary>Resumes every coroutine whose wait is over (once per frame, after Update).</summary>
@@ -121,6 +107,7 @@ namespace UnityEngine
         {
             null => Time.frameCount > c.frame,
             WaitForSeconds _ => Time.time >= c.until,
+            WaitForSecondsRealtime r => Time.realtimeSinceStartup >= r.until,
             Coroutine inner => inner.done,
             AsyncOperation op => op.isDone,
             _ => true,

@@ -69,7 +69,6 @@ namespace UnityEngine
         }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => !destroyed && !prefab && active && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
@@ -94,8 +93,7 @@ namespace UnityEngine
             }
             if (Attribute.IsDefined(type, typeof(DisallowMultipleComponent), true) && GetComponent(type)) return null;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && !GetComponent(t)) AddComponent(t);
+                if (!GetComponent(req.m_Type0)) AddComponent(req.m_Type0);
             Component c = Make(type);
             Cloner.FillSerialized(c);
             components.Add(c);
@@ -115,7 +113,6 @@ namespace UnityEngine
             return null;
         }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -138,24 +135,8 @@ namespace UnityEngine
             return default;
         }
 
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in World.AllLive())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (name.Contains('/'))
-                {
-                    string[] path = name.TrimStart('/').Split('/', 2);
-                    if (go.tr.parent == null && go.name == path[0])
-                    {
-                        Transform t = path.Length > 1 ? go.tr.Find(path[1]) : go.tr;
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                }
-                else if (go.name == name) return go;
-            }
-            return null;
-        }
+        /// <summary>The first active object of that name.</summary>
+        public static GameObject Find(string name) => World.AllLive().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
 
         /// <summary>Calls the method of that name on every enabled MonoBehaviour of this object (any access level, 0 or 1 parameters).</summary>
         internal void Broadcast(string method, object arg)
@@ -175,10 +156,8 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.tr;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -14,10 +13,8 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        readonly byte[] data;
-        internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
-        public string text => Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
+        internal TextAsset(string name, string text) { this.name = name; this.text = text; }
+        public string text { get; }
     }
 
     public static class Resources
@@ -48,7 +45,7 @@ namespace UnityEngine
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
                 case ".wav": o = AudioClip.FromWav(name, File.ReadAllBytes(file)); break;
-                case ".txt": case ".json": case ".bytes": case ".xml": case ".csv": o = new TextAsset(name, File.ReadAllBytes(file)); break;
+                case ".txt": case ".json": o = new TextAsset(name, File.ReadAllText(file)); break;
                 default: return null;
             }
             return loaded[file] = o;

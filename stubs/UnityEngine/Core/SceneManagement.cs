@@ -12,8 +12,6 @@ namespace UnityEngine
         internal string scene;
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { progress = 1; isDone = true; completed?.Invoke(this); }
     }
 
     internal static class SceneLoading
@@ -45,7 +43,8 @@ namespace UnityEngine
                 if (op.progress < 0.9f) { op.progress = 0.9f; continue; }
                 pending.Remove(op);
                 Load(op.scene);
-                op.Complete();
+                op.progress = 1;
+                op.isDone = true;
             }
         }
 
@@ -131,7 +130,7 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => SceneLoading.active;
 
         /// <summary>Loads at the end of the current frame (at once when called from outside the frame loop).</summary>
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static void LoadScene(string sceneName)
         {
             if (World.inFrame || World.building > 0 || SceneLoading.loading || !SceneLoading.builders.ContainsKey(sceneName)) SceneLoading.Request(sceneName, true);
             else SceneLoading.Load(sceneName);

@@ -53,7 +53,7 @@ namespace UnityEngine
         public static float Range(float min, float max) => min + (max - min) * (float)rng.NextDouble();
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -115,7 +115,7 @@ namespace UnityEngine
         public static void Quit() => Debug.Log("Application.Quit");
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -165,7 +165,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) =>
-            Store.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? (e.TryGetInt32(out int i) ? i : (int)e.GetSingle()) : defaultValue;
+            Store.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetInt32() : defaultValue;
         public static string GetString(string key, string defaultValue = "") =>
             Store.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
     }

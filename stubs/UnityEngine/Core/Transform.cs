@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-
     public class Transform : Component, IEnumerable
     {
         internal Transform parentTr;
@@ -32,7 +31,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentTr == null ? scale : Vector3.Scale(parentTr.lossyScale, scale);
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -45,6 +43,18 @@ namespace UnityEngine
             return new Vector3(Div(q.x, scale.x), Div(q.y, scale.y), Div(q.z, scale.z));
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
+
+        /// <summary>The world box enclosing a local rectangle (a rotated one gives the box around it).</summary>
+        internal Rect Enclose(Vector2 min, Vector2 max)
+        {
+            float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
+            foreach (Vector2 c in new[] { min, max, new Vector2(min.x, max.y), new Vector2(max.x, min.y) })
+            {
+                Vector3 w = TransformPoint(c);
+                x0 = Mathf.Min(x0, w.x); x1 = Mathf.Max(x1, w.x); y0 = Mathf.Min(y0, w.y); y1 = Mathf.Max(y1, w.y);
+            }
+            return new Rect(x0, y0, x1 - x0, y1 - y0);
+        }
 
         public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
 
@@ -79,69 +89,33 @@ namespace UnityEngine
             if (parentTr != null) parentTr.children.Remove(this);
             else World.roots.Remove(go);
         }
-        List<Transform> Siblings => parentTr != null ? parentTr.children : null;
-        public void SetSiblingIndex(int index)
+        void SetSiblingIndex(int index)
         {
             if (parentTr != null) { parentTr.children.Remove(this); parentTr.children.Insert(Mathf.Clamp(index, 0, parentTr.children.Count), this); }
             else { World.roots.Remove(go); World.roots.Insert(Mathf.Clamp(index, 0, World.roots.Count), go); }
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        /// <summary>A child by name, or by a path of names separated by '/'; inactive children too.</summary>
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in t.children) if (c.go.name == part) { next = c; break; }
-                if (next == null) return null;
-                t = next;
-            }
-            return t;
-        }
     }
 
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
         internal Vector2 size = new Vector2(100, 100);
         public Vector2 anchoredPosition;
-        public Vector2 sizeDelta { get => CanvasRoot ? ScreenSize - AnchorSpan : size; set => size = value; }
+        /// <summary>A screen canvas at the root fills the screen.</summary>
+        public Vector2 sizeDelta { get => CanvasRoot ? new Vector2(Screen.width, Screen.height) : size; set => size = value; }
 
-        /// <summary>The rectangle in the transform's own space: the pivot is the origin.</summary>
-        public Rect rect
-        {
-            get
-            {
-                Vector2 s = AnchorSpan + sizeDelta;
-                return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y);
-            }
-        }
+        /// <summary>The rectangle in the transform's own space, centred on the pivot (anchors and pivot sit at the centre).</summary>
+        public Rect rect { get { Vector2 s = sizeDelta; return new Rect(-s.x / 2, -s.y / 2, s.x, s.y); } }
 
         public override Vector3 localPosition
         {
-            get => CanvasRoot ? new Vector3(Screen.width / 2f, Screen.height / 2f, 0) : (Vector3)(AnchorReference + anchoredPosition) + new Vector3(0, 0, localPos.z);
-            set { anchoredPosition = (Vector2)value - AnchorReference; localPos.z = value.z; }
+            get => CanvasRoot ? new Vector3(Screen.width / 2f, Screen.height / 2f, 0) : new Vector3(anchoredPosition.x, anchoredPosition.y, localPos.z);
+            set { anchoredPosition = value; localPos.z = value.z; }
         }
 
-        /// <summary>A screen canvas at the root: it fills the screen, centred on it (a world-space one is placed as any object).</summary>
+        /// <summary>A screen canvas at the root: centred on the screen (a world-space one is placed as any object).</summary>
         bool CanvasRoot => parentTr == null && go.GetComponent<Canvas>() is Canvas c && c.renderMode != RenderMode.WorldSpace;
-        static Vector2 ScreenSize => new Vector2(Screen.width, Screen.height);
-
-        Rect ParentRect => parentTr is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
-        Vector2 AnchorSpan { get { Rect r = ParentRect; return Vector2.Scale(anchorMax - anchorMin, r.size); } }
-        /// <summary>Where the anchors put the pivot when anchoredPosition is zero, in the parent's space.</summary>
-        Vector2 AnchorReference
-        {
-            get
-            {
-                Rect r = ParentRect;
-                Vector2 lo = r.min + Vector2.Scale(anchorMin, r.size), hi = r.min + Vector2.Scale(anchorMax, r.size);
-                return lo + Vector2.Scale(hi - lo, pivot);
-            }
-        }
 
         internal void TakeOver(Transform old)
         {

@@ -61,7 +61,7 @@ namespace UnityEngine
                 bool on = mb.awoken && mb.enabled && go.activeInHierarchy && !mb.destroyed;
                 if (on && !mb.enableSent) { mb.enableSent = true; Messages.Send(mb, "OnEnable"); }
                 else if (!on && mb.enableSent) { mb.enableSent = false; Messages.Send(mb, "OnDisable"); }
-                if (!go.activeInHierarchy) Coroutines.Stop(mb, null);
+                if (!go.activeInHierarchy) Coroutines.Stop(mb);
             }
             if (deep) foreach (Transform child in go.tr.children.ToArray()) Refresh(child.gameObject, true);
         }
@@ -94,7 +94,7 @@ namespace UnityEngine
             {
                 if (mb.enableSent) { mb.enableSent = false; Messages.Send(mb, "OnDisable"); }
                 if (mb.awoken) Messages.Send(mb, "OnDestroy");
-                Coroutines.Stop(mb, null);
+                Coroutines.Stop(mb);
                 invokes.RemoveAll(i => i.mb == (object)mb);
             }
             c.destroyed = true;
@@ -113,7 +113,7 @@ namespace UnityEngine
         static void SendAll(string message)
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled && Messages.Has(mb, message)) Messages.Send(mb, message);
+                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Messages.Send(mb, message);
         }
 
         /// <summary>One frame, in the engine's order.</summary>

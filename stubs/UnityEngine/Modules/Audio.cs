@@ -25,7 +25,7 @@ namespace UnityEngine
         }
     }
 
-    public class AudioListener : Behaviour
+    public static class AudioListener
     {
         /// <summary>Pauses every source that does not ignore the listener's pause.</summary>
         public static bool pause;

@@ -4,39 +4,26 @@ using System.Linq;
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public enum InputButton { Left, Right, Middle }
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public Vector2 delta { get; set; }
-        public InputButton button { get; set; }
         internal GameObject pressed;
     }
 
     public class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() => isActiveAndEnabled;
+        public bool IsActive() => isActiveAndEnabled;
     }
 
-    public class EventSystem : UIBehaviour
+    internal static class EventSystem
     {
         static PointerEventData press;
 
         internal static void Reset() => press = null;
 
-        /// <summary>Each frame after input: the press goes to what is under the pointer, the release and click to what took the press.</summary>
+        /// <summary>Each frame after input: the press goes to what is under the pointer, the click to what took the press if the release is over it.</summary>
         internal static void ProcessPointer()
         {
             Vector2 pos = Input.mousePosition;
@@ -46,28 +33,15 @@ namespace UnityEngine.EventSystems
                 Collider2D col = ColliderUnder(pos);
                 if (col != null) col.gameObject.Broadcast("OnMouseDown", null);
                 if (hit == null && col != null) hit = col.gameObject;
-                press = new PointerEventData(null) { position = pos, pressPosition = pos };
-                if (hit != null)
-                {
-                    GameObject down = Execute<IPointerDownHandler>(hit, h => h.OnPointerDown(press));
-                    press.pressed = down ?? Handler<IPointerClickHandler>(hit);
-                }
-            }
-            else if (press != null && Input.GetMouseButton(0))
-            {
-                press.delta = pos - press.position; press.position = pos;
+                press = new PointerEventData();
+                if (hit != null) press.pressed = Execute<IPointerDownHandler>(hit, h => h.OnPointerDown(press)) ?? Handler<IPointerClickHandler>(hit);
             }
             if (Input.GetMouseButtonUp(0) && press != null)
             {
                 var e = press; press = null;
-                e.delta = pos - e.position; e.position = pos;
                 GameObject hit = UIUnder(pos) ?? ColliderUnder(pos)?.gameObject;
-                if (e.pressed != null)
-                {
-                    Execute<IPointerUpHandler>(e.pressed, h => h.OnPointerUp(e));
-                    if (hit != null && Handler<IPointerClickHandler>(hit) == e.pressed)
-                        Execute<IPointerClickHandler>(e.pressed, h => h.OnPointerClick(e));
-                }
+                if (e.pressed != null && hit != null && Handler<IPointerClickHandler>(hit) == e.pressed)
+                    Execute<IPointerClickHandler>(e.pressed, h => h.OnPointerClick(e));
             }
         }
 
@@ -83,8 +57,9 @@ namespace UnityEngine.EventSystems
         {
             GameObject target = Handler<T>(go);
             if (target == null) return null;
-            foreach (var c in target.GetComponents<Component>().OfType<T>().ToList())
-                if (!(c is Behaviour b) || b.isActiveAndEnabled) call(c);
+            // The handlers are picked before any runs (as Unity does), so one that hides the object still lets the others hear the event.
+            foreach (var c in target.GetComponents<Component>().OfType<T>().Where(c => !(c is Behaviour b) || b.isActiveAndEnabled).ToList())
+                call(c);
             return target;
         }
 

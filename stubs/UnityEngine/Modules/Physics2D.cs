@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Force }
 
     public abstract class Collider2D : Behaviour
     {
@@ -24,23 +24,15 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public override Bounds bounds
-        {
-            get
-            {   // the box's corners in world space, bounded (rotation gives the enclosing box)
-                Vector2 h = size * 0.5f; float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
-                foreach (var c in new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(-h.x, h.y), new Vector2(h.x, h.y) })
-                { Vector3 w = transform.TransformPoint(offset + c); x0 = Mathf.Min(x0, w.x); x1 = Mathf.Max(x1, w.x); y0 = Mathf.Min(y0, w.y); y1 = Mathf.Max(y1, w.y); }
-                return new Bounds(new Vector3((x0 + x1) / 2, (y0 + y1) / 2, transform.position.z), new Vector3(x1 - x0, y1 - y0, 0));
-            }
-        }
-        internal override bool Contains(Vector2 p) { var b = bounds; return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y; }
+        Rect Box => transform.Enclose(offset - size * 0.5f, offset + size * 0.5f);
+        public override Bounds bounds { get { Rect b = Box; return new Bounds(new Vector3(b.center.x, b.center.y, transform.position.z), new Vector3(b.width, b.height, 0)); } }
+        internal override bool Contains(Vector2 p) => Box.Contains(p);
         internal override float? Enter(Vector2 o, Vector2 d)
         {
-            var b = bounds; float t0 = float.NegativeInfinity, t1 = float.PositiveInfinity;
+            Rect b = Box; float t0 = float.NegativeInfinity, t1 = float.PositiveInfinity;
             for (int i = 0; i < 2; i++)
             {
-                float oi = i == 0 ? o.x : o.y, di = i == 0 ? d.x : d.y, lo = i == 0 ? b.min.x : b.min.y, hi = i == 0 ? b.max.x : b.max.y;
+                float oi = i == 0 ? o.x : o.y, di = i == 0 ? d.x : d.y, lo = i == 0 ? b.xMin : b.yMin, hi = i == 0 ? b.xMax : b.yMax;
                 if (Mathf.Abs(di) < 1e-8f) { if (oi < lo || oi > hi) return null; continue; }
                 float a = (lo - oi) / di, c = (hi - oi) / di;
                 t0 = Mathf.Max(t0, Mathf.Min(a, c)); t1 = Mathf.Min(t1, Mathf.Max(a, c));
@@ -67,15 +59,13 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
         public float gravityScale = 1f;
         public bool isKinematic;
-        Vector2 force; Vector2? moveTo;
+        Vector2 velocity, force; Vector2? moveTo;
         public void MovePosition(Vector2 p) => moveTo = p;
         public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (isKinematic) return;
-            if (mode == ForceMode2D.Impulse) velocity += f; else force += f;
+            if (!isKinematic) force += f;
         }
         internal void Step(float dt)
         {
@@ -89,19 +79,14 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
+        internal Collider2D collider;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
+        internal float distance;
     }
 
     [Serializable]
@@ -116,18 +101,14 @@ namespace UnityEngine
             if (i < 0 && !string.IsNullOrEmpty(name) && names.Count < 32) { names.Add(name); i = names.Count - 1; }
             return i;
         }
-        public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
-        public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     }
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
         static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
         internal static IEnumerable<Collider2D> Colliders() => World.AllLive().SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.Live);
-        static bool InMask(Collider2D c, int mask) => (mask & (1 << c.gameObject.layer)) != 0;
 
         /// <summary>Whether a circle of this centre and radius meets the collider.</summary>
         static bool Meets(Collider2D c, Vector2 p, float r)
@@ -171,7 +152,7 @@ namespace UnityEngine
         {
             if (self == null || other == null) return;
             object arg = other;
-            if (msg.StartsWith("OnCollision")) arg = new Collision2D { collider = other, otherCollider = self };
+            if (msg.StartsWith("OnCollision")) arg = new Collision2D { collider = other };
             self.gameObject.Broadcast(msg, arg);
             var body = self.attachedRigidbody;
             if (body != null && body.gameObject != self.gameObject) body.gameObject.Broadcast(msg, arg);
@@ -179,23 +160,20 @@ namespace UnityEngine
 
         internal static void Reset() => contacts.Clear();
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
         {
             Vector2 d = direction.normalized; var hit = new RaycastHit2D();
             // a ray leaves the colliders it starts in (the project's physics setting)
             foreach (var c in Colliders())
             {
-                if (!InMask(c, layerMask) || c.Contains(origin)) continue;
+                if (c.Contains(origin)) continue;
                 float? t = c.Enter(origin, d);
                 if (t.HasValue && t.Value <= distance && (hit.collider == null || t.Value < hit.distance))
-                    hit = new RaycastHit2D { collider = c, distance = t.Value, point = origin + d * t.Value };
+                    hit = new RaycastHit2D { collider = c, distance = t.Value };
             }
             return hit;
         }
 
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
-        {
-            return Colliders().Where(c => InMask(c, layerMask) && Meets(c, point, radius)).ToArray();
-        }
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => Colliders().Where(c => Meets(c, point, radius)).ToArray();
     }
 }

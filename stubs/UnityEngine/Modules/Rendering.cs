@@ -12,7 +12,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         /// <summary>In pixels from the rect's bottom-left corner.</summary>
         public Vector2 pivot { get; private set; }
@@ -22,18 +21,14 @@ namespace UnityEngine
 
         /// <param name="pivot">normalized within the rect (0.5, 0.5 is the centre)</param>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+            => new Sprite { rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
     }
 
-    public class Material : Object
-    {
-        public Color color = Color.white;
-    }
+    public class Material : Object { }
 
     public class Renderer : Component
     {
-        bool m_Enabled = true;
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public bool enabled = true;
         public int sortingOrder;
         public string sortingLayerName = "Default";
         public Material material;
@@ -62,13 +57,7 @@ namespace UnityEngine
     {
         readonly List<Vector3> points = new List<Vector3>();
         public float startWidth = 1f, endWidth = 1f;
-        public int positionCount
-        {
-            get => points.Count;
-            set { while (points.Count < value) points.Add(Vector3.zero); if (points.Count > value) points.RemoveRange(value, points.Count - value); }
-        }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetPosition(int index, Vector3 position) => points[index] = position;
         public Vector3 GetPosition(int index) => points[index];
         public void SetPositions(Vector3[] positions) { points.Clear(); points.AddRange(positions); }
     }
@@ -77,8 +66,9 @@ namespace UnityEngine
     {
         public float startSize = 1f;
         public bool isPlaying { get; private set; }
-        IEnumerable<ParticleSystem> Tree(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-        public void Play(bool withChildren = true) { foreach (var p in Tree(withChildren)) p.isPlaying = true; }
-        public void Stop(bool withChildren = true) { foreach (var p in Tree(withChildren)) p.isPlaying = false; }
+        /// <summary>Plays or stops it and the particle systems below it.</summary>
+        public void Play() => Set(true);
+        public void Stop() => Set(false);
+        void Set(bool playing) { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.isPlaying = playing; }
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, WorldSpace }
 
     public class Canvas : Behaviour
     {
@@ -24,7 +24,6 @@ namespace UnityEngine
     {
         public Vector3 position;
         public Color32 color;
-        public Vector2 uv0;
     }
 }
 
@@ -37,10 +36,7 @@ namespace UnityEngine.UI
         readonly List<int> indices = new List<int>();
         public int currentVertCount => verts.Count;
         public void Clear() { verts.Clear(); indices.Clear(); }
-        public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = verts[i];
-        public void SetUIVertex(UIVertex vertex, int i) => verts[i] = vertex;
-        public void AddVert(UIVertex v) => verts.Add(v);
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) => verts.Add(new UIVertex { position = position, color = color, uv0 = uv0 });
+        public void AddVert(Vector3 position, Color32 color) => verts.Add(new UIVertex { position = position, color = color });
         public void AddTriangle(int a, int b, int c) { indices.Add(a); indices.Add(b); indices.Add(c); }
         /// <summary>One vertex per triangle corner.</summary>
         public void GetUIVertexStream(List<UIVertex> stream) { stream.Clear(); stream.AddRange(indices.Select(i => verts[i])); }
@@ -54,8 +50,8 @@ namespace UnityEngine.UI
     public abstract class BaseMeshEffect : UIBehaviour
     {
         public Graphic graphic => GetComponent<Graphic>();
-        protected virtual void OnEnable() { if (graphic != null) graphic.SetVerticesDirty(); }
-        protected virtual void OnDisable() { if (graphic != null) graphic.SetVerticesDirty(); }
+        void OnEnable() { if (graphic != null) graphic.SetVerticesDirty(); }
+        void OnDisable() { if (graphic != null) graphic.SetVerticesDirty(); }
         public abstract void ModifyMesh(VertexHelper vh);
     }
 
@@ -63,15 +59,15 @@ namespace UnityEngine.UI
     {
         [SerializeField] Color m_Color = Color.white;
         public bool raycastTarget = true;
-        public virtual Color color { get => m_Color; set { m_Color = value; SetVerticesDirty(); } }
+        public Color color { get => m_Color; set { m_Color = value; SetVerticesDirty(); } }
         public RectTransform rectTransform => transform as RectTransform;
         /// <summary>The last built mesh, one vertex per triangle corner.</summary>
         internal readonly List<UIVertex> mesh = new List<UIVertex>();
 
-        protected virtual void OnEnable() => SetAllDirty();
-        public virtual void SetAllDirty() => SetVerticesDirty();
+        void OnEnable() => SetAllDirty();
+        public void SetAllDirty() => SetVerticesDirty();
         /// <summary>Rebuilds the mesh at once: the graphic's own quads, then every mesh effect on the object.</summary>
-        public virtual void SetVerticesDirty()
+        public void SetVerticesDirty()
         {
             if (this == null) return;
             var vh = new VertexHelper();
@@ -86,28 +82,18 @@ namespace UnityEngine.UI
         internal void Quad(VertexHelper vh, Rect r)
         {
             Color32 c = color; int n = vh.currentVertCount;
-            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(0, 0));
-            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(0, 1));
-            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(1, 1));
-            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(1, 0));
+            vh.AddVert(new Vector3(r.xMin, r.yMin), c);
+            vh.AddVert(new Vector3(r.xMin, r.yMax), c);
+            vh.AddVert(new Vector3(r.xMax, r.yMax), c);
+            vh.AddVert(new Vector3(r.xMax, r.yMin), c);
             vh.AddTriangle(n, n + 1, n + 2); vh.AddTriangle(n + 2, n + 3, n);
         }
 
         /// <summary>Whether the screen point lies in this graphic's rect (UI world space is screen pixels).</summary>
-        internal bool Holds(Vector2 p)
-        {
-            var rt = rectTransform;
-            if (rt == null) return false;
-            Rect r = rt.rect;
-            var c = new[] { rt.TransformPoint(r.min), rt.TransformPoint(r.max), rt.TransformPoint(new Vector2(r.xMin, r.yMax)), rt.TransformPoint(new Vector2(r.xMax, r.yMin)) };
-            float x0 = c.Min(v => v.x), x1 = c.Max(v => v.x), y0 = c.Min(v => v.y), y1 = c.Max(v => v.y);
-            return p.x >= x0 && p.x <= x1 && p.y >= y0 && p.y <= y1;
-        }
+        internal bool Holds(Vector2 p) => rectTransform is RectTransform rt && rt.Enclose(rt.rect.min, rt.rect.max).Contains(p);
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] Sprite m_Sprite;
         [SerializeField] float m_FillAmount = 1f;
@@ -120,12 +106,12 @@ namespace UnityEngine.UI
         public int fontSizeUsedForBestFit { get; internal set; }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] string m_Text = "";
         public int fontSize = 14, resizeTextMaxSize = 40;
         public bool resizeTextForBestFit;
-        public virtual string text { get => m_Text; set { m_Text = value ?? ""; SetVerticesDirty(); } }
+        public string text { get => m_Text; set { m_Text = value ?? ""; SetVerticesDirty(); } }
         // no font metrics here: best fit keeps the set size, up to the best-fit maximum
         public TextGenerator cachedTextGenerator => new TextGenerator { fontSizeUsedForBestFit = Mathf.Min(fontSize, resizeTextMaxSize) };
 
@@ -143,7 +129,7 @@ namespace UnityEngine.UI
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         /// <summary>Interactable, and no enclosing canvas group forbids it.</summary>
-        public virtual bool IsInteractable()
+        public bool IsInteractable()
         {
             if (!m_Interactable) return false;
             for (Transform t = transform; t != null; t = t.parent)
@@ -157,9 +143,9 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
-        public virtual void OnPointerClick(PointerEventData eventData)
+        public void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) m_OnClick.Invoke();
+            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
         }
     }
 
@@ -169,32 +155,19 @@ namespace UnityEngine.UI
         [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
         public bool isOn { get => m_IsOn; set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); } }
-        public virtual void OnPointerClick(PointerEventData eventData)
+        public void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn;
+            if (IsActive() && IsInteractable()) isOn = !isOn;
         }
     }
 }
 
 namespace UnityEngine.UI.Extensions
 {
-    /// <summary>Stand-in for the UI Extensions line renderer: a quad per segment between consecutive points.</summary>
-    public class UILineRenderer : MaskableGraphic
+    /// <summary>Stand-in for the UI Extensions line renderer: it keeps its points.</summary>
+    public class UILineRenderer : Graphic
     {
         [SerializeField] Vector2[] m_Points = new Vector2[0];
-        public float LineThickness = 2f;
-        public Vector2[] Points { get => m_Points; set { m_Points = value ?? new Vector2[0]; SetVerticesDirty(); } }
-
-        protected override void OnPopulateMesh(VertexHelper vh)
-        {
-            vh.Clear(); Color32 c = color;
-            for (int i = 1; i < m_Points.Length; i++)
-            {
-                Vector2 a = m_Points[i - 1], b = m_Points[i], n = new Vector2(a.y - b.y, b.x - a.x).normalized * (LineThickness / 2);
-                int k = vh.currentVertCount;
-                vh.AddVert(a - n, c, Vector2.zero); vh.AddVert(a + n, c, Vector2.up); vh.AddVert(b + n, c, Vector2.one); vh.AddVert(b - n, c, Vector2.right);
-                vh.AddTriangle(k, k + 1, k + 2); vh.AddTriangle(k + 2, k + 3, k);
-            }
-        }
+        public Vector2[] Points { get => m_Points; set { m_Points = value; SetVerticesDirty(); } }
     }
 }
