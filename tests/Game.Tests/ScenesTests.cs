@@ -37,9 +37,10 @@ namespace Game.Tests
         }
 
         // F4: from a game's end the purchase offer is asked first and counts 1; the rate-me offer
-        // counts 2 and shows before the target; its close button goes on to the target.
+        // counts 2 and shows before the target; its close button goes on to the target; the next
+        // game's end counts 3 and shows the purchase offer.
         [Fact]
-        public void SecondCountFromAGameSceneShowsRateMeWhoseCloseGoesOnToTheTarget()
+        public void SecondCountFromAGameSceneShowsRateMeAndTheThirdThePurchaseOffer()
         {
             Reset();
             Host.SceneRegistry.RegisterAll();
@@ -52,10 +53,13 @@ namespace Game.Tests
                 Assert.Equal(Scenes.Office, SceneLoader.GetTargetScene());
                 Driver.Run(0.6f);
                 Driver.Tap(Find("CloseButton"));
-                Assert.True(Driver.RunUntil(() => Active == "Office", 3));
+                Assert.True(Driver.RunUntil(() => Active == "Office" && !SceneLoaderBase.IsTransitioning, 3));
+                SceneManager.LoadScene("GameFloodExtinguish");
+                SceneLoader.SwitchToScene(Scenes.Office);
+                Assert.True(Driver.RunUntil(() => Active == "PurchaseMeNew", 3));
             });
 
-            Assert.Equal(new[] { "RateMeScene", "Office" }, loads);
+            Assert.Equal(new[] { "RateMeScene", "Office", "GameFloodExtinguish", "PurchaseMeNew" }, loads);
         }
 
         [Fact]
@@ -91,21 +95,29 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EscapeSwitchesBackWithLoadProgress()
+        public void EscapeSwitchesBackWithLoadProgressAndTellsFromAndTo()
         {
             Reset();
             Register(Scenes.MainMenu);
             Driver.LoadScene("Office", () => new GameObject("Back").AddComponent<SwitchBackToScene>().target_scene = Scenes.MainMenu);
             var progress = new List<float>();
             Action<float> record = progress.Add;
+            var told = new List<(Scenes, Scenes)>();
+            SceneLoader.OnSceneLoadedDelegate tell = (from, to) => told.Add((from, to));
             SceneLoaderBase.OnLoadProgressChange += record;
+            SceneLoader.OnSceneLoaded += tell;
             try
             {
                 Driver.PressKey(KeyCode.Escape);
                 Assert.True(Driver.RunUntil(() => SceneLoader.GetCurrentScene() == Scenes.MainMenu && !SceneLoaderBase.IsTransitioning, 5));
             }
-            finally { SceneLoaderBase.OnLoadProgressChange -= record; }
+            finally
+            {
+                SceneLoaderBase.OnLoadProgressChange -= record;
+                SceneLoader.OnSceneLoaded -= tell;
+            }
 
+            Assert.Equal(new[] { (Scenes.Office, Scenes.MainMenu) }, told);
             Assert.True(progress.Count > 1);
             Assert.Equal(1f, progress[progress.Count - 1]);
         }
