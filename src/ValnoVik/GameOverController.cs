@@ -73,6 +73,11 @@ namespace ValnoVik
             }
 
             m_GameOverPanel.SetActive(true);
+
+            StartCoroutine(AnimatedText(m_AnimalsCountText, Player.savedAnimalCount, 1.0f));
+            StartCoroutine(AnimatedText(m_BonfiresCountText, Player.extinguishedFireCount, 1.0f));
+            StartCoroutine(AnimatedText(m_HitsCountText, Player.ballonHitCount, 1.0f));
+            StartCoroutine(AnimatedText(m_WaterCountText, Player.pickedWaterCount, 1.0f));
         }
 
         private IEnumerator ShowMedal(int id)
@@ -113,7 +118,7 @@ namespace ValnoVik
 
         private int CalculateResult()
         {
-            int result = 0;
+            int result = Player.savedAnimalCount + Player.extinguishedFireCount + Player.pickedWaterCount - Player.ballonHitCount;
 
             // The result is never negative.
             return result < 0 ? 0 : result;

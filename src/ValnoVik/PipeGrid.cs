@@ -174,18 +174,19 @@ namespace ValnoVik
             m_MapLine = new List<CellSlot>();
             m_MapLineLink.Clear();
 
+            // The end is always the bottom-right corner (y grows downward on screen, as
+            // InstantiateSlot shows).
+            m_EndPoint = new CellSlot(m_Settings.width - 1, m_Settings.height - 1);
+
             if (m_IsStartRandom)
             {
-                m_StartPoint = GetRandomBorderSlot(null);
+                m_StartPoint = GetRandomBorderSlot(m_EndPoint);
             }
             else
             {
                 m_StartPoint = new CellSlot(0,m_Settings.height - 1);
             }
 
-            // The end is always the bottom-right corner (y grows downward on screen, as
-            // InstantiateSlot shows).
-            m_EndPoint = new CellSlot(m_Settings.width - 1, m_Settings.height - 1);
             // Destroy is deferred until the end of the frame, so old children are still present
             // while the new ones are added.
             foreach (Transform child in m_MapContainer)

@@ -81,6 +81,7 @@ namespace ValnoVik
         public void Stop()
         {
             m_IsActive = false;
+            m_SliceTrail.isActive = false;
 
             for (int i = 0; i < m_SliceObjects.Length; i++)
             {

@@ -99,6 +99,7 @@ namespace ValnoVik
                 m_Conveyers[i].state.SetEmptyAnimation(0, 0);
             }
             m_IsActive = false;
+            m_SliceTrail.isActive = false;
 
             for (int i = 0; i < m_SliceObjects.Length; i++)
             {

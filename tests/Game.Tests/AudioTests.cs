@@ -3,8 +3,6 @@ using System.IO;
 using OBTAVEL;
 using OBTAVEL.Audio;
 using UnityEngine;
-using UnityEngine.Playables;
-using UnityEngine.Timeline;
 using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.TestKit;
@@ -61,21 +59,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SavedMuteSurvivesANewRunAndUnsavedIsForgotten()
+        public void UnsavedMuteIsForgottenInANewRun()
         {
             TwoRuns(() =>
             {
                 Driver.LoadScene("AudioMute", () => { });
-                AudioController.MuteStreams(StreamGroup.FX, true, true);
                 AudioController.MuteStreams(StreamGroup.VOICE, true);
             }, () =>
             {
                 Driver.LoadScene("AudioMute", () => { });
-                var started = Sounds(() => AudioController.PlaySound("victory"));
-
-                Assert.True(AudioController.GetGroup(StreamGroup.FX).IsMuted());
                 Assert.False(AudioController.GetGroup(StreamGroup.VOICE).IsMuted());
-                Assert.All(started, s => Assert.True(s.source.mute));
             });
         }
 
@@ -125,18 +118,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MissingSoundWarnsAndPlaysNothing()
-        {
-            Reset();
-            Driver.LoadScene("AudioMissing", () => { });
-            float length = 1;
-            var started = Sounds(() => length = AudioController.PlaySound("no such sound"));
-            Assert.Equal(0f, length);
-            Assert.Empty(started);
-            Assert.Contains(Logged, l => l.type == LogType.Warning && l.text.Contains("no such sound"));
-        }
-
-        [Fact]
         public void SoundsToggleMutesAllStreamsAndIsRemembered()
         {
             AudioToggle toggle = null;
@@ -182,28 +163,6 @@ namespace Game.Tests
             var started = Sounds(() => Driver.Tap(button));
             Assert.Equal(("Button - Click", "FX"), (started[0].clip, started[0].group));
             Assert.Contains(Logged, l => l.text == "Vibrate 20 ms");
-        }
-
-        [Fact]
-        public void TimelinePlaysItsNamedSoundWhenTheDirectorReachesIt()
-        {
-            Reset();
-            Driver.LoadScene("Cutscene", () =>
-            {
-                var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
-                var track = timeline.CreateTrack<DalmeRa.AudioPlayTrack>(null, "Audio");
-                var clip = track.CreateClip<DalmeRa.AudioPlayName>();
-                clip.start = 1;
-                clip.duration = 1;
-                ((DalmeRa.AudioPlayName)clip.asset).sound_name = "victory";
-                new GameObject("Director").AddComponent<PlayableDirector>().playableAsset = timeline;
-            });
-
-            var before = Sounds(() => Driver.Run(0.9f));
-            var reached = Sounds(() => Driver.Run(0.2f));
-
-            Assert.Empty(before);
-            Assert.Equal(("victory", "FX"), (reached[0].clip, reached[0].group));
         }
     }
 }

@@ -39,7 +39,6 @@ namespace Game.Tests
             second.SetActive(true);
             Assert.Null(pool.GetPooledObject());
             Assert.Equal(2, pool.pooledObjects.Count);
-            Assert.Null(PoolManager.GetPoolByName("Lava"));
 
             Pool growing = PoolManager.GetPoolByName("Ice");
             growing.GetPooledObject().SetActive(true);

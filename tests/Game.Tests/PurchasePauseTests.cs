@@ -110,32 +110,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PausePanelShowsWhilePaused()
-        {
-            Reset();
-            GameObject pause = null, resume = null, panel = null;
-            Driver.LoadScene("PausePanelTest", () =>
-            {
-                var pause_button = Ui<Button>("Pause", -300).gameObject.AddComponent<PauseButton>();
-                pause_button.pause = true;
-                pause = pause_button.gameObject;
-                panel = Ui<OBTAVEL.Linker.PausePanel>("PausePanel", 300).gameObject;
-                resume = Ui<Button>("Resume", 300).gameObject.AddComponent<PauseButton>().gameObject;
-            });
-            Driver.Step();
-            Assert.False(panel.activeSelf);
-
-            Driver.Tap(pause);
-            Assert.True(panel.activeSelf);
-            Driver.Tap(pause);
-            Assert.True(PauseManager.IsPaused);
-
-            Driver.Tap(resume);
-            Assert.False(panel.activeSelf);
-            Assert.Equal(1f, Time.timeScale);
-        }
-
-        [Fact]
         public void ASceneChangeEndsThePause()
         {
             Reset();

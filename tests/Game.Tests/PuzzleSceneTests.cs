@@ -100,6 +100,15 @@ namespace Game.Tests
             Assert.All(Object.FindObjectsOfType<PipeBase>().Where(cell => cell.currentPipe != null), cell => Assert.Contains(cell.image.sprite, icons));
         }
 
+        // A random start never takes the end cell, so the two caps stand apart (seed 31 drew it).
+        [Fact]
+        public void RandomStartAvoidsTheEnd()
+        {
+            Load("GameRefillPipes", 31);
+            var caps = Object.FindObjectsOfType<PipeBase>().Where(cell => cell.name.StartsWith("PipeCap"));
+            Assert.Equal(2, caps.Select(cap => cap.transform.position).Distinct().Count());
+        }
+
         [Fact]
         public void WiresAllPlacedLeadToTheLandslide()
         {

@@ -87,16 +87,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G16_GameOverStopsTimeAndShowsThePanel()
+        public void G16_GameOverStopsTimeAndCountsTheRunIntoMedals()
         {
             Load();
+            Hold(800);   // up to the water lane
+            Assert.True(Driver.RunUntil(() => Player.pickedWaterCount == 5, 40));
+            Driver.PointerUp();
             Driver.Tap(Find("FinishButton"));
-            Driver.Run(1);
+            Driver.Run(1.5f);
 
             Assert.Equal(0f, Time.timeScale);
             Assert.True(GameOverController.isGameOver);
             Assert.True(Shown("GameOverPanel"));
-            Assert.False(Shown("Medal1"));   // the result counts nothing yet: no medal
+            Assert.Equal("5", Get<Text>("WaterCount").text);
+            Assert.True(Shown("Medal1"));   // 5 reaches bronze
+            Assert.False(Shown("Medal2"));
         }
 
         [Fact]
