@@ -4,9 +4,11 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
 
 namespace Host
 {
@@ -25,14 +27,15 @@ namespace Host
             }
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(prefs)));
             Driver.PrefsFile = prefs;
-            Driver.SoundStarted += source => Console.WriteLine($"[sound] {source.clip.name} ({source.gameObject.name})");
+            Driver.SoundStarted += source => Console.WriteLine($"[sound] {source.clip.name} ({source.gameObject.name}{(source.mute ? ", muted" : "")})");
             SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"[scene] {scene.name}");
             SceneRegistry.RegisterAll();
             SceneManager.LoadScene(first);
             Driver.Step();
 
+            // Application.Quit ends the run after its frame, as the player does.
             string line;
-            while ((line = Console.ReadLine()) != null)
+            while (!Driver.QuitRequested && (line = Console.ReadLine()) != null)
             {
                 var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0 || words[0].StartsWith("#")) continue;
@@ -76,10 +79,19 @@ namespace Host
         {
             var text = go.GetComponent<Text>();
             var sprite = go.GetComponent<SpriteRenderer>();
-            return $"[look] {go.name} active={go.activeInHierarchy} position={go.transform.position} children={go.transform.childCount}"
+            var spine = go.GetComponent<SkeletonAnimation>();
+            var line = go.GetComponent<LineRenderer>();
+            return $"[look] {go.name} active={go.activeInHierarchy} position={go.transform.position} angle={go.transform.eulerAngles.z:F1} children={go.transform.childCount}"
                 + (text != null ? $" text=\"{text.text}\"" : "")
                 + (sprite != null ? $" sprite={(sprite.sprite != null ? sprite.sprite.name : "none")} color={sprite.color}" : "")
-                + (go.GetComponent<Image>() is { } image ? $" image={(image.sprite != null ? image.sprite.name : "none")}" : "")
+                + (go.GetComponent<Renderer>() is { } renderer ? $" renderer={(renderer.enabled ? "on" : "off")}" : "")
+                + (go.GetComponent<Image>() is { } image ? $" image={(image.sprite != null ? image.sprite.name : "none")} fill={image.fillAmount:F2}" : "")
+                + (go.GetComponent<Graphic>() is { } graphic ? $" vertices={Driver.VertexCount(graphic)}" : "")
+                + (go.GetComponent<CanvasGroup>() is { } group ? $" alpha={group.alpha:F2}" : "")
+                + (go.GetComponent<ParticleSystem>() is { } particles ? $" particles={(particles.isPlaying ? "playing" : "stopped")}" : "")
+                + (spine != null ? $" spine={spine.state.GetCurrent(0)?.Animation.Name ?? "none"} skin={spine.skeleton.Skin?.Name ?? "none"}" : "")
+                + (line != null ? $" points={string.Join(";", Enumerable.Range(0, line.positionCount).Select(i => line.GetPosition(i)))}" : "")
+                + (go.GetComponent<UILineRenderer>() is { } uiLine ? $" points={string.Join(";", uiLine.Points)}" : "")
                 + (go.GetComponent<Toggle>() is { } toggle ? $" on={toggle.isOn}" : "")
                 + " components=" + string.Join(",", go.GetComponents<Component>().Select(c => c.GetType().Name));
         }

@@ -2,6 +2,7 @@
 // UnityEvents wired to public methods, and placeholder art. Builders never call a script's methods.
 using System;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Events;
@@ -55,10 +56,12 @@ namespace Host
             return value;
         }
 
-        /// <summary>A [Serializable] value of a (possibly private, nested) class, with its fields set.</summary>
+        /// <summary>A [Serializable] value of a (possibly private, nested) class, with its fields set, as a scene
+        /// file gives it: made by its parameterless constructor, or by none when it has only ones for code.</summary>
         public static object Make(Type type, params (string field, object value)[] values)
         {
-            var item = Activator.CreateInstance(type, true);
+            var item = type.GetConstructor(Fields, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
             foreach (var (field, value) in values) Set(item, field, value);
             return item;
         }

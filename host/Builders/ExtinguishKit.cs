@@ -33,7 +33,7 @@ namespace Host
             Add<Rigidbody2D>(hose).isKinematic = true;
             var collider = Add<CircleCollider2D>(hose, ("radius", 0.5f), ("isTrigger", true));
             collider.enabled = false;
-            var water = Add<ParticleSystem>(Obj("Water", hose.transform));
+            var water = Add<ParticleSystem>(Obj("Water", hose.transform), ("playOnAwake", false));
             Add<ValnoVik.FireHose>(hose, ("m_WaterParticle", water), ("m_SoundName", "voda 1"));
             return hose;
         }
@@ -60,7 +60,7 @@ namespace Host
             var character = Obj("Hero", container.transform, 0, -7);
             Add<MeshRenderer>(character).sortingOrder = 30;
             var animation = SceneKit.Spine(character, new[] { ("FlyingUp", 1f), ("Idle", 2f) });
-            var confetti = new object[] { Add<ParticleSystem>(Obj("Confetti L", container.transform, -5, 3)), Add<ParticleSystem>(Obj("Confetti R", container.transform, 5, 3)) };
+            var confetti = new object[] { Add<ParticleSystem>(Obj("Confetti L", container.transform, -5, 3), ("playOnAwake", false)), Add<ParticleSystem>(Obj("Confetti R", container.transform, 5, 3), ("playOnAwake", false)) };
             Add<ValnoVik.Congratulations>(root, ("m_Container", container.transform), ("m_Animation", animation), ("m_Particles", confetti));
             container.SetActive(false);
         }

@@ -1,6 +1,5 @@
 // The runner level: the balloon player, scrolling cells refilled from pools, hazards, pickups, the
 // rescue station, sky, clouds, parallax, the in-game UI, NextLevel and the game-over panel.
-using System;
 using System.Collections.Generic;
 using OBTAVEL;
 using UnityEngine;
@@ -74,6 +73,8 @@ namespace Host.Builders
                 ("m_MiniGameScene", Scenes.GameAvalancheExtinguish), ("m_MainScene", Scenes.GameAvalanche), ("m_InGameUI", inGame),
                 ("m_PickedAnimalsFillIcon", animals), ("m_PickedWaterFillIcon", water), ("m_IconTransform", icons));
             Set(station, "m_RunnerCamera", camera);
+            // Resets the time scale (game over stops it) when the active scene changes.
+            Add<TimeManager>(Obj("TimeManager"));
         }
 
         /// <summary>A box trigger of the given size (and offset) on the object.</summary>
@@ -109,7 +110,7 @@ namespace Host.Builders
                 ("m_BallonRigidbody", balloon), ("m_BasketGameObject", basket), ("m_BalloonAnimator", SceneKit.Spine(balloon, new[] { ("Idle", 1f) })),
                 ("m_PropellerAnimation", SceneKit.Spine(Obj("Propeller", go.transform, -0.8f), new[] { ("Rotate", 0.5f) })),
                 ("m_CharacterAnimation", character),
-                ("m_GroundLayerMask", (LayerMask)(1 << Ground)), ("m_SmokeParticle", Add<ParticleSystem>(Obj("Smoke", go.transform))),
+                ("m_GroundLayerMask", (LayerMask)(1 << Ground)), ("m_SmokeParticle", Add<ParticleSystem>(Obj("Smoke", go.transform), ("playOnAwake", false))),
                 ("m_GunCharacterAnimation", SceneKit.Spine(Obj("GunCharacter", basket.transform, 0.3f, 0.3f), new[] { ("Idle3", 1f), ("Shoot", 0.4f) })),
                 ("m_AttackTrigger", attack));
         }
@@ -127,10 +128,12 @@ namespace Host.Builders
             var fade = Obj("FadeBackground", camera);
             Sprite(fade, 17.8f, 10, 50);
             var clouds = Obj("Clouds", camera);
-            float[] cloudX = { -7, 3, 11 };   // the second starts over the sun, the third at the right border
-            for (int i = 0; i < cloudX.Length; i++)
+            // The second starts over the sun, the third at the right border; the rest drift up to the sun in a
+            // bunch, so that four can cover it at once (the full darkening and the eclipse).
+            (float x, float y)[] cloudAt = { (-7, 2.5f), (3, 3), (11, 3.5f), (1.5f, 2.5f), (1, 3.5f), (0.5f, 3) };
+            for (int i = 0; i < cloudAt.Length; i++)
             {
-                var cloud = Trigger(Obj("Cloud" + (i + 1), clouds.transform, cloudX[i], 2.5f + i * 0.5f), 2, 1);
+                var cloud = Trigger(Obj("Cloud" + (i + 1), clouds.transform, cloudAt[i].x, cloudAt[i].y), 2, 1);
                 cloud.tag = "Cloud";
                 Sprite(cloud, 2, 1, -14);
             }
@@ -160,7 +163,7 @@ namespace Host.Builders
             if (extinguishable) go.tag = "Extinguishable";
             Sprite(go, w, h);
             var component = Add<T>(go, values);
-            if (fx != null) Set(component, fx, Add<ParticleSystem>(Obj("FX", go.transform)));
+            if (fx != null) Set(component, fx, Add<ParticleSystem>(Obj("FX", go.transform), ("playOnAwake", false)));
             return go;
         }
 
@@ -209,7 +212,7 @@ namespace Host.Builders
                 {
                     var (pool, x, y, chance) = objects[i];
                     var spawner = Add<CellSpawner>(Obj(pool + "Spawner", cell.transform, x, y), ("m_PoolObject", pool));
-                    items[i] = Activator.CreateInstance(Nested(typeof(Cell), "CellObject"), spawner, chance);
+                    items[i] = Make(Nested(typeof(Cell), "CellObject"), ("m_Spawner", spawner), ("m_Chance", chance));
                 }
                 Add<Cell>(cell, ("m_CellObjects", items));
                 cell.SetActive(false);
@@ -267,7 +270,7 @@ namespace Host.Builders
                 animals[i] = Add<StationAnimal>(animal, ("m_ParachuteSprites", parachutes));
                 animal.SetActive(false);
             }
-            var star = Add<ParticleSystem>(Obj("Star", station.transform));
+            var star = Add<ParticleSystem>(Obj("Star", station.transform), ("playOnAwake", false));
             station.SetActive(false);
 
             return Add<MiniGameStation>(Obj("MiniGameStation"), ("m_Station", station), ("m_Sky", sky), ("m_Mountains", mountains),

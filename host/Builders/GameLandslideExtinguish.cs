@@ -29,7 +29,7 @@ namespace Host.Builders
                     // Held until the first blast; the stand-in's physics does not stop a fall, so
                     // the rocks then stay where they are.
                     Add<Rigidbody2D>(rock, ("isKinematic", true), ("gravityScale", 0f));
-                    var blast = Add<ParticleSystem>(Obj("Explosion", rock.transform));
+                    var blast = Add<ParticleSystem>(Obj("Explosion", rock.transform), ("playOnAwake", false));
                     rocks[i] = Add<ValnoVik.ExplosionRock>(rock, ("m_ExplosionParticle", blast));
                 }
                 piles[p] = Add<ValnoVik.ExplosionRockPile>(pile, ("m_ExplosionRocks", rocks));

@@ -53,7 +53,7 @@ namespace Host.Builders
             {
                 var go = Obj($"{name} {i}", parent, 0, 10);
                 go.layer = LayerMask.NameToLayer("Slice");
-                Add<ParticleSystem>(Obj("Splinters", go.transform));
+                Add<ParticleSystem>(Obj("Splinters", go.transform), ("playOnAwake", false));
                 SceneKit.Spine(go, new[] { ("Idle", 1f), ("Idle3", 0.5f) }, skins);
                 Add<BoxCollider2D>(go, ("size", new Vector2(1.2f, 1.2f)), ("isTrigger", true));
                 pool[i] = Add<T>(go);

@@ -38,7 +38,8 @@ namespace OBTAVEL
 
             running.Add(this);
             runner = SceneLoaderBase.Instance;
-            routine = runner.StartCoroutine(Run());
+            Coroutine started = runner.StartCoroutine(Run());
+            if (!isDone) routine = started;
         }
 
         private IEnumerator Run()

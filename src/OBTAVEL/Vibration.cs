@@ -4,7 +4,7 @@ namespace OBTAVEL
 {
     /// <summary>
     /// The device's vibration where the platform has one, switched off and on by the player (kept in
-    /// PlayerPrefs). The stand-in device logs each vibration.
+    /// PlayerPrefs). The engine's Handheld.Vibrate has no length, so the milliseconds are not used.
     /// </summary>
     public static class Vibration
     {
@@ -23,7 +23,7 @@ namespace OBTAVEL
         public static void Vibrate(long milliseconds)
         {
             if (IsEnabled() && IsAllowPlatform(Application.platform))
-                Debug.Log("Vibrate " + milliseconds + " ms");
+                Handheld.Vibrate();
         }
     }
 }

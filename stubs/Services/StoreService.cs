@@ -24,8 +24,8 @@ namespace Services
 
         public static bool IsOwned(string sku) => owned.Contains(sku);
 
-        /// <summary>For tests only: the one way a product becomes (or stops being) owned.</summary>
-        public static void SetOwned(string sku, bool is_owned)
+        /// <summary>For tests only (internal, visible to Game.Tests): the one way a product becomes (or stops being) owned.</summary>
+        internal static void SetOwned(string sku, bool is_owned)
         {
             if (is_owned) owned.Add(sku); else owned.Remove(sku);
         }

@@ -60,13 +60,20 @@ namespace Spine
 
         /// <summary>
         /// Queues a clip after the last entry of the track: a delay of zero or less counts from the
-        /// end of that entry's clip (its first loop), a positive one from its start.
+        /// end of that entry's clip (for a looping one, the end of the loop it is in now), a positive
+        /// one from its start.
         /// </summary>
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
             var track = Track(trackIndex);
             var entry = new TrackEntry(Find(animationName), loop);
-            if (track.Count > 0) entry.delay = delay <= 0 ? track[track.Count - 1].Animation.Duration + delay : delay;
+            if (track.Count > 0)
+            {
+                TrackEntry last = track[track.Count - 1];
+                float d = last.Animation.Duration;
+                if (delay <= 0) delay += last.Loop && d > 0 ? d * (1 + (int)(last.TrackTime / d)) : Math.Max(d, last.TrackTime);
+                entry.delay = delay;
+            }
             track.Add(entry);
             return entry;
         }

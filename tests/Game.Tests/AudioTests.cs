@@ -72,6 +72,22 @@ namespace Game.Tests
             });
         }
 
+        // F1: a play on a source the group already streams takes its stream: the first play stops
+        // and only the second completes.
+        [Fact]
+        public void ASecondPlayOnTheSameSourceStopsTheFirst()
+        {
+            Reset();
+            AudioSource source = null;
+            Driver.LoadScene("AudioSource", () => source = new GameObject("Speaker").AddComponent<AudioSource>());
+            bool first = false, second = false;
+            AudioController.PlaySound("victory", source, on_complete: () => first = true);
+            AudioController.PlaySound("din", source, on_complete: () => second = true);
+            Driver.Run(10);
+            Assert.True(second);
+            Assert.False(first);
+        }
+
         [Fact]
         public void ReleaseKeepingMusicStopsTheOthersAndFullReleaseMakesNewStreams()
         {
@@ -162,7 +178,7 @@ namespace Game.Tests
             Driver.LoadScene("Click", () => button = Ui<ButtonClickSound>("Button").gameObject);
             var started = Sounds(() => Driver.Tap(button));
             Assert.Equal(("Button - Click", "FX"), (started[0].clip, started[0].group));
-            Assert.Contains(Logged, l => l.text == "Vibrate 20 ms");
+            Assert.Contains(Logged, l => l.text == "Handheld.Vibrate");
         }
     }
 }

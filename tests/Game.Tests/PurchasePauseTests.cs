@@ -60,7 +60,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RestoreOnIOSHidesTheButtonOfAProductOwnedElsewhere()
+        public void RestoreOnIOSOfRemoveAdsHidesItsButtonAndTurnsAdsOff()
         {
             Reset();
             Driver.Platform = RuntimePlatform.IPhonePlayer;
@@ -69,14 +69,22 @@ namespace Game.Tests
             Assert.True(buy.activeSelf);
             Assert.True(restore.activeSelf);
 
+            SceneLoader.OverrideBannerSettings(true, OBTAVEL.ADS.AdPosition.Top);
             StoreService.SetOwned(sku, true);
             try
             {
                 Driver.Tap(restore);
                 Assert.True(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
                 Assert.False(buy.activeSelf);
+                // Owning remove_ads turns ads off: the banner goes and no interstitial opens.
+                Assert.Equal(Vector2.zero, OBTAVEL.ADS.ManagerGoogle.GetBannerSizeInPX());
+                Assert.DoesNotContain(Logs(OBTAVEL.ADS.ManagerGoogle.ShowInterstitial), line => line.text.Contains("interstitial"));
             }
-            finally { StoreService.SetOwned(sku, false); }
+            finally
+            {
+                StoreService.SetOwned(sku, false);
+                SceneLoader.OverrideBannerSettings(false);
+            }
         }
 
         [Fact]
@@ -160,6 +168,22 @@ namespace Game.Tests
             Assert.Equal(LocalizationManager.GetString("play_btn"), text.text);
         }
 
+        // F9: a language toggle sets its language; tapped again, the current language's toggle stays on.
+        [Fact]
+        public void LangToggleSetsItsLanguageAndStaysOnWhileCurrent()
+        {
+            Load("MainMenu", 1);
+            Driver.Tap(Find("SettingsButton"));
+            Driver.Run(1);
+            var english = Get<Toggle>("LangEnglish");
+            Driver.Tap(english.gameObject);
+            Assert.Equal(Language.english, LocalizationManager.CurrentLanguage);
+            Assert.False(Get<Toggle>("LangRussian").isOn);
+
+            Driver.Tap(english.gameObject);
+            Assert.True(english.isOn);
+        }
+
         [Fact]
         public void CanvasBlockerTakesThePointerOnlyWhileATransitionRuns()
         {
@@ -205,7 +229,7 @@ namespace Game.Tests
                 Assert.Equal(400f - height, bar.anchoredPosition.y);
 
                 SceneLoader.OverrideBannerSettings(true, OBTAVEL.ADS.AdPosition.Bottom);
-                Assert.Equal(400f + height, bar.anchoredPosition.y);
+                Assert.Equal(400f, bar.anchoredPosition.y);   // the bar is on the other edge
             }
             finally { SceneLoader.OverrideBannerSettings(false); }
             Assert.Equal(400f, bar.anchoredPosition.y);

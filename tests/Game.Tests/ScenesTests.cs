@@ -176,7 +176,8 @@ namespace Game.Tests
             Assert.Equal(-25 * unit, box.offset.y, 3);
         }
 
-        // F5: an aborted load stops at once; a switch keeps only the loads necessary for the target.
+        // F5: an aborted load stops at once; a switch keeps only the loads necessary for the target; a
+        // load that ends as it starts lets its waiter go on.
         [Fact]
         public void AbortStopsALoadAndASwitchKeepsOnlyTheNecessaryOnes()
         {
@@ -205,6 +206,14 @@ namespace Game.Tests
 
             Assert.True(steps[0] > before[0]);
             Assert.Equal(before[1], steps[1]);
+
+            // A coroutine waiting on a load that ends as it starts goes on.
+            bool resumed = false;
+            IEnumerator Nothing() { yield break; }
+            IEnumerator Wait() { yield return new BackgroundProcess(Nothing(), "empty").GetEnumerator(); resumed = true; }
+            SceneLoaderBase.Instance.StartCoroutine(Wait());
+            Driver.Step();
+            Assert.True(resumed);
         }
     }
 }

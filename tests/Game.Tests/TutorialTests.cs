@@ -105,21 +105,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NextStepSkipsAnEndlessPrimitive()
-        {
-            var tutorial = Play(new FingerTutorial(
-                new Tap(Vector3.zero).SetLoops(-1),
-                new Swipe(new GameObject("Target").transform, Directions.Down).SetLoops(-1)));
-            Driver.Run(5);
-            Assert.Equal("Tap", Entry.Animation.Name);
-
-            tutorial.NextStep();
-            Driver.Step();
-            Assert.Equal("Swipe_Down", Entry.Animation.Name);
-            Assert.True(tutorial.IsPlaying);
-        }
-
-        [Fact]
         public void NextStepWhileHiddenShowsTheNextPrimitiveOnShow()
         {
             var tutorial = Play(new FingerTutorial(

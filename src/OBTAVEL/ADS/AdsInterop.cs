@@ -27,6 +27,7 @@ namespace OBTAVEL.ADS
 
         internal static void ShowBanner(AdPosition position, AdSize size)
         {
+            if (!ManagerGoogle.AdsEnabled) return;
             bool was_visible = banner_visible;
             AdsService.ShowBanner("small", size.width, size.height, position.ToString(), (width, height) =>
             {
@@ -55,6 +56,7 @@ namespace OBTAVEL.ADS
         /// </summary>
         internal static void ShowNativeBanner(AdPosition position, AdSize size)
         {
+            if (!ManagerGoogle.AdsEnabled) return;
             AdsService.ShowBanner("native", size.width, size.height, position.ToString(), (width, height) => native_visible = true);
         }
 

@@ -1,11 +1,13 @@
 using System;
+using OBTAVEL.IAP;
 using Services;
 using UnityEngine;
 
 namespace OBTAVEL.ADS
 {
     /// <summary>
-    /// The game's face of the ad network: interstitials and the small banner's state.
+    /// The game's face of the ad network: interstitials and the small banner's state. Owning the
+    /// remove-ads product (SKU_ADMOB) turns ads off.
     /// </summary>
     public static class ManagerGoogle
     {
@@ -14,9 +16,23 @@ namespace OBTAVEL.ADS
         /// </summary>
         public static event Action<bool> OnAdsEnabled;
 
+        public static bool AdsEnabled => !BillingManager.IsProductPurchased(Products.SKU_ADMOB);
+
+        static ManagerGoogle()
+        {
+            // A purchase or restore of the remove-ads product hides the banner and turns ads off.
+            BillingManagerBase.OnPurchaseSucceded += prop =>
+            {
+                if (prop.product != Products.SKU_ADMOB.ToString()) return;
+                AdsInterop.HideBanner();
+                AdsInterop.HideNativeBanner();
+                OnAdsEnabled?.Invoke(false);
+            };
+        }
+
         public static void ShowInterstitial()
         {
-            AdsService.ShowInterstitial(() => { });
+            if (AdsEnabled) AdsService.ShowInterstitial(() => { });
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace OBTAVEL.Audio
             if (container.Solo)
                 container.StopAll();
 
-            var target = stream ?? (source != null ? new AudioStream(source) : null);
+            var target = stream ?? (source != null ? container.StreamOf(source) : null);
             if (target == null)
                 target = container.FreeStream();
             else

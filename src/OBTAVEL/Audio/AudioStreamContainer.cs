@@ -100,6 +100,12 @@ namespace OBTAVEL.Audio
         }
 
         /// <summary>
+        /// The group's stream on this source, made when the group has none, so a play on the
+        /// source stops the one before it.
+        /// </summary>
+        internal AudioStream StreamOf(AudioSource source) => Live().FirstOrDefault(s => s.source == source) ?? new AudioStream(source);
+
+        /// <summary>
         /// A stream of the group's own that plays nothing, made when there is none.
         /// </summary>
         internal AudioStream FreeStream()

@@ -3,7 +3,8 @@ using Languages;
 namespace OBTAVEL.Localization
 {
     /// <summary>
-    /// A toggle for one language: on while it is the current language; switching it on sets it.
+    /// A toggle for one language: on while it is the current language; switching it on sets it,
+    /// and the current language's toggle stays on.
     /// </summary>
     public class LangToggle : ToggleButton
     {
@@ -29,6 +30,8 @@ namespace OBTAVEL.Localization
         {
             if (param)
                 LocalizationManager.SetLanguage(language);
+            else
+                Refresh(LocalizationManager.CurrentLanguage);
         }
     }
 }

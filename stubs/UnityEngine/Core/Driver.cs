@@ -12,6 +12,8 @@ namespace UnityEngine
         static string prefsFile;
         /// <summary>File PlayerPrefs are kept in (null: memory only); setting it starts a store read from that file on first use.</summary>
         public static string PrefsFile { get => prefsFile; set { prefsFile = value; PlayerPrefs.Reset(); } }
+        /// <summary>Set by Application.Quit: no frame runs after that one, and the host ends; Reset clears it.</summary>
+        public static bool QuitRequested { get; internal set; }
         public static RuntimePlatform Platform { get => Application.platform; set => Application.platform = value; }
 
         public static event Action<LogType, string> Logged;
@@ -33,6 +35,7 @@ namespace UnityEngine
             Screen.height = 1080;
             Application.platform = RuntimePlatform.Android;
             PrefsFile = null;
+            QuitRequested = false;
             Resources.Reset();
             Physics2D.Reset();
             EventSystems.EventSystem.Reset();
@@ -58,12 +61,15 @@ namespace UnityEngine
             World.prefabs.Add(go);
         }
 
-        public static void Step() => World.Frame(FrameTime);
+        /// <summary>One frame; none once the game has quit.</summary>
+        public static void Step() { if (!QuitRequested) World.Frame(FrameTime); }
+        /// <summary>The number of vertices of the graphic's last built mesh (after its mesh effects).</summary>
+        public static int VertexCount(UI.Graphic graphic) => graphic.mesh.Count;
         /// <summary>Runs frames until that much unscaled time has passed.</summary>
         public static void Run(float seconds)
         {
             float end = Time.unscaledTime + seconds - FrameTime / 2;
-            while (Time.unscaledTime < end) Step();
+            while (Time.unscaledTime < end && !QuitRequested) Step();
         }
         /// <summary>Runs frames until the condition holds (true) or maxSeconds of unscaled time have passed (false).</summary>
         public static bool RunUntil(Func<bool> cond, float maxSeconds)
@@ -71,7 +77,7 @@ namespace UnityEngine
             float end = Time.unscaledTime + maxSeconds;
             while (!cond())
             {
-                if (Time.unscaledTime >= end) return false;
+                if (Time.unscaledTime >= end || QuitRequested) return false;
                 Step();
             }
             return true;

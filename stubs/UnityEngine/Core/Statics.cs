@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Time (simulated), Random (seedable), Input (from the driver), Screen, Application, Debug, PlayerPrefs. Written from what the game calls.
+// Stand-in for the Unity engine (UnityEngine): Time (simulated), Random (seedable), Input (from the driver), Screen, Application, Handheld, Debug, PlayerPrefs. Written from what the game calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -112,7 +112,13 @@ namespace UnityEngine
         public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static bool isEditor => false;
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
-        public static void Quit() => Debug.Log("Application.Quit");
+        /// <summary>Logged; the player ends after the current frame (Driver.QuitRequested).</summary>
+        public static void Quit() { Debug.Log("Application.Quit"); Driver.QuitRequested = true; }
+    }
+
+    public static class Handheld
+    {
+        public static void Vibrate() => Debug.Log("Handheld.Vibrate");
     }
 
     public enum LogType { Error, Warning, Log, Exception }
@@ -144,9 +150,10 @@ namespace UnityEngine
             {
                 if (store != null) return store;
                 string file = Driver.PrefsFile;
-                store = file != null && File.Exists(file)
-                    ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file))
-                    : new Dictionary<string, JsonElement>();
+                string text = file != null && File.Exists(file) ? File.ReadAllText(file) : "";
+                // an empty file is an empty store
+                store = string.IsNullOrWhiteSpace(text) ? new Dictionary<string, JsonElement>()
+                    : JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(text);
                 return store;
             }
         }

@@ -52,6 +52,7 @@ namespace UnityEngine
             if (building > 0 || silent > 0 || go.destroyed) return;
             foreach (Component c in go.components.ToArray())
             {
+                if (c is ParticleSystem ps) ps.Activated(go.activeInHierarchy);
                 if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
                 if (!mb.awoken && go.activeInHierarchy)
                 {

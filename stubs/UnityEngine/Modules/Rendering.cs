@@ -58,6 +58,7 @@ namespace UnityEngine
         readonly List<Vector3> points = new List<Vector3>();
         public float startWidth = 1f, endWidth = 1f;
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public int positionCount => points.Count;
         public Vector3 GetPosition(int index) => points[index];
         public void SetPositions(Vector3[] positions) { points.Clear(); points.AddRange(positions); }
     }
@@ -65,10 +66,19 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float startSize = 1f;
-        public bool isPlaying { get; private set; }
-        /// <summary>Plays or stops it and the particle systems below it.</summary>
+        public bool playOnAwake = true;
+        bool playing, wasActive;
+        public bool isPlaying => playing && gameObject.activeInHierarchy;
+        /// <summary>Plays or stops it and the particle systems below it (an inactive one does not play).</summary>
         public void Play() => Set(true);
         public void Stop() => Set(false);
-        void Set(bool playing) { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.isPlaying = playing; }
+        void Set(bool on) { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = on && p.gameObject.activeInHierarchy; }
+        /// <summary>Becoming active plays it when playOnAwake; becoming inactive stops it.</summary>
+        internal void Activated(bool active)
+        {
+            if (active && !wasActive && playOnAwake) playing = true;
+            else if (!active) playing = false;
+            wasActive = active;
+        }
     }
 }
