@@ -42,9 +42,8 @@ public class Test : MonoBehaviour
         }
         private void Check()
         {
-                // An active touch counts on every frame it is held, so holding a finger toggles
-                // Hide and Show each frame.
-                if (Input.GetMouseButtonDown(0) || Input.touchCount>0) {
+                // A touch counts once, on the frame it begins.
+                if (Input.GetMouseButtonDown(0) || (Input.touchCount>0 && Input.GetTouch(0).phase == TouchPhase.Began)) {
                         if (finger.IsPlaying)
                         {
                                 finger.Hide();
@@ -53,9 +52,9 @@ public class Test : MonoBehaviour
                                 finger.Show();
                         }
                 }
-                // Touch also triggers NextStep, so on a touch screen one hold both toggles the
-                // finger and skips steps.
-                if (Input.GetMouseButtonDown(1) || Input.touchCount>0) {
+                // A touch also triggers NextStep, so on a touch screen one tap both toggles the
+                // finger and steps on.
+                if (Input.GetMouseButtonDown(1) || (Input.touchCount>0 && Input.GetTouch(0).phase == TouchPhase.Began)) {
                         finger.NextStep();
                 }
 

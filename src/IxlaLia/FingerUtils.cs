@@ -55,9 +55,9 @@ namespace IxlaLia
         {
             if (anim != null)
             {
-                // The delayed call runs with delay turned off and loop false, so the loop argument
-                // is lost on this path. The trailing true makes the delay ignore Time.timeScale.
-                if (delay) DOVirtual.DelayedCall(Random.Range(delayFrom, delayTo), () => anim.SetSpineAnimation(clip1, clip2, false, 0f, 0f, false), true);
+                // The delayed call runs with delay turned off and the same loop. The trailing true
+                // makes the delay ignore Time.timeScale.
+                if (delay) DOVirtual.DelayedCall(Random.Range(delayFrom, delayTo), () => anim.SetSpineAnimation(clip1, clip2, false, 0f, 0f, loop), true);
                 else if (clip1 != string.Empty)
                 {
                     // When a second clip is queued, the first always plays once and only the

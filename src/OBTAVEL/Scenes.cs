@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace OBTAVEL
 {
     /// <summary>
@@ -25,16 +23,5 @@ namespace OBTAVEL
         HomeADSBox,
         PurchaseMeNew,
         RateMeScene,
-    }
-
-    public static class ScenesSetExtension
-    {
-        /// <summary>
-        /// Adds the scene's name to a set of scene names.
-        /// </summary>
-        public static bool Add(this HashSet<string> set, Scenes scene)
-        {
-            return set.Add(scene.ToString());
-        }
     }
 }

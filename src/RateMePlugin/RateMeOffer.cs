@@ -13,11 +13,11 @@ namespace RateMePlugin
         public RateMeOffer()
 		{
 			HashSet<string> set = new HashSet<string>();
-			set.Add(Scenes.GameAvalancheExtinguish);
-			set.Add(Scenes.GameFloodExtinguish);
-			set.Add(Scenes.GameForestExtinguish);
-			set.Add(Scenes.GameLandslideExtinguish);
-			set.Add(Scenes.GameVolcanoExtinguish);
+			set.Add(Scenes.GameAvalancheExtinguish.ToString());
+			set.Add(Scenes.GameFloodExtinguish.ToString());
+			set.Add(Scenes.GameForestExtinguish.ToString());
+			set.Add(Scenes.GameLandslideExtinguish.ToString());
+			set.Add(Scenes.GameVolcanoExtinguish.ToString());
 
 			rate_me_after_end = set;
 		}

@@ -12,7 +12,7 @@ namespace ValnoVik
             {
                 // The maximum step of 5 only caps the move; normally the camera drifts right by
                 // speed times deltaTime.
-                transform.position = Vector2.MoveTowards(transform.position, transform.position + Vector3.right * m_Speed * Time.deltaTime, 5f);
+                transform.position = Vector3.MoveTowards(transform.position, transform.position + Vector3.right * m_Speed * Time.deltaTime, 5f);
             }
         }
     }

@@ -68,9 +68,8 @@ namespace ValnoVik
 		/// <param name="other">The other Collider2D involved in this collision (2D physics only).</param>
 		private void OnTriggerStay2D (Collider2D other)
 		{
-			// Stay events from any collider tick damage, but only while a player reference is
-			// held.
-			if (m_TempPlayer != null)
+			// Only the player's stay ticks damage, and only while a player reference is held.
+			if (other.CompareTag ("Player") && m_TempPlayer != null)
 			{
 				OnPlayerStay ();
 			}
@@ -83,7 +82,9 @@ namespace ValnoVik
 		/// <param name="other">The other Collider2D involved in this collision (2D physics only).</param>
 		private void OnTriggerExit2D (Collider2D other)
 		{
-			if (other.CompareTag ("Player") && m_TempPlayer != null) 
+			// Another collider's exit may have cleared the shared reference already; lava still
+			// counts this exit.
+			if (other.CompareTag ("Player")) 
 			{
 				OnPlayerExit ();
 			}

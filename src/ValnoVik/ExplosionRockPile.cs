@@ -30,6 +30,8 @@ namespace ValnoVik
 
 		public void Init()
 		{
+			m_ExplosionsCount = 0;
+			m_IsRigidbodyEnabled = false;
 			for (int i = 0; i < m_ExplosionRocks.Length; i++)
 			{
 				m_ExplosionRocks[i].Init(this);

@@ -20,9 +20,9 @@ namespace ValnoVik
 
         public void Init()
         {
-            // Restarting the timer while m_IsActive is true starts a full on-phase with the effect
-            // stopped, so it hurts without showing its ray until the next switch.
+            // A reused geyser starts in its off phase, with the effect stopped.
             m_Timer = 0;
+            m_IsActive = false;
             m_RayFX.Stop();
         }
 

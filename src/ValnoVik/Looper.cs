@@ -22,7 +22,7 @@ namespace ValnoVik
 				if (!m_CachedColliders.Contains(other))
 				{
 					LoopObject loop = other.GetComponent<LoopObject>();
-					other.transform.position = loop.GetPosition();
+					other.transform.position = loop.GetPosition(m_Offset);
 					other.transform.SetAsLastSibling();
 					m_CachedColliders.Add(other);
 				}

@@ -139,8 +139,9 @@ namespace ValnoVik
                 {
                     var last_skin = PlayerPrefs.GetString("LastTVCharacter");
 
-                    // Rerolls until the skin differs from the one shown last time.
-                    while (skin == last_skin)
+                    // Rerolls until the skin differs from the one shown last time, while another
+                    // selectable skin exists.
+                    while (skin == last_skin && m_TVCharacterAnimation.skeleton.Data.Skins.Exists(s => s.Name != "default" && s.Name != last_skin))
                         skin = m_TVCharacterAnimation.skeleton.GetRandomSkinName(false);
                 }
 

@@ -63,7 +63,7 @@ namespace ValnoVik
             {
                 if (value < 0)
                 {
-                    m_RotationPosition = m_MaxRotationPosition;
+                    m_RotationPosition = m_MaxRotationPosition - 1;
                 }
                 else if (value >= m_MaxRotationPosition)
                 {

@@ -332,12 +332,12 @@ namespace ValnoVik
 	        transform.position = position;
 	        m_StayTime = -1;
 
-            // Control comes back after 0.2 s, but not if FlyAway started in the meantime.
-            // Otherwise this call would hand control back during the fly-away tween.
+            // Control comes back after 0.2 s, with any drag ended, but not if FlyAway started in
+            // the meantime. Otherwise this call would hand control back during the fly-away tween.
             DOVirtual.DelayedCall(0.2f, () =>
 	        {
 	            if (!m_FlyingPosition.HasValue)
-	                m_EnableMovement = true;
+	                enableMovement = true;
 	        });
 	    }
 
@@ -580,7 +580,7 @@ namespace ValnoVik
             });
 
             StopPropeller();
-            m_PropellerAudioSource = AudioControllerBase.Play(m_PropellerAudioSource.Clip()).Start();
+            m_PropellerAudioSource = AudioControllerBase.Play(m_PropellerAudioSource.Clip()).Loop(true).Start();
         }
         
         void OnDestroy()

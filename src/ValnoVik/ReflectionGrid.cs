@@ -347,9 +347,11 @@ namespace ValnoVik
                             allowedDirection = new AllowedDirection(new CellSlot(allowedDirection.allowedPosition.x, m_Settings.height - 1), Direction.Bottom);
                             position = allowedDirection.allowedPosition;
 
-                            // A zero-length final segment would put End on the previous mirror, so
-                            // the attempt is restarted.
-                            if(startDirection.allowedPosition.x == position.x && startDirection.allowedPosition.y == position.y)
+                            // A zero-length final segment would put End on the previous mirror, and
+                            // a mirror below in the column would stand in the drop, so the attempt
+                            // is restarted.
+                            if(startDirection.allowedPosition.x == position.x && startDirection.allowedPosition.y == position.y
+                                || Array.IndexOf(GetAllowedDirectionCount(startDirection.allowedPosition, Direction.Bottom), position) == -1)
                             {
                                 checker = false;
                                 break;
@@ -414,9 +416,9 @@ namespace ValnoVik
 
         private CellSlot GetRandomPosition(CellSlot[] allowedSlots)
         {
-            // Unity's integer Random.Range excludes its upper bound, so the last candidate cell is
-            // never picked; a single candidate gives index 0.
-            return allowedSlots[UnityEngine.Random.Range(0, allowedSlots.Length - 1)];
+            // Unity's integer Random.Range excludes its upper bound, so any candidate cell may be
+            // picked.
+            return allowedSlots[UnityEngine.Random.Range(0, allowedSlots.Length)];
         }
 
         /// <summary>

@@ -139,9 +139,9 @@ namespace ValnoVik
             {
                 m_SlicedObjecs[m_SlicedObjectsCount / 2].DOColor(Color.white, 1f);
             }
-            // The fill uses the count from before the increment, so it lags by one slice. For
-            // example, after the 36th slice the bar shows 35/36 while the win starts.
-            m_FillImage.fillAmount = m_SlicedObjectsCount / 36f;
+            // The fill counts this slice too, so after the 36th slice the bar shows full while the
+            // win starts.
+            m_FillImage.fillAmount = (m_SlicedObjectsCount + 1) / 36f;
 
             m_SlicedObjectsCount++;
             // The check is for equality, and Stop clears m_IsActive, so the win fires once per

@@ -138,12 +138,12 @@ namespace ValnoVik
         }
 
         /// <summary>
-        /// This can run while the spawn tween is still playing. It pauses the tween and turns
+        /// This can run while the spawn tween is still playing. It kills the tween and turns
         /// physics on, so the object falls from wherever it is.
         /// </summary>
         public void Fall()
         {
-            m_MovingTween.Pause();
+            m_MovingTween.Kill();
             m_IsActive = true;
             // Fall sets m_IsActive back to true even after a win, so Update keeps running and
             // disables the object once it drops below the limit.

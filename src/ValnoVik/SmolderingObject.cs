@@ -73,9 +73,8 @@ namespace ValnoVik
                     Pool waterPool = PoolManager.GetPoolByName("Water");
                     if (waterPool != null)
                     {
-                        // When the pool is missing or empty, the cycle still completes and marks
-                        // the water as spawned. With m_WaterObject null, Update never resets
-                        // m_Spawned, so the loop stops.
+                        // When the pool is missing or empty, the water is not marked as spawned,
+                        // so Update starts another cloud.
                         m_WaterObject = waterPool.GetPooledObject();
                         if (m_WaterObject != null)
                         {
@@ -92,7 +91,7 @@ namespace ValnoVik
                     }
 
                     m_Cloud.gameObject.SetActive(false);
-                    m_Spawned = true;
+                    m_Spawned = m_WaterObject != null;
                     m_Creating = false;
                 });
             });

@@ -74,10 +74,18 @@ namespace ValnoVik
                         }
                     }
                 }
-                // An empty or missing pool still counts as spawned. With no water object to watch,
-                // Update never resets the flag and spawning stops.
-                m_Spawned = true;
+                // An empty or missing pool does not count as spawned, so Update tries again.
+                m_Spawned = m_WaterObject != null;
                 m_Creating = false;
+            }
+        }
+
+        private void OnDestroy()
+        {
+            // The pending respawn must not run on a destroyed panel.
+            if (m_Tween != null)
+            {
+                m_Tween.Kill();
             }
         }
 

@@ -97,6 +97,13 @@ namespace Game.Tests
             Assert.Equal(skin, PlayerPrefs.GetString("LastTVCharacter"));
             Driver.Run(1.5f);
             Assert.Equal("NewsLine", Anim("TV"));
+
+            // With no other anchor left to choose, the last one shows again.
+            SceneManager.LoadScene("Office");
+            Driver.Step();
+            Get<Spine.Unity.SkeletonAnimation>("TVCharacter").skeleton.Data.Skins.RemoveAll(s => s.Name != "default" && s.Name != skin);
+            Driver.Run(0.6f);
+            Assert.Equal(skin, Get<Spine.Unity.SkeletonAnimation>("TVCharacter").skeleton.Skin.Name);
         }
     }
 }

@@ -20,9 +20,9 @@ namespace Game.Tests
         }
 
         /// <summary>The mirrors board after its start button built it.</summary>
-        static ReflectionGrid StartMirrors()
+        static ReflectionGrid StartMirrors(int seed = 1)
         {
-            Load("GameRefillMirrors", 1);
+            Load("GameRefillMirrors", seed);
             Driver.Tap(Find("StartButton"));
             return Object.FindObjectOfType<ReflectionGrid>();
         }
@@ -43,10 +43,11 @@ namespace Game.Tests
             Assert.Null(Highlighted());
         }
 
+        // Seed 14 draws a last drop onto the bottom row, where an earlier beam runs: a board is drawn again.
         [Fact]
         public void MirrorsSetBySolveCarryTheLightToTheEndAndWin()
         {
-            ReflectionGrid grid = StartMirrors();
+            ReflectionGrid grid = StartMirrors(14);
             
             grid.Solve();
 

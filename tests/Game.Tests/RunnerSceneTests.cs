@@ -62,6 +62,7 @@ namespace Game.Tests
             Assert.True(Shown("InGameUI"));
             Assert.Equal(Vector3.one, Player.instance.transform.localScale);
             Assert.True(Player.enableMovement);
+            Assert.True(Played.FindLast(p => p.clip == "Vertolet").source.loop);   // the propeller again, looping
         }
 
         [Fact]
@@ -80,6 +81,7 @@ namespace Game.Tests
             Assert.True(Get<SpriteRenderer>("FadeBackground").color.a > 0f);
             Assert.True(Find("Mountains").transform.position.x - camera.position.x < mountains);
             Assert.True(camera.position.x > 5);
+            Assert.Equal(-10f, camera.position.z);   // it drifts right, away from the sprites' plane
 
             Driver.Run(6);
             Assert.False(Shown("SkyMorning"));
@@ -129,6 +131,75 @@ namespace Game.Tests
             // The balloon is steered down to the lava pit ahead (the finger 1.5 units left of it).
             Driver.PointerDown(Camera.main.WorldToScreenPoint(new Vector3(0.5f, -3.9f)));
             Assert.True(Driver.RunUntil(() => smoke.isPlaying, 2));
+        }
+
+        /// <summary>Runs the seconds with the objects kept on the player, counting the frames the player was hurt.</summary>
+        static int Hits(float seconds, params Transform[] onPlayer)
+        {
+            var smoke = Get<ParticleSystem>("Smoke");
+            int hits = 0;
+            for (float t = 0; t < seconds; t += 1 / 60f)
+            {
+                foreach (Transform on in onPlayer) on.position = Player.instance.transform.position;
+                smoke.Stop();
+                Driver.Step();
+                if (smoke.isPlaying) hits++;
+            }
+            return hits;
+        }
+
+        // Lava hurts on entering and every 2 s after, two pieces side by side as one; the bush hurts
+        // only the player in it, not for what else rests in it, and its exit leaves the lava's count.
+        [Fact]
+        public void DamageCollidersHurtThePlayerInThemAndAdjacentLavaAsOne()
+        {
+            Load();
+            Transform pit = new GameObject("Pit").transform, lava = Find("Lava").transform;
+            Transform bush = Find("CellsPool").GetComponentsInChildren<ColliderDamage>(true).First(c => c.name == "BurningBush").transform;
+            Transform sun = Find("Sun").transform;
+            lava.SetParent(pit);
+            lava.localPosition = new Vector3(-1.5f, 0);
+            GameObject lava2 = Object.Instantiate(lava.gameObject);
+            lava2.transform.SetParent(pit);
+            lava2.transform.localPosition = new Vector3(1.5f, 0);
+            lava2.SetActive(false);
+            Hold(440);   // along the animal lane, so the balloon keeps up with the camera
+            Assert.Equal(2, Hits(2.5f, pit));
+            lava2.SetActive(true);
+            Assert.Equal(2, Hits(4f, pit));
+
+            bush.SetParent(sun.parent, false);
+            bush.localPosition = sun.localPosition;   // over the sun, riding with the camera
+            Assert.Equal(1, Hits(2.5f, pit));
+
+            bush.SetParent(null);
+            Assert.Equal(1, Hits(0.5f, pit, bush));
+            // The bush is left first, then the lava; coming back to the lava hurts again.
+            bush.position += Vector3.up * 10;
+            Hits(0.5f, pit);
+            pit.position += Vector3.up * 10;
+            Hits(0.5f);
+            Assert.Equal(1, Hits(0.1f, pit));
+            pit.position += Vector3.up * 10;   // left, as the lava's count is kept from run to run
+            Driver.Step();
+        }
+
+        // A geyser taken again from its pool starts in its off phase: its ray comes on after the cooldown.
+        [Fact]
+        public void ReusedGeyserStartsOff()
+        {
+            Load();
+            var spawner = Find("CellsPool").GetComponentsInChildren<CellSpawner>(true).First(s => s.poolObject == "Geyser");
+            spawner.transform.SetParent(null);
+            GameObject geyser = spawner.Spawn();
+            var ray = geyser.GetComponentsInChildren<ParticleSystem>()[0];
+            Driver.Run(1.5f);
+            Assert.True(ray.isPlaying);
+
+            geyser.SetActive(false);
+            Assert.Same(geyser, spawner.Spawn());
+            Driver.Run(1.1f);
+            Assert.True(ray.isPlaying);
         }
 
         [Fact]

@@ -84,7 +84,7 @@ namespace Game.Tests
             Assert.Equal(0f, bar.fillAmount);
 
             Assert.True(SweepUntil(() => Find("NextButton") != null));
-            Assert.Equal(35 / 36f, bar.fillAmount);
+            Assert.Equal(1f, bar.fillAmount);
             Assert.False(Object.FindObjectOfType<SliceRockTrigger>().isActive);   // Stop put the trail away
             Assert.Equal(1f, Piece(17).color.a);
             Assert.NotEqual("Move", conveyor.state.GetCurrent(0)?.Animation.Name);

@@ -14,13 +14,13 @@ namespace OBTAVEL.ADS
             : base()
         {
             HashSet<string> set = new HashSet<string>();
-            set.Add(Scenes.MainMenu);
-            set.Add(Scenes.PurchaseMeNew);
-            set.Add(Scenes.RateMeScene);
-            set.Add(Scenes.HomeADSBox);
+            set.Add(Scenes.MainMenu.ToString());
+            set.Add(Scenes.PurchaseMeNew.ToString());
+            set.Add(Scenes.RateMeScene.ToString());
+            set.Add(Scenes.HomeADSBox.ToString());
             // The banner is hidden in the menu, the prompt scenes and two of the game scenes.
-            set.Add(Scenes.GameAvalancheExtinguish);
-            set.Add(Scenes.GameFloodExtinguish);
+            set.Add(Scenes.GameAvalancheExtinguish.ToString());
+            set.Add(Scenes.GameFloodExtinguish.ToString());
 
             not_allowed_scenes = set;
 

@@ -12,11 +12,11 @@ namespace OBTAVEL.PurchaseDialogue
 		public PurchaseOffer()
 		{
 			HashSet<string> set = new HashSet<string>();
-			set.Add(Scenes.GameAvalancheExtinguish);
-			set.Add(Scenes.GameFloodExtinguish);
-			set.Add(Scenes.GameForestExtinguish);
-			set.Add(Scenes.GameLandslideExtinguish);
-			set.Add(Scenes.GameVolcanoExtinguish);
+			set.Add(Scenes.GameAvalancheExtinguish.ToString());
+			set.Add(Scenes.GameFloodExtinguish.ToString());
+			set.Add(Scenes.GameForestExtinguish.ToString());
+			set.Add(Scenes.GameLandslideExtinguish.ToString());
+			set.Add(Scenes.GameVolcanoExtinguish.ToString());
 
 			purchase_dialogue_after = set;
 		}

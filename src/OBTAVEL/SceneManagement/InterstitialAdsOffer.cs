@@ -14,11 +14,11 @@ namespace OBTAVEL.SceneManagement
 			HashSet<string> set = new HashSet<string>();
 			// Interstitials are kept off the menu, the prompt scenes and the home ads scene, so
 			// ads never stack on other prompts.
-			set.Add(Scenes.None);
-			set.Add(Scenes.MainMenu);
-			set.Add(Scenes.RateMeScene);
-            set.Add(Scenes.PurchaseMeNew);
-			set.Add(Scenes.HomeADSBox);
+			set.Add(Scenes.None.ToString());
+			set.Add(Scenes.MainMenu.ToString());
+			set.Add(Scenes.RateMeScene.ToString());
+            set.Add(Scenes.PurchaseMeNew.ToString());
+			set.Add(Scenes.HomeADSBox.ToString());
 			
 			not_allowed_interstitial = set;
 		}

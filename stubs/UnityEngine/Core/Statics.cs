@@ -55,6 +55,10 @@ namespace UnityEngine
 
     public enum KeyCode { Escape = 27 }
 
+    public enum TouchPhase { Began, Stationary }
+
+    public struct Touch { public TouchPhase phase; }
+
     public static class Input
     {
         internal static readonly Queue<(bool? down, Vector2 pos)> pointerEvents = new Queue<(bool?, Vector2)>();
@@ -68,6 +72,8 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => button == 0 && released;
         /// <summary>On a phone the held pointer is one touch.</summary>
         public static int touchCount => held && Application.isMobilePlatform ? 1 : 0;
+        /// <summary>The held pointer as a touch: it begins on the frame of the press.</summary>
+        public static Touch GetTouch(int index) => new Touch { phase = pressed ? TouchPhase.Began : TouchPhase.Stationary };
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 
         /// <summary>Takes the driver's input for this frame: moves, and at most one press or release.</summary>
