@@ -27,7 +27,8 @@ namespace ValnoVik
 		public void Init(ExplosionRockPile pile)
 		{
 			m_Pile = pile;
-			// Re-enables the renderer and collider so a rock hidden by an earlier tap can be tapped again.
+			// Re-enables the renderer and collider so a rock hidden by an earlier tap shows and can
+			// be tapped again.
 			m_SpriteRenderer.enabled = true;
 			m_Collider.enabled = true;
 		}

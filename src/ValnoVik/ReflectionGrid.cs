@@ -348,8 +348,8 @@ namespace ValnoVik
                             position = allowedDirection.allowedPosition;
 
                             // A zero-length final segment would put End on the previous mirror, and
-                            // a mirror below in the column would stand in the drop, so the attempt
-                            // is restarted.
+                            // the drop must reach a free bottom cell past no mirror, so otherwise the
+                            // attempt is restarted.
                             if(startDirection.allowedPosition.x == position.x && startDirection.allowedPosition.y == position.y
                                 || Array.IndexOf(GetAllowedDirectionCount(startDirection.allowedPosition, Direction.Bottom), position) == -1)
                             {
