@@ -9,7 +9,7 @@ using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
-    /// <summary>Playing sounds and the sound settings (jobs F1, F2, F10).</summary>
+    /// <summary>Playing sounds and the sound settings.</summary>
     public class AudioTests
     {
         /// <summary>Two runs of the game on one device: the second starts with what the first saved.</summary>
@@ -72,7 +72,7 @@ namespace Game.Tests
             });
         }
 
-        // F1: a play on a source the group already streams takes its stream: the first play stops
+        // A play on a source the group already streams takes its stream: the first play stops
         // and only the second completes.
         [Fact]
         public void ASecondPlayOnTheSameSourceStopsTheFirst()

@@ -11,7 +11,7 @@ using static Game.Tests.TestKit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The extinguish mini-games (jobs G6 to G9, and the first-visit finger of G15), loaded through
+    /// The extinguish mini-games and the finger of a first visit, loaded through
     /// the host's builders and played with the pointer.
     /// </summary>
     public class ExtinguishSceneTests
@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.True(Heard("p-20") || Heard("p-21") || Heard("p-22") || Heard("p-23"));
         }
 
-        // G6: the held pointer sprays each fire out in turn; the fire sound fades with each one.
+        // The held pointer sprays each fire out in turn; the fire sound fades with each one.
         [Fact]
         public void SprayingEveryFireEndsInOffice()
         {
@@ -53,7 +53,7 @@ namespace Game.Tests
             EndsInOffice();
         }
 
-        // G6: a fire shrinks only while the hose sprays on it; the others keep their size.
+        // A fire shrinks only while the hose sprays on it; the others keep their size.
         [Fact]
         public void FireShrinksOnlyWhileSprayedOn()
         {
@@ -70,7 +70,7 @@ namespace Game.Tests
             Assert.Equal(left, Fire(1).startSize);
         }
 
-        // G7: the snow melts first, only then the ice under it; all gone, the door opens and the
+        // The snow melts first, only then the ice under it; all gone, the door opens and the
         // people run to the truck before the congratulations.
         [Fact]
         public void MeltingAllTheSnowAndIceEndsInOffice()
@@ -100,7 +100,7 @@ namespace Game.Tests
             Assert.Equal("Idle1", Anim(rescuer.transform));
         }
 
-        // G7: an object left alone for 10 s pulses towards red; the hose makes it white again.
+        // An object left alone for 10 s pulses towards red; the hose makes it white again.
         [Fact]
         public void IdleSnowPulsesRedUntilSprayed()
         {
@@ -115,7 +115,7 @@ namespace Game.Tests
             Assert.True(Colour("Snow 1").g == 1f && Colour("Snow 1").b == 1f);
         }
 
-        // G8: the button with the marked rock's picture flies onto it and the arrow moves on; a wrong
+        // The button with the marked rock's picture flies onto it and the arrow moves on; a wrong
         // button does nothing; when all match, the water drains.
         [Fact]
         public void MatchingEachRockInTurnDrainsTheWaterAndEndsInOffice()
@@ -145,7 +145,7 @@ namespace Game.Tests
             EndsInOffice();
         }
 
-        // G15 in G6 and G8: on the first visit the forest's finger wipes where the hose sprays, then
+        // On the first visit the forest's finger wipes where the hose sprays, then
         // hides, and the flood's finger taps the button that matches the marked rock; the next visit
         // on the device shows no finger.
         [Fact]
@@ -170,7 +170,7 @@ namespace Game.Tests
             Assert.Null(Finger);
         }
 
-        // G9: tapping a rock blows it up and frees its pile; a cleared pile brings the next; the
+        // Tapping a rock blows it up and frees its pile; a cleared pile brings the next; the
         // last one cleared ends the game.
         [Fact]
         public void ClearingEveryPileEndsInOffice()

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Framework jobs through the host's scenes: pause (F8) and timeline audio (F10) in the forest.
+    /// The framework through the host's scenes: pause and timeline audio in the forest.
     /// </summary>
     public class FrameworkSceneTests
     {

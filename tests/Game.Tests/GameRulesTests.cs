@@ -7,7 +7,7 @@ using static Game.Tests.TestKit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The rules the game rests on: the object pools and the time scale stack (G17).
+    /// The rules the game rests on: the object pools and the time scale stack.
     /// </summary>
     public class GameRulesTests
     {

@@ -10,7 +10,7 @@ using static Game.Tests.TestKit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The main menu and the office (jobs G1, G2), loaded through the host's builders.
+    /// The main menu and the office, loaded through the host's builders.
     /// </summary>
     public class MenuOfficeSceneTests
     {

@@ -13,7 +13,7 @@ using static Game.Tests.TestKit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Purchases, pause, language, panels and buttons (jobs F7, F8, F9, F11, F12) in small UI scenes.
+    /// Purchases, pause, language, panels and buttons in small UI scenes.
     /// </summary>
     public class PurchasePauseTests
     {
@@ -30,7 +30,7 @@ namespace Game.Tests
             return (buy, restore);
         }
 
-        // F7: on a phone the buy button shows for the unbought product; the store stand-in answers
+        // On a phone the buy button shows for the unbought product; the store stand-in answers
         // unpaid, so it shows again; the restore button stays hidden off iOS.
         [Fact]
         public void PurchaseButtonShowsForAnUnboughtProductAndAClickEndsUnpaid()
@@ -144,7 +144,7 @@ namespace Game.Tests
             Assert.Contains(Logs(() => Driver.Tap(link)), line => line.text.Contains("https://example.org/more-games"));
         }
 
-        // F9: the text comes from its alias in the current language; the language button changes it.
+        // The text comes from its alias in the current language; the language button changes it.
         [Fact]
         public void LangButtonChangesTheTextOfALanguageText()
         {
@@ -168,7 +168,7 @@ namespace Game.Tests
             Assert.Equal(LocalizationManager.GetString("play_btn"), text.text);
         }
 
-        // F9: a language toggle sets its language; tapped again, the current language's toggle stays on.
+        // A language toggle sets its language; tapped again, the current language's toggle stays on.
         [Fact]
         public void LangToggleSetsItsLanguageAndStaysOnWhileCurrent()
         {

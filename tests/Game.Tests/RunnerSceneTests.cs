@@ -8,7 +8,7 @@ using static Game.Tests.TestKit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The runner level GameAvalanche (jobs G3, G4, G5, G16), loaded through the host's builder.
+    /// The runner level GameAvalanche, loaded through the host's builder.
     /// </summary>
     public class RunnerSceneTests
     {
@@ -20,7 +20,7 @@ namespace Game.Tests
         static bool Shown(string name) => Find(name) != null;
 
         [Fact]
-        public void G3_TenWaterShowNextLevelThenTheMiniGameLoads()
+        public void TenWaterShowNextLevelThenTheMiniGameLoads()
         {
             Load();
             Hold(800);   // up to the water lane
@@ -36,7 +36,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G4_TenAnimalsOpenTheStationTapsDropThemAndTheRunnerGoesOn()
+        public void TenAnimalsOpenTheStationTapsDropThemAndTheRunnerGoesOn()
         {
             Load();
             Hold(440);   // along the animal lane
@@ -66,7 +66,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G5_SkiesCrossFadeCloudsWrapAndDarkenOverTheSun()
+        public void SkiesCrossFadeCloudsWrapAndDarkenOverTheSun()
         {
             Load();
             var nextSky = Get<SpriteRenderer>("SkyDay");
@@ -89,7 +89,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G16_GameOverStopsTimeAndCountsTheRunIntoMedals()
+        public void GameOverStopsTimeAndCountsTheRunIntoMedals()
         {
             Load();
             Hold(800);   // up to the water lane

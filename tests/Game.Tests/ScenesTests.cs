@@ -12,7 +12,7 @@ using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
-    /// <summary>Switching scenes, the offers between them, background loads and banners (jobs F3 to F6).</summary>
+    /// <summary>Switching scenes, the offers between them, background loads and banners.</summary>
     public class ScenesTests
     {
         /// <summary>Registers an empty scene under each name.</summary>
@@ -36,7 +36,7 @@ namespace Game.Tests
             return loads;
         }
 
-        // F4: from a game's end the purchase offer is asked first and counts 1; the rate-me offer
+        // From a game's end the purchase offer is asked first and counts 1; the rate-me offer
         // counts 2 and shows before the target; its close button goes on to the target; the next
         // game's end counts 3 and shows the purchase offer.
         [Fact]
@@ -135,7 +135,7 @@ namespace Game.Tests
             Assert.Equal(Scenes.Office, SceneLoader.GetCurrentScene());
         }
 
-        // F6: the banner hides on the menu and sits at the top on the forest; an override beats the
+        // The banner hides on the menu and sits at the top on the forest; an override beats the
         // scene's settings until an override without arguments gives them back.
         [Fact]
         public void BannerFollowsTheSceneUnlessOverridden()
@@ -176,7 +176,7 @@ namespace Game.Tests
             Assert.Equal(-25 * unit, box.offset.y, 3);
         }
 
-        // F5: an aborted load stops at once; a switch keeps only the loads necessary for the target; a
+        // An aborted load stops at once; a switch keeps only the loads necessary for the target; a
         // load that ends as it starts lets its waiter go on.
         [Fact]
         public void AbortStopsALoadAndASwitchKeepsOnlyTheNecessaryOnes()

@@ -12,7 +12,7 @@ using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
-    /// <summary>The slicing scenes (jobs G13, G14) and the pot's sling and label (G18).</summary>
+    /// <summary>The slicing scenes and the pot's sling and label.</summary>
     public class SliceSceneTests
     {
         /// <summary>Loads the scene and presses its play button; the game starts once the click clip ends.</summary>
@@ -57,7 +57,7 @@ namespace Game.Tests
 
         static bool Cut(GameObject go) => !go.GetComponent<BoxCollider2D>().enabled;
 
-        // G13: fast drags over the pot cut the flying ice, each second cut reveals a part of the
+        // Fast drags over the pot cut the flying ice, each second cut reveals a part of the
         // picture; the 36th cut ends the game and leads to the volcano.
         [Fact]
         public void FastDragsOverThePotRevealThePictureAndLeadToTheVolcano()
@@ -72,7 +72,7 @@ namespace Game.Tests
             Assert.True(SweepUntil(() => Active == "GameVolcanoExtinguish"));
         }
 
-        // G14: the conveyors run and bring the rocks in; the cuts over the pot fill the bar; the 36th
+        // The conveyors run and bring the rocks in; the cuts over the pot fill the bar; the 36th
         // stops the conveyors and shows NextLevel, whose button leads to the flood.
         [Fact]
         public void RockCutsFillTheBarAndNextLevelLeadsToTheFlood()
@@ -135,7 +135,7 @@ namespace Game.Tests
             Assert.False(Cut(rock));
         }
 
-        // G18: the pot's sling draws a line per hook and rim, and a line follows its points.
+        // The pot's sling draws a line per hook and rim, and a line follows its points.
         [Fact]
         public void SlingLinesFollowTheirPoints()
         {
@@ -151,7 +151,7 @@ namespace Game.Tests
             Assert.Equal(Find("RimR").transform.position, lines[1].GetPosition(1));
         }
 
-        // G18: the fill label's outline adds eight offset copies of each of its vertices, drawn before
+        // The fill label's outline adds eight offset copies of each of its vertices, drawn before
         // the originals; turned off, the text has its own vertices only.
         [Fact]
         public void OutlineCopiesTheTextVertices()

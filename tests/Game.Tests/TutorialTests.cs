@@ -6,7 +6,7 @@ using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
-    /// <summary>The finger tutorial (job G15): its demo scene and the rules of its primitives.</summary>
+    /// <summary>The finger tutorial: its demo scene and the rules of its primitives.</summary>
     public class TutorialTests
     {
         static Finger Finger => Object.FindObjectOfType<Finger>();
