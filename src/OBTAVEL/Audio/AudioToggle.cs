@@ -14,7 +14,7 @@ namespace OBTAVEL.Audio
 
         public Toggles ToggleType;
 
-        bool active = false;
+        bool listening = false;
 
         protected override void Awake()
         {
@@ -38,31 +38,31 @@ namespace OBTAVEL.Audio
         {
             // Cleared while SetToggle applies the stored state, so any OnValueChanged it raises is
             // ignored and does not write the setting back.
-            active = false;
+            listening = false;
 
-            bool setActive = false;
+            bool isOn = false;
 
             switch (ToggleType)
             {
                 case Toggles.Music:
-                    setActive = AudioController.GetGroup(StreamGroup.MUSIC).IsMuted();
+                    isOn = AudioController.GetGroup(StreamGroup.MUSIC).IsMuted();
                     break;
                 case Toggles.Sounds:
-                    setActive = AudioController.GetGroup(StreamGroup.FX).IsMuted();
+                    isOn = AudioController.GetGroup(StreamGroup.FX).IsMuted();
                     break;
                 case Toggles.Vibro:
                     // A toggle that is on means off here, so the vibration state is inverted.
-                    setActive = !Vibration.IsEnabled();
+                    isOn = !Vibration.IsEnabled();
                     break;
             }
 
-            SetToggle(setActive);
-            active = true;
+            SetToggle(isOn);
+            listening = true;
         }
 
         protected override void OnValueChanged(bool param)
         {
-            if (!active)
+            if (!listening)
                 return;
 
             switch (ToggleType)
