@@ -36,10 +36,10 @@ namespace OBTAVEL.ADS
                 {
                     // Converting the pixel size and the screen origin, then subtracting, gives the
                     // world-space size independent of where the camera sits.
-                    Vector2 center_edge = mainCamera.ScreenToWorldPoint(sz);
-                    Vector2 world_point = mainCamera.ScreenToWorldPoint(Vector2.zero);
+                    Vector2 size_corner = mainCamera.ScreenToWorldPoint(sz);
+                    Vector2 world_origin = mainCamera.ScreenToWorldPoint(Vector2.zero);
 
-                    world_size = center_edge - world_point;
+                    world_size = size_corner - world_origin;
 
                     world_center = new Vector2(Screen.width * anchor.x, Screen.height * anchor.y);
                     world_center = mainCamera.ScreenToWorldPoint(world_center);
