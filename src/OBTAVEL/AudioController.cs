@@ -29,7 +29,7 @@ namespace OBTAVEL
         /// <summary>
         /// Switches audio adio between not muted and muted
         /// </summary>
-        /// <param name="param">Mute if true, unmute if false</param>
+        /// <param name="param">Unmute if true, mute if false</param>
         [Obsolete("Is deprecated. Use MuteStreams for specific group.")]
         public static void EnableMusic(bool param) => GetGroup(StreamGroup.MUSIC).Mute(!param, true);
 
