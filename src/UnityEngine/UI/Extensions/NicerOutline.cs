@@ -95,37 +95,37 @@ namespace UnityEngine.UI.Extensions
 		protected void ApplyShadowZeroAlloc(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
 		{
 			// Reserves room for the doubled list, so the Adds in the loop do not reallocate.
-			int num = verts.Count * 2;
-			if (verts.Capacity < num)
+			int neededCapacity = verts.Count * 2;
+			if (verts.Capacity < neededCapacity)
 			{
-				verts.Capacity = num;
+				verts.Capacity = neededCapacity;
 			}
 			for (int i = start; i < end; i++)
 			{
-				UIVertex item = verts[i];
-				verts.Add(item);
-				Vector3 position = item.position;
+				UIVertex vertex = verts[i];
+				verts.Add(vertex);
+				Vector3 position = vertex.position;
 				position.x += x;
 				position.y += y;
-				item.position = position;
-				Color32 color2 = color;
+				vertex.position = position;
+				Color32 shadowColor = color;
 				if (this.m_UseGraphicAlpha)
 				{
 					// Scales the outline alpha by the source vertex alpha. For example, 128 × 128
 					// / 255 = 64.
-					color2.a = (byte)((int)color2.a * (int)verts[i].color.a / 255);
+					shadowColor.a = (byte)((int)shadowColor.a * (int)verts[i].color.a / 255);
 				}
-				item.color = color2;
-				verts[i] = item;
+				vertex.color = shadowColor;
+				verts[i] = vertex;
 			}
 		}
 
 		protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
 		{
-			int num = verts.Count * 2;
-			if (verts.Capacity < num)
+			int neededCapacity = verts.Count * 2;
+			if (verts.Capacity < neededCapacity)
 			{
-				verts.Capacity = num;
+				verts.Capacity = neededCapacity;
 			}
 			this.ApplyShadowZeroAlloc(verts, color, start, end, x, y);
 		}
@@ -138,43 +138,43 @@ namespace UnityEngine.UI.Extensions
 			}
 			List<UIVertex> list = new List<UIVertex>();
 			vh.GetUIVertexStream(list);
-			Text component = base.GetComponent<Text>();
-			float num = 1f;
-			if (component && component.resizeTextForBestFit)
+			Text text = base.GetComponent<Text>();
+			float bestFitScale = 1f;
+			if (text && text.resizeTextForBestFit)
 			{
 				// Shrinks the offset with best-fit text. For example, a used size of 20 with a
 				// maximum of 41 gives 20 / 40 = 0.5.
-				num = (float)component.cachedTextGenerator.fontSizeUsedForBestFit / (float)(component.resizeTextMaxSize - 1);
+				bestFitScale = (float)text.cachedTextGenerator.fontSizeUsedForBestFit / (float)(text.resizeTextMaxSize - 1);
 			}
-			float num2 = this.effectDistance.x * num;
-			float num3 = this.effectDistance.y * num;
+			float distanceX = this.effectDistance.x * bestFitScale;
+			float distanceY = this.effectDistance.y * bestFitScale;
 			int start = 0;
 			int count = list.Count;
 			// Eight passes cover four diagonals, two horizontal and two vertical offsets. Each
 			// pass processes the last n vertices, so n becomes 9n in total: a four-glyph text goes
 			// from 24 vertices to 216.
-			this.ApplyShadow(list, this.effectColor, start, list.Count, num2, num3);
+			this.ApplyShadow(list, this.effectColor, start, list.Count, distanceX, distanceY);
 			start = count;
 			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, num2, -num3);
+			this.ApplyShadow(list, this.effectColor, start, list.Count, distanceX, -distanceY);
 			start = count;
 			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, -num2, num3);
+			this.ApplyShadow(list, this.effectColor, start, list.Count, -distanceX, distanceY);
 			start = count;
 			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, -num2, -num3);
+			this.ApplyShadow(list, this.effectColor, start, list.Count, -distanceX, -distanceY);
 			start = count;
 			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, num2, 0f);
+			this.ApplyShadow(list, this.effectColor, start, list.Count, distanceX, 0f);
 			start = count;
 			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, -num2, 0f);
+			this.ApplyShadow(list, this.effectColor, start, list.Count, -distanceX, 0f);
 			start = count;
 			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, 0f, num3);
+			this.ApplyShadow(list, this.effectColor, start, list.Count, 0f, distanceY);
 			start = count;
 			count = list.Count;
-			this.ApplyShadow(list, this.effectColor, start, list.Count, 0f, -num3);
+			this.ApplyShadow(list, this.effectColor, start, list.Count, 0f, -distanceY);
 			// Replaces the mesh with the expanded stream, so the originals are drawn last.
 			vh.Clear();
 			vh.AddUIVertexTriangleStream(list);
