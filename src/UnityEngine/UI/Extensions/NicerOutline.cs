@@ -113,7 +113,7 @@ namespace UnityEngine.UI.Extensions
 				{
 					// Scales the outline alpha by the source vertex alpha. For example, 128 × 128
 					// / 255 = 64.
-					shadowColor.a = (byte)((int)shadowColor.a * (int)verts[i].color.a / 255);
+					shadowColor.a = (byte)(shadowColor.a * verts[i].color.a / 255);
 				}
 				vertex.color = shadowColor;
 				verts[i] = vertex;
@@ -144,7 +144,7 @@ namespace UnityEngine.UI.Extensions
 			{
 				// Shrinks the offset with best-fit text. For example, a used size of 20 with a
 				// maximum of 41 gives 20 / 40 = 0.5.
-				bestFitScale = (float)text.cachedTextGenerator.fontSizeUsedForBestFit / (float)(text.resizeTextMaxSize - 1);
+				bestFitScale = (float)text.cachedTextGenerator.fontSizeUsedForBestFit / (text.resizeTextMaxSize - 1);
 			}
 			float distanceX = this.effectDistance.x * bestFitScale;
 			float distanceY = this.effectDistance.y * bestFitScale;
