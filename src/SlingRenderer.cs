@@ -28,15 +28,15 @@ sealed class SlingRenderer : MonoBehaviour
         {
             // Each pair of points gets its own child LineRenderer with two points, refreshed every
             // frame.
-            GameObject obj = new GameObject();
-            m_LineRenderers[i] = obj.AddComponent<LineRenderer>();
+            GameObject line = new GameObject();
+            m_LineRenderers[i] = line.AddComponent<LineRenderer>();
             // SetWidth is obsolete in newer Unity versions, where startWidth and endWidth replace
             // it.
             m_LineRenderers[i].SetWidth(m_Width, m_Width);
             m_LineRenderers[i].material = m_LineMaterial;
             m_LineRenderers[i].sortingLayerName = m_SortingLayer;
 
-            obj.transform.SetParent(transform);
+            line.transform.SetParent(transform);
         }
     }
 
