@@ -71,7 +71,7 @@ public class TapNHold : IxlaLia.TutorialPrimitiveBase
                 StartCallbacks(onCompleteCallbacks);
         }
 
-        //Below are set of methods that help modification of behaviour of dtween library
+        //Below are set of methods that help modification of behaviour of DOTween library
 
         #region MethodOverride
 

@@ -58,7 +58,7 @@ public class Twist : IxlaLia.TutorialPrimitiveBase
                 StartCallbacks(onCompleteCallbacks);
         }
 
-        //Below are set of methods that help modification of behaviour of dtween library
+        //Below are set of methods that help modification of behaviour of DOTween library
 
         #region MethodOverrides
 

@@ -50,7 +50,7 @@ public class Wipe : IxlaLia.TutorialPrimitiveBase
                 StartCallbacks(onCompleteCallbacks);
         }
 
-        //Below are set of methods that help modification of behaviour of dtween library
+        //Below are set of methods that help modification of behaviour of DOTween library
 
         #region MethodOverrides
 

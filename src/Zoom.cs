@@ -63,7 +63,7 @@ public class Zoom : IxlaLia.TutorialPrimitiveBase
         }
 
 
-        //Below are set of methods that help modification of behaviour of dtween library
+        //Below are set of methods that help modification of behaviour of DOTween library
 
         #region Method Overrides
 
