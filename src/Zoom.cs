@@ -6,14 +6,14 @@ using UnityEngine;
 public class Zoom : IxlaLia.TutorialPrimitiveBase
 {
         Tween tween;
-        Vector3 tapPosition;
+        Vector3 zoomPosition;
         ZoomType type;
-        public Zoom(Vector3 tapPosition, ZoomType zoomType)=> Init(zoomType, tapPosition);
-        public Zoom(Transform tapTransform, ZoomType zoomType) => Init(zoomType, tapTransform.position);
-        void Init(ZoomType zoomType, Vector3 tapPosition)
+        public Zoom(Vector3 zoomPosition, ZoomType zoomType)=> Init(zoomType, zoomPosition);
+        public Zoom(Transform zoomTransform, ZoomType zoomType) => Init(zoomType, zoomTransform.position);
+        void Init(ZoomType zoomType, Vector3 zoomPosition)
         {
                 type = zoomType;
-                this.tapPosition = tapPosition;
+                this.zoomPosition = zoomPosition;
         }
 
         public override void Kill() => IxlaLia.FingerUtils.KillAndClear(tween);
@@ -24,7 +24,7 @@ public class Zoom : IxlaLia.TutorialPrimitiveBase
         protected override void CreateTweens()
         {
                 base.CreateTweens();
-                finger.transform.position = tapPosition;
+                finger.transform.position = zoomPosition;
                 Kill();
                 // This callback is added on every CreateTweens run, so replaying the primitive
                 // adds another copy each time.
