@@ -55,7 +55,7 @@ namespace ValnoVik
             set
             {
                 instance.m_BasketAnimalsCount = value;
-                GameController.pickedAnimalsFillIcon.fillAmount = value / 10f;
+                GameController.pickedAnimalsFillIcon.fillAmount = (float)value / BASKET_ANIMALS_SLOTS;
 
                 if (value >= BASKET_ANIMALS_SLOTS)
                 {
@@ -89,7 +89,7 @@ namespace ValnoVik
             set
             {
                 instance.m_PickedWaterCount = value;
-                GameController.pickedWaterFillIcon.fillAmount = value / 10f;
+                GameController.pickedWaterFillIcon.fillAmount = (float)value / REQUIRED_WATER_COUNT;
 
                 Check();
             }
@@ -103,7 +103,7 @@ namespace ValnoVik
         /// </summary>
         public static void Check()
         {
-            if (GameController.miniGameStation.isOpened || (instance.m_PickedWaterCount < 10))
+            if (GameController.miniGameStation.isOpened || (instance.m_PickedWaterCount < REQUIRED_WATER_COUNT))
                 return;
 
             NextLevel.Show(() =>
