@@ -291,7 +291,7 @@ namespace ValnoVik
 
 	        if (!outBorders)
 	        {
-	            var cells = false;
+	            var isFree = false;
                 // Shuffling makes a stuck balloon reappear at a random free allowed height. If
                 // every height overlaps ground, the left-border fallback below is used.
                 m_AllowedPositions = OBTAVEL.Utils.Shuffle(m_AllowedPositions, true);
@@ -299,27 +299,27 @@ namespace ValnoVik
 	            for (var index = 0; index < m_AllowedPositions.Length; index++)
 	            {
 	                position = new Vector3(transform.position.x, m_AllowedPositions[index], transform.position.z);
-	                cells = true;
+	                isFree = true;
 
 	                var overlapCircleAll = Physics2D.OverlapCircleAll(position, 2f);
-	                foreach (var t in overlapCircleAll)
+	                foreach (var hit in overlapCircleAll)
 	                {
 	                    // OR-ing the layer's bit leaves the mask unchanged only when that layer is
 	                    // already in it. Non-ground colliders are skipped, and any ground collider
 	                    // within radius 2 rejects this height.
-	                    if ((m_GroundLayerMask.value | (1 << t.gameObject.layer)) != m_GroundLayerMask.value)
+	                    if ((m_GroundLayerMask.value | (1 << hit.gameObject.layer)) != m_GroundLayerMask.value)
 	                        continue;
 
-	                    cells = false;
+	                    isFree = false;
 	                    break;
 	                }
 
-	                if (cells)
+	                if (isFree)
 	                    break;
 	            }
 
                 // When no height is free, the balloon goes just inside the left border at y = -1.
-                if (!cells)
+                if (!isFree)
                     position = new Vector3(m_LeftBorder.position.x+ m_PlayerSettings.offsetLeft, -1f,
                         transform.position.z);
 	        }
