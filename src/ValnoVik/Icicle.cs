@@ -20,11 +20,11 @@ namespace ValnoVik
         
         private BoxCollider2D m_Collider;
         private Tween m_MoveTween;
-        private bool m_IsExtinguishable;
+        private bool m_IsExtinguished;
         /// <summary>
         /// Nothing in this class sets this flag; it changes only through the public setter.
         /// </summary>
-        public bool isExtinguished { get => m_IsExtinguishable; set => m_IsExtinguishable = value; }
+        public bool isExtinguished { get => m_IsExtinguished; set => m_IsExtinguished = value; }
         #region Unity Methods
         private void Awake()
         {
