@@ -105,20 +105,20 @@ namespace ValnoVik
 			m_SelectArrow.gameObject.SetActive(true);
 		}
 
-		public void Check(int rockId)
+		public void Check(int buttonId)
 		{
 			// A wrong button, or any tap while a copy is still flying, is ignored.
-			if (m_RocksRenderers[m_SelectedRockId].sprite == m_ButtonsImages[rockId].sprite && !m_IsRockBusy)
+			if (m_RocksRenderers[m_SelectedRockId].sprite == m_ButtonsImages[buttonId].sprite && !m_IsRockBusy)
 			{
 				m_IsRockBusy = true;
-				m_ButtonsTempImages[rockId].transform.position = m_ButtonsImages[rockId].transform.position;
-				m_ButtonsTempImages[rockId].gameObject.SetActive(true);
-				m_ButtonsTempImages[rockId].transform
+				m_ButtonsTempImages[buttonId].transform.position = m_ButtonsImages[buttonId].transform.position;
+				m_ButtonsTempImages[buttonId].gameObject.SetActive(true);
+				m_ButtonsTempImages[buttonId].transform
 					.DOMove(m_RocksRenderers[m_SelectedRockId].transform.position, 1f)
 					.SetEase(Ease.Linear)
 					.OnComplete(() =>
 					{
-						m_ButtonsTempImages[rockId].gameObject.SetActive(false);
+						m_ButtonsTempImages[buttonId].gameObject.SetActive(false);
 						// Setting the color to white marks the rock as matched.
 						m_RocksRenderers[m_SelectedRockId].color = Color.white;
 						AudioController.PlaySound("Led 3", StreamGroup.FX);
