@@ -21,7 +21,7 @@ namespace ValnoVik
         /// One counter serves both phases: MoveExit counts arrivals, then it is reset, then
         /// LoadLevel counts exits.
         /// </summary>
-        int m_CharacterActionHolder;
+        int m_FinishedCharacterCount;
 
         [SerializeField] Level[] m_Levels;
 
@@ -168,10 +168,10 @@ namespace ValnoVik
 
         public static void MoveExit()
         {
-            instance.m_CharacterActionHolder++;
+            instance.m_FinishedCharacterCount++;
 
             // Continues only once all m_Characters have arrived.
-            if(instance.m_CharacterActionHolder == instance.m_Characters.Length)
+            if(instance.m_FinishedCharacterCount == instance.m_Characters.Length)
             {
                 float voiceDelay = 0f;
 
@@ -185,20 +185,20 @@ namespace ValnoVik
                     {
                         instance.m_CurrentLevel.characters[i].MoveExit();
                     }
-                    instance.m_CharacterActionHolder = 0;
+                    instance.m_FinishedCharacterCount = 0;
                 });
             }
         }
         public static void LoadLevel()
         {
             UnityEngine.Debug.Log("OfficeController::LoadLevel " + instance.m_CurrentLevel.scene);
-            instance.m_CharacterActionHolder++;
+            instance.m_FinishedCharacterCount++;
             // Switches scene only after every level character has reached the exit point.
-            if(instance.m_CharacterActionHolder == instance.m_CurrentLevel.characters.Length)
+            if(instance.m_FinishedCharacterCount == instance.m_CurrentLevel.characters.Length)
             {
                 AudioController.Release(true);
                 SceneLoader.SwitchToScene(instance.m_CurrentLevel.scene);
-                instance.m_CharacterActionHolder = 0;
+                instance.m_FinishedCharacterCount = 0;
             }
         }
     }
