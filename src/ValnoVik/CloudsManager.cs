@@ -114,7 +114,7 @@ namespace ValnoVik
 
 			// Listeners are told on every change, not only on transitions, so they may get
 			// repeated false calls.
-			if (sunHitCount == 4)
+			if (sunHitCount == SUN_HIT_COUNT)
 			{
 				if( OnSolarEclipsed != null ) 
 				{
