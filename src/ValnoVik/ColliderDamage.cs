@@ -13,7 +13,7 @@ namespace ValnoVik
 		/// The player reference is static and shared by every damage collider. So one collider's
 		/// exit clears it for all of them.
 		/// </summary>
-		private static Player m_TempPlayer = null;
+		private static Player m_PlayerInside = null;
 
 		
 		private float m_Timer = 0;
@@ -24,8 +24,8 @@ namespace ValnoVik
 		{
 			// The first contact does damage at once. Repeat damage then waits for the cooldown
 			// while the player stays.
-			m_TempPlayer = player;
-			m_TempPlayer.TakeDamage ();
+			m_PlayerInside = player;
+			m_PlayerInside.TakeDamage ();
 		}
 
 		protected virtual void OnPlayerStay ()
@@ -37,13 +37,13 @@ namespace ValnoVik
 			if (m_Timer >= m_Cooldown) 
 			{
 				m_Timer = 0;
-				m_TempPlayer.TakeDamage ();
+				m_PlayerInside.TakeDamage ();
 			}
 		}
 
 		protected virtual void OnPlayerExit ()
 		{
-			m_TempPlayer = null;
+			m_PlayerInside = null;
 		}
 		
 		
@@ -69,7 +69,7 @@ namespace ValnoVik
 		private void OnTriggerStay2D (Collider2D other)
 		{
 			// Only the player's stay ticks damage, and only while a player reference is held.
-			if (other.CompareTag ("Player") && m_TempPlayer != null)
+			if (other.CompareTag ("Player") && m_PlayerInside != null)
 			{
 				OnPlayerStay ();
 			}
