@@ -17,7 +17,7 @@ namespace ValnoVik
 		[SerializeField]
 		private bool m_IsActive = true;
 
-		private Color m_CachedColor = new Color(0, 0, 0, 0.1f);
+		private Color m_AlphaStep = new Color(0, 0, 0, 0.1f);
 
 		/// <summary>
 		/// Time of the last hose contact. After 10 s without contact the object pulses toward red.
@@ -73,9 +73,9 @@ namespace ValnoVik
 			if (collision.CompareTag("FireHose") && m_IsActive && FireHose.isActive)
 			{
 				m_TouchTime = Time.time;
-				// Only alpha falls, because the RGB of m_CachedColor is zero: 0.1 x m_Speed per
+				// Only alpha falls, because the RGB of m_AlphaStep is zero: 0.1 x m_Speed per
 				// second. From alpha 1 with speed 2, reaching 0.7 takes 1.5 s of contact.
-				m_SpriteRenderer.color -= m_CachedColor * m_Speed * Time.deltaTime;
+				m_SpriteRenderer.color -= m_AlphaStep * m_Speed * Time.deltaTime;
 				if (m_SpriteRenderer.color.a <= 0.7f)
 				{
 					m_SpriteRenderer.color = new Color(1, 1, 1, m_SpriteRenderer.color.a);
