@@ -7,12 +7,12 @@ namespace ValnoVik
     /// </summary>
     internal class SpawnerObject : MonoBehaviour
     {
-        private CellSpawner m_TempSpawner;
-        protected CellSpawner tempSpawner => m_TempSpawner;
+        private CellSpawner m_Spawner;
+        protected CellSpawner spawner => m_Spawner;
 
         public void SetSpawner(CellSpawner cellSpawner)
         {
-            m_TempSpawner = cellSpawner;
+            m_Spawner = cellSpawner;
         }
         
         /// <summary>
@@ -20,7 +20,7 @@ namespace ValnoVik
         /// </summary>
         public bool IsCurrentSpawner(CellSpawner cellSpawner)
         {
-            return cellSpawner == m_TempSpawner;
+            return cellSpawner == m_Spawner;
         }
     }
 }
