@@ -325,9 +325,9 @@ namespace ValnoVik
 
         void SwipePipes(int position,int newPosition)
         {
-            var tmp = m_MapLine[position];
+            var slot = m_MapLine[position];
             m_MapLine.RemoveAt(position);
-            m_MapLine.Insert(newPosition, tmp);
+            m_MapLine.Insert(newPosition, slot);
         }
 
         void InstantiateSlots(List<CellSlot> map, PipeBase.PlaceType placeType, Color? color = null)
@@ -548,44 +548,44 @@ namespace ValnoVik
         /// </summary>
         CellSlot[] GetRoots(List<CellSlot> baseRoots)
         {
-            List<CellSlot> tmp = new List<CellSlot>();
+            List<CellSlot> branch = new List<CellSlot>();
 
             for (int i = baseRoots.Count; i > 0; i--)
             {
                 // Range with int arguments excludes the upper bound, so the last cell of the list
                 // is never chosen as a branch origin.
-                CellSlot rndSlot = baseRoots[UnityEngine.Random.Range(0, baseRoots.Count - 1)];
+                CellSlot originSlot = baseRoots[UnityEngine.Random.Range(0, baseRoots.Count - 1)];
                 CellSlot[] neighbors = new CellSlot[4];
-                CellSlot selectedObject = rndSlot;
+                CellSlot currentSlot = originSlot;
                 for (int j = 0; j < m_Settings.rootsLength; j++)
                 {
                     bool isFind = false;
 
-                    neighbors[0] = selectedObject.x + 1 < m_Settings.width ? new CellSlot(selectedObject.x + 1, selectedObject.y) : null;
-                    neighbors[1] = selectedObject.x - 1 >= 0 ? new CellSlot(selectedObject.x - 1, selectedObject.y) : null;
-                    neighbors[2] = selectedObject.y + 1 < m_Settings.height ? new CellSlot(selectedObject.x, selectedObject.y + 1) : null;
-                    neighbors[3] = selectedObject.y - 1 >= 0 ? new CellSlot(selectedObject.x, selectedObject.y - 1) : null;
+                    neighbors[0] = currentSlot.x + 1 < m_Settings.width ? new CellSlot(currentSlot.x + 1, currentSlot.y) : null;
+                    neighbors[1] = currentSlot.x - 1 >= 0 ? new CellSlot(currentSlot.x - 1, currentSlot.y) : null;
+                    neighbors[2] = currentSlot.y + 1 < m_Settings.height ? new CellSlot(currentSlot.x, currentSlot.y + 1) : null;
+                    neighbors[3] = currentSlot.y - 1 >= 0 ? new CellSlot(currentSlot.x, currentSlot.y - 1) : null;
                     neighbors = OBTAVEL.Utils.Shuffle(neighbors, true);
 
                     for (int n = 0; n < neighbors.Length; n++)
                     {
                         if (neighbors[n] != null)
                         {
-                            if (m_MapLine.FindIndex(x => x.Equals(neighbors[n])) == -1 && tmp.FindIndex(x => x.Equals(neighbors[n])) == -1)
+                            if (m_MapLine.FindIndex(x => x.Equals(neighbors[n])) == -1 && branch.FindIndex(x => x.Equals(neighbors[n])) == -1)
                             {
-                                if (selectedObject == rndSlot)
+                                if (currentSlot == originSlot)
                                 {
-                                    selectedObject = neighbors[n];
+                                    currentSlot = neighbors[n];
                                     isFind = true;
                                     break;
                                 }
                                 else
                                 {
-                                    if (m_MapLine.FindIndex(x => x.Equals(selectedObject)) == -1 && tmp.FindIndex(x => x.Equals(selectedObject)) == -1)
+                                    if (m_MapLine.FindIndex(x => x.Equals(currentSlot)) == -1 && branch.FindIndex(x => x.Equals(currentSlot)) == -1)
                                     {
-                                        tmp.Add(selectedObject);
+                                        branch.Add(currentSlot);
 
-                                        selectedObject = neighbors[n];
+                                        currentSlot = neighbors[n];
                                         isFind = true;
                                         break;
                                     }
@@ -597,11 +597,11 @@ namespace ValnoVik
                         break;
                 }
                 // Stops after the first attempt that produced any branch cells.
-                if (tmp.Count > 0)
+                if (branch.Count > 0)
                     break;
             }
 
-            return tmp.ToArray();
+            return branch.ToArray();
         }
 #region Utils
         /// <summary>
@@ -613,24 +613,24 @@ namespace ValnoVik
         List<CellSlot> GetPath(CellSlot startSlot, CellSlot targetSlot)
         {
             List<CellSlot> path = new List<CellSlot>();
-            int[,] tmp = GetCalculatedPrice(startSlot, targetSlot);
-            if (tmp == null)
+            int[,] distances = GetCalculatedPrice(startSlot, targetSlot);
+            if (distances == null)
                 return null;
-            int tmpX = startSlot.x;
-            int tmpY = startSlot.y;
+            int currentX = startSlot.x;
+            int currentY = startSlot.y;
             int[] neighbors = new int[4];
             // The start's distance minus one is the number of cells strictly between start and
             // target, e.g. distance 5 adds 4 intermediate cells.
-            int lenght = tmp[startSlot.x, startSlot.y] - 1;
+            int lenght = distances[startSlot.x, startSlot.y] - 1;
             path.Add(targetSlot);
             path.Add(startSlot);
-            List<CellSlot> tmpSlots = new List<CellSlot>();
+            List<CellSlot> candidates = new List<CellSlot>();
             for (int i = 0; i < lenght; i++)
             {
-                neighbors[0] = tmpX + 1 < m_Settings.width ? tmp[tmpX + 1, tmpY] : -1;
-                neighbors[1] = tmpX - 1 >= 0 ? tmp[tmpX - 1, tmpY] : -1;
-                neighbors[2] = tmpY + 1 < m_Settings.height ? tmp[tmpX, tmpY + 1] : -1;
-                neighbors[3] = tmpY - 1 >= 0 ? tmp[tmpX, tmpY - 1] : -1;
+                neighbors[0] = currentX + 1 < m_Settings.width ? distances[currentX + 1, currentY] : -1;
+                neighbors[1] = currentX - 1 >= 0 ? distances[currentX - 1, currentY] : -1;
+                neighbors[2] = currentY + 1 < m_Settings.height ? distances[currentX, currentY + 1] : -1;
+                neighbors[3] = currentY - 1 >= 0 ? distances[currentX, currentY - 1] : -1;
 
                 for (int j = 0; j < neighbors.Length; j++)
                 {
@@ -641,24 +641,24 @@ namespace ValnoVik
                 }
 
                 Array.Sort(neighbors);
-                tmpSlots.Clear();
+                candidates.Clear();
                 // Scans the 3x3 block around the current cell, clamped to the grid. Diagonal cells
                 // can never match neighbors[0], because their distance differs from the current
                 // one by 0 or 2, never by 1 less, so only orthogonal steps are taken.
-                for (int x = tmpX - 1 < 0 ? tmpX : tmpX - 1; x <= (tmpX + 1 >= m_Settings.width ? tmpX : tmpX + 1); x++)
+                for (int x = currentX - 1 < 0 ? currentX : currentX - 1; x <= (currentX + 1 >= m_Settings.width ? currentX : currentX + 1); x++)
                 {
-                    for (int y = tmpY + 1 >= m_Settings.height ? tmpY : tmpY + 1; y >= (tmpY - 1 < 0 ? tmpY : tmpY - 1); y--)
+                    for (int y = currentY + 1 >= m_Settings.height ? currentY : currentY + 1; y >= (currentY - 1 < 0 ? currentY : currentY - 1); y--)
                     {
-                        if (tmp[x, y] == neighbors[0])
+                        if (distances[x, y] == neighbors[0])
                         {
-                            tmpSlots.Add(new CellSlot(x, y));
+                            candidates.Add(new CellSlot(x, y));
                         }
                     }
                 }
-                int rnd = UnityEngine.Random.Range(0, tmpSlots.Count);
-                path.Add(tmpSlots[rnd]);
-                tmpX = tmpSlots[rnd].x;
-                tmpY = tmpSlots[rnd].y;
+                int rnd = UnityEngine.Random.Range(0, candidates.Count);
+                path.Add(candidates[rnd]);
+                currentX = candidates[rnd].x;
+                currentY = candidates[rnd].y;
             }
 
             return path;
@@ -673,18 +673,18 @@ namespace ValnoVik
         {
             bool isConinue = true;
 
-            int[,] tmp = new int[m_Settings.width, m_Settings.height];
+            int[,] distances = new int[m_Settings.width, m_Settings.height];
             int i, j;
-            int m = 0;
+            int distance = 0;
             for (i = 0; i < m_Settings.width; i++)
             {
                 for (j = 0; j < m_Settings.height; j++)
                 {
-                    tmp[i, j] = -1;
+                    distances[i, j] = -1;
                 }
             }
 
-            tmp[targetSlot.x, targetSlot.y] = 0;
+            distances[targetSlot.x, targetSlot.y] = 0;
 
             while (isConinue)
             {
@@ -693,31 +693,31 @@ namespace ValnoVik
                 {
                     for (j = 0; j < m_Settings.height; j++)
                     {
-                        if (tmp[i, j] == m)
+                        if (distances[i, j] == distance)
                         {
-                            if (i - 1 >= 0 && tmp[i - 1, j] == -1)
+                            if (i - 1 >= 0 && distances[i - 1, j] == -1)
                             {
-                                tmp[i - 1, j] = m + 1;
+                                distances[i - 1, j] = distance + 1;
                             }
-                            if (j - 1 >= 0 && tmp[i, j - 1] == -1)
+                            if (j - 1 >= 0 && distances[i, j - 1] == -1)
                             {
-                                tmp[i, j - 1] = m + 1;
+                                distances[i, j - 1] = distance + 1;
                             }
-                            if (i + 1 < m_Settings.width && tmp[i + 1, j] == -1)
+                            if (i + 1 < m_Settings.width && distances[i + 1, j] == -1)
                             {
-                                tmp[i + 1, j] = m + 1;
+                                distances[i + 1, j] = distance + 1;
                             }
-                            if (j + 1 < m_Settings.height && tmp[i, j + 1] == -1)
+                            if (j + 1 < m_Settings.height && distances[i, j + 1] == -1)
                             {
-                                tmp[i, j + 1] = m + 1;
+                                distances[i, j + 1] = distance + 1;
                             }
                         }
                     }
                 }
-                m++;
+                distance++;
 
                 isConinue = true;
-                if (tmp[startSlot.x, startSlot.y] != -1)
+                if (distances[startSlot.x, startSlot.y] != -1)
                 {
                     isConinue = false;
                 }
@@ -725,10 +725,10 @@ namespace ValnoVik
                 // Guard against an unreachable start: no path on the grid is longer than
                 // width*height steps, so passing that count returns null instead of looping
                 // forever.
-                if (m > m_Settings.width * m_Settings.height)
+                if (distance > m_Settings.width * m_Settings.height)
                     return null;
             }
-            return tmp;
+            return distances;
         }
 
         int GetNeighborsCount(CellSlot slot)
@@ -742,35 +742,35 @@ namespace ValnoVik
         /// </summary>
         Dictionary<Direction, PipeBase> GetNeighbors(CellSlot slot)
         {
-            Dictionary<Direction, PipeBase> tmp = new Dictionary<Direction, PipeBase>();
-            tmp.Add(Direction.Right, slot.x + 1 < m_Settings.width ? m_MapLineLink[slot.x + 1, slot.y] : null);
-            tmp.Add(Direction.Left, slot.x - 1 >= 0 ? m_MapLineLink[slot.x - 1, slot.y] : null);
-            tmp.Add(Direction.Bottom, slot.y + 1 < m_Settings.height ? m_MapLineLink[slot.x, slot.y + 1] : null);
-            tmp.Add(Direction.Top, slot.y - 1 >= 0 ? m_MapLineLink[slot.x, slot.y - 1] : null);
+            Dictionary<Direction, PipeBase> neighbors = new Dictionary<Direction, PipeBase>();
+            neighbors.Add(Direction.Right, slot.x + 1 < m_Settings.width ? m_MapLineLink[slot.x + 1, slot.y] : null);
+            neighbors.Add(Direction.Left, slot.x - 1 >= 0 ? m_MapLineLink[slot.x - 1, slot.y] : null);
+            neighbors.Add(Direction.Bottom, slot.y + 1 < m_Settings.height ? m_MapLineLink[slot.x, slot.y + 1] : null);
+            neighbors.Add(Direction.Top, slot.y - 1 >= 0 ? m_MapLineLink[slot.x, slot.y - 1] : null);
 
-            return tmp;
+            return neighbors;
         }
 
         Direction GetNeighborsDirection(CellSlot slot)
         {
-            Direction tmp = Direction.None;
+            Direction directions = Direction.None;
             if (m_MapLineLink[slot.x, slot.y].neighbors[Direction.Right] != null)
             {
-                tmp |= Direction.Right;
+                directions |= Direction.Right;
             }
             if (m_MapLineLink[slot.x, slot.y].neighbors[Direction.Left] != null)
             {
-                tmp |= Direction.Left;
+                directions |= Direction.Left;
             }
             if (m_MapLineLink[slot.x, slot.y].neighbors[Direction.Bottom] != null)
             {
-                tmp |= Direction.Bottom;
+                directions |= Direction.Bottom;
             }
             if (m_MapLineLink[slot.x, slot.y].neighbors[Direction.Top] != null)
             {
-                tmp |= Direction.Top;
+                directions |= Direction.Top;
             }
-            return tmp;
+            return directions;
         }
 
         Pipe GetPipe(Pipe.Type type)
@@ -815,12 +815,12 @@ namespace ValnoVik
 
         int[,] GetCurrentResult()
         {
-            int[,] tmp = new int[m_Settings.width, m_Settings.height];
+            int[,] result = new int[m_Settings.width, m_Settings.height];
             for (int i = 0; i < m_MapLine.Count; i++)
             {
-                tmp[m_MapLine[i].x, m_MapLine[i].y] = m_MapLineLink[m_MapLine[i]].rotationPosition;
+                result[m_MapLine[i].x, m_MapLine[i].y] = m_MapLineLink[m_MapLine[i]].rotationPosition;
             }
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -830,20 +830,20 @@ namespace ValnoVik
         /// </summary>
         int[,] GetSolvedResult()
         {
-            int[,] tmp = new int[m_Settings.width, m_Settings.height];
+            int[,] result = new int[m_Settings.width, m_Settings.height];
 
-            int rp = 0;
+            int rotation = 0;
             for (int i = 0; i < m_MapLine.Count; i++)
             {
 
-                while (m_MapLineLink[m_MapLine[i]].GetDirection(rp) != GetNeighborsDirection(m_MapLine[i]))
+                while (m_MapLineLink[m_MapLine[i]].GetDirection(rotation) != GetNeighborsDirection(m_MapLine[i]))
                 {
-                    rp++;
+                    rotation++;
                 }
-                tmp[m_MapLine[i].x, m_MapLine[i].y] = rp;
-                rp = 0;
+                result[m_MapLine[i].x, m_MapLine[i].y] = rotation;
+                rotation = 0;
             }
-            return tmp;
+            return result;
         }
 #endregion
         #endregion
@@ -877,10 +877,10 @@ namespace ValnoVik
             {
                 get
                 {
-                    CellSlot tmp = new CellSlot(x, y);
-                    if (m_PipesLink.ContainsKey(tmp))
+                    CellSlot slot = new CellSlot(x, y);
+                    if (m_PipesLink.ContainsKey(slot))
                     {
-                        return m_PipesLink[tmp];
+                        return m_PipesLink[slot];
                     }
                     return null;
                 }
