@@ -138,9 +138,9 @@ namespace ValnoVik
         {
             m_NeighborsCount = 0;
 
-            foreach (var entity in neighbors)
+            foreach (var neighbor in neighbors)
             {
-                if (entity.Value != null)
+                if (neighbor.Value != null)
                 {
                     m_NeighborsCount++;
                 }
@@ -160,38 +160,38 @@ namespace ValnoVik
             {
                 if (unlinkNeighbor)
                 {
-                    Direction opDir = Direction.None;
+                    Direction oppositeDirection = Direction.None;
 
                     switch (direction)
                     {
                         case Direction.Left:
                         {
-                            opDir = Direction.Right;
+                            oppositeDirection = Direction.Right;
                             break;
                         }
 
                         case Direction.Right:
                         {
-                            opDir = Direction.Left;
+                            oppositeDirection = Direction.Left;
                             break;
                         }
 
                         case Direction.Bottom:
                         {
-                            opDir = Direction.Top;
+                            oppositeDirection = Direction.Top;
                             break;
                         }
 
                         case Direction.Top:
                         {
-                            opDir = Direction.Bottom;
+                            oppositeDirection = Direction.Bottom;
                             break;
                         }
                     }
 
                     // Passing false keeps the neighbour from unlinking back, which would otherwise
                     // recurse.
-                    m_Neighbors[direction].RemoveNeighbor(opDir, false);
+                    m_Neighbors[direction].RemoveNeighbor(oppositeDirection, false);
                 }
 
                 m_Neighbors[direction] = null;
