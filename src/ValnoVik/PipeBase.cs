@@ -150,7 +150,7 @@ namespace ValnoVik
         public void InitRotation()
         {
             // Rotates about z, e.g. displayedPosition 3 gives 270 degrees.
-            transform.eulerAngles = new Vector3(0, 0, (float)displayedPosition * 90f);
+            transform.eulerAngles = new Vector3(0, 0, displayedPosition * 90f);
         }
 
         public void RemoveNeighbor(Direction direction, bool unlinkNeighbor = true)
