@@ -17,7 +17,7 @@ namespace ValnoVik
         private int                                 m_RotationPosition      = 0;
         private int                                 m_ResultPosition        = 0;
         private Direction                           m_IncommingDirection    = Direction.None;
-        private MirrorBase                          m_SelectedDirection     = null;
+        private MirrorBase                          m_NextMirror            = null;
         private bool                                m_IncommingLight        = false;
         private ReflectionGrid                      m_Grid                  = null;
         private BoxCollider2D                       m_Collider              = null;
@@ -152,7 +152,7 @@ namespace ValnoVik
 
             if(m_CurrentMirror.mirrorType == Mirror.Type.Start)
             {
-                if (m_SelectedDirection != null)
+                if (m_NextMirror != null)
                 {
                     // Unlinks the downstream chain before re-tracing so that stale light flags do
                     // not block the new path.
@@ -167,7 +167,7 @@ namespace ValnoVik
 
             }else if(m_CurrentMirror.mirrorType == Mirror.Type.Default)
             {
-                if (m_SelectedDirection != null)
+                if (m_NextMirror != null)
                 {
                     ResetLine();
                 }
@@ -190,7 +190,7 @@ namespace ValnoVik
 
                     // With no mirror in that direction, the beam is drawn out to the edge of the
                     // canvas.
-                    SetLine(GetBorderDirection(outgoingDirection));
+                    SetLine(GetBorderPosition(outgoingDirection));
                 }
                 else
                 {
@@ -225,10 +225,10 @@ namespace ValnoVik
 
         private void ResetLine()
         {
-            if(m_SelectedDirection != null)
+            if(m_NextMirror != null)
             {
-                m_SelectedDirection.ResetLine();
-                m_SelectedDirection = null;
+                m_NextMirror.ResetLine();
+                m_NextMirror = null;
                 m_IncommingLight = false;
             }
         }
@@ -240,9 +240,9 @@ namespace ValnoVik
 
             // A mirror that is already receiving light is not entered again, which stops loops in
             // the beam path.
-            if (mirrorBase.m_SelectedDirection == null)
+            if (mirrorBase.m_NextMirror == null)
             {
-                m_SelectedDirection = mirrorBase;
+                m_NextMirror = mirrorBase;
                 mirrorBase.m_IncommingLight = true;
                 mirrorBase.m_IncommingDirection = m_Grid.GetIncommingDirection(outgoingDirection);
                 mirrorBase.InitLight(false);
@@ -262,7 +262,7 @@ namespace ValnoVik
             m_Grid.AddLine(position);
         }
 
-        private Vector2 GetBorderDirection(Direction direction)
+        private Vector2 GetBorderPosition(Direction direction)
         {
             switch(direction)
             {
