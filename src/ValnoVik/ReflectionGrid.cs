@@ -291,7 +291,7 @@ namespace ValnoVik
 
         private void AddAllowedDirection(ref List<AllowedDirection> allowedDirections, ref List<CellSlot[]> allowedSlot, CellSlot slot, Direction direction)
         {
-            var positions = GetAllowedDirectionCount(slot, direction);
+            var positions = GetAllowedPositions(slot, direction);
 
             if (!positions.IsNullOrEmpty())
             {
@@ -310,13 +310,13 @@ namespace ValnoVik
         {
             List<MirrorElement> mirrorElements = null;
 
-            bool checker = false;
+            bool isComplete = false;
 
             // Generation is retried from a clean matrix until every segment fits; nothing limits
             // the number of retries.
             do
             {
-                checker = true;
+                isComplete = true;
 
                 InitMatrix();
 
@@ -351,9 +351,9 @@ namespace ValnoVik
                             // the drop must reach a free bottom cell past no mirror, so otherwise the
                             // attempt is restarted.
                             if(startDirection.allowedPosition.x == position.x && startDirection.allowedPosition.y == position.y
-                                || Array.IndexOf(GetAllowedDirectionCount(startDirection.allowedPosition, Direction.Bottom), position) == -1)
+                                || Array.IndexOf(GetAllowedPositions(startDirection.allowedPosition, Direction.Bottom), position) == -1)
                             {
-                                checker = false;
+                                isComplete = false;
                                 break;
                             }
                         }
@@ -375,12 +375,12 @@ namespace ValnoVik
                     }
                     else
                     {
-                        checker = false;
+                        isComplete = false;
                         break;
                     }
                 }
             }
-            while (checker == false);
+            while (isComplete == false);
 
             return mirrorElements.ToArray();
         }
@@ -491,7 +491,7 @@ namespace ValnoVik
         /// Walks outward until it reaches an occupied cell (value above None). Path cells (0) can
         /// be crossed but are not offered as positions.
         /// </summary>
-        private CellSlot[] GetAllowedDirectionCount(CellSlot slot, Direction direction)
+        private CellSlot[] GetAllowedPositions(CellSlot slot, Direction direction)
         {
             List<CellSlot> positions = new List<CellSlot>();
 
