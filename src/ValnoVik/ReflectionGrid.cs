@@ -389,9 +389,9 @@ namespace ValnoVik
         {
             // The light only leaves if the incoming side belongs to the mirror's pair; the other
             // side is returned. E.g. Top|Left entered from Left gives Top.
-            if ((int)m_Directions[rotationPosition] != ((int)m_Directions[rotationPosition] & ~(int)incommingDirection))
+            if (m_Directions[rotationPosition] != (m_Directions[rotationPosition] & ~incommingDirection))
             {
-                return (Direction)((int)m_Directions[rotationPosition] & ~(int)incommingDirection);
+                return m_Directions[rotationPosition] & ~incommingDirection;
             }
 
             return Direction.None;
