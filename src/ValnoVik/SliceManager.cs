@@ -188,14 +188,14 @@ namespace ValnoVik
 
             for (int i = 0; i < spawnCount; i++)
             {
-                SliceObject obj = GetSliceObject();
-                if (obj != null)
+                SliceObject sliceObject = GetSliceObject();
+                if (sliceObject != null)
                 {
                     // The horizontal speed and the spawn x always have opposite signs, so each
                     // object starts beyond one screen edge and moves toward the middle.
                     int randomSign = CustomExtensions.SetRandomSign(1);
 
-                    obj.SpawnObject(Random.Range(2.5f, 5.5f),
+                    sliceObject.SpawnObject(Random.Range(2.5f, 5.5f),
                         randomSign * Random.Range(4f, 8f),
                         -(randomSign * Random.Range(GetScreen.right, GetScreen.right + 2f)),
                         Utils.GetRandomElement(m_AllowedSkins),

@@ -231,14 +231,14 @@ namespace ValnoVik
         /// </summary>
         private void SpawnObject()
         {
-            int spawnPointCount = Random.Range(0, m_SpawnPoints.Length);
+            int spawnPointIndex = Random.Range(0, m_SpawnPoints.Length);
 
             var sliceObject = GetSliceObject();
 
             if (sliceObject != null)
             {
                 int sign = CustomExtensions.SetRandomSign(1);
-                sliceObject.SpawnObject(m_SpawnPoints[spawnPointCount], m_AllowedSkins.GetRandomElement());
+                sliceObject.SpawnObject(m_SpawnPoints[spawnPointIndex], m_AllowedSkins.GetRandomElement());
             }
 
             m_SpawnTime = Time.time;

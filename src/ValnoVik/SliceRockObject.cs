@@ -48,7 +48,7 @@ namespace ValnoVik
             gameObject.SetActive(false);
         }
 
-        public void SpawnObject(Transform spawnPosition, string skin)
+        public void SpawnObject(Transform spawnPoint, string skin)
         {
 
             gameObject.SetActive(true);
@@ -62,14 +62,14 @@ namespace ValnoVik
             // The object starts mirrored across x from its spawn point within the same parent,
             // tweens over 3s to that point, and only then starts flying. Until then Update skips
             // it.
-            transform.SetParent(spawnPosition.parent);
-            transform.localPosition = new Vector3(-spawnPosition.localPosition.x, spawnPosition.localPosition.y, spawnPosition.localPosition.z);
-            m_MovingTween = transform.DOLocalMove(spawnPosition.localPosition, 3f).SetEase(Ease.OutSine).OnComplete(() =>
+            transform.SetParent(spawnPoint.parent);
+            transform.localPosition = new Vector3(-spawnPoint.localPosition.x, spawnPoint.localPosition.y, spawnPoint.localPosition.z);
+            m_MovingTween = transform.DOLocalMove(spawnPoint.localPosition, 3f).SetEase(Ease.OutSine).OnComplete(() =>
                 {
                     m_IsActive = true;
                     // Horizontal speed points toward the world x origin. Spawn points with x = 0
                     // give a sign of +1.
-                    m_Speed = Random.Range(2.5f, 4f) * Mathf.Sign(-spawnPosition.position.x);
+                    m_Speed = Random.Range(2.5f, 4f) * Mathf.Sign(-spawnPoint.position.x);
                     m_VerticalVelocity = 1.5f;
                     // The integer overload of Random.Range gives whole degrees per second in
                     // -180..179.

@@ -41,18 +41,18 @@ namespace ValnoVik
             // nothing.
             if (m_IsActive == true && collision.gameObject.layer == m_LayerId)
             {
-                var obj = collision.gameObject.GetComponent<SliceObject>();
-                if (obj != null && obj.sliced == false)
+                var sliceObject = collision.gameObject.GetComponent<SliceObject>();
+                if (sliceObject != null && sliceObject.sliced == false)
                 {
                     // Only cuts over the target area count toward the win total.
                     if (m_SliceManager.IsUnderPot(collision.gameObject.transform.position.x))
                     {
-                        obj.Slice(true);
+                        sliceObject.Slice(true);
                         m_SliceManager.AdjustSliceCount();
                     }
                     else
                     {
-                        obj.Slice();
+                        sliceObject.Slice();
                     }
                 }
             }
