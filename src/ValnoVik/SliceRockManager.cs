@@ -20,10 +20,6 @@ namespace ValnoVik
     {
         private const int MIN_SLICE_DISTANCE = 75; // Min distance between two cuts
         private const float RANDOM_X_RANGE = 4f;
-        /// <summary>
-        /// The pot fill fraction below divides by 36 directly, so it must be changed together with
-        /// this value.
-        /// </summary>
         private const int REQUIRED_SLICE_COUNT = 36;
 
         private bool m_IsActive;
@@ -141,7 +137,7 @@ namespace ValnoVik
             }
             // The fill counts this slice too, so after the 36th slice the bar shows full while the
             // win starts.
-            m_FillImage.fillAmount = (m_SlicedObjectsCount + 1) / 36f;
+            m_FillImage.fillAmount = (m_SlicedObjectsCount + 1) / (float)REQUIRED_SLICE_COUNT;
 
             m_SlicedObjectsCount++;
             // The check is for equality, and Stop clears m_IsActive, so the win fires once per
