@@ -35,10 +35,10 @@ namespace ValnoVik
 					
 					// Init runs after SetActive, so the object starts from a fresh state on every
 					// reuse.
-					IInizializable iniz = go.GetComponent<IInizializable>();
-					if (iniz != null)
+					IInizializable initializable = go.GetComponent<IInizializable>();
+					if (initializable != null)
 					{
-						iniz.Init();
+						initializable.Init();
 					}
 					
 					return go;
